@@ -21,6 +21,7 @@ namespace UserControls
 	{
 		CSNormal,			// all seems to be in order
 		CSReadOnly,			// read only mode: some limits (for example file selection) are turned off
-		CSNotSelected		// this control has not been selected/set
+		CSNotSelected,		// this control has not been selected/set
+		CSRequired			// a value must be entered here
 	}
 }
