@@ -53,6 +53,7 @@ namespace DllInterface
         BOOTING = 5,
         STAND_ALONE = 6,
         ERROR = 7,
+        FINISHED = 8,
     }
 
     /// <summary>
@@ -66,5 +67,30 @@ namespace DllInterface
         CLOSED_NO_LID = 3,
         ERROR = 4,
         MOVING = 5,
+    }
+
+    /// <summary>
+    /// PIC result codes of a well (Result.resultPIC), the bits that Utils.Functions.MapErrorDdpPic reads.
+    /// </summary>
+    public enum PIC_ERR : byte
+    {
+        ADC = 1,
+        CHARGE = 2,
+        DISCHARGE = 4,
+        CHB_MODE = 16,
+        LIQ_I = 32,
+        I2C_CMD = 64,
+        MOTOR = 128,
+    }
+
+    /// <summary>
+    /// DSP result codes of a well (Result.resultDSP); NO_ERR is the code of a well without error.
+    /// </summary>
+    public enum DSP_ERR : byte
+    {
+        TIMEOUT = 8,
+        I_FAIL = 16,
+        I_MIN = 32,
+        NO_ERR = 128,
     }
 }

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using RALRIRA.Utils;
 
-using RALRIRA.Object;
 
 namespace RALRIRA
 {

@@ -223,7 +223,7 @@ namespace RALRIRA
 					}
 				}
 			}
-			if(op.Profile==Constants.Profile.basic||op.Profile==Constants.Profile.administrator)
+			if(op.Profile==Constants.Profile.user||op.Profile==Constants.Profile.administrator)
 			{
 				if(err2Occurances==MAX_ERRORS||err3Occurances>=MAX_ERRORS||err7Occurances>=MAX_ERRORS)
 				{

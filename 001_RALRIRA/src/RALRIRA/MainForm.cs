@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 
 
 using System.Runtime.Serialization.Formatters.Binary;
-using DLLCallEngine96;
 using System.Runtime.Serialization;
 using System.Threading;
 
@@ -174,6 +173,11 @@ namespace RALRIRA {
 			applicationMutex =new Mutex(true, "EASWmutex");
 			if (!MainForm.IsAlreadyRunning()) 
 			{
+				// the device emulator's window runs beside the main window
+				Thread emuThread = new Thread(new ThreadStart(ThreadEmu));
+				emuThread.SetApartmentState(ApartmentState.STA);
+				emuThread.IsBackground = true;
+				emuThread.Start();
 				if(args.Length!=1)
 					Application.Run(new MainForm(null));
 				else

@@ -99,4 +99,70 @@ namespace RALRIRA
 		{
 		}
 	}
+
+	/// <summary>
+	/// A standard cell-type code, read from section !CellTypeCode of a pulse-definition file.
+	/// </summary>
+	[Serializable()]
+	public class CellTypeCode : CellTypeCodeInterface
+	{
+		[NonSerialized()]
+		internal bool nameParsed = false;
+		public string name;
+		[NonSerialized()]
+		internal bool program1pulseParsed = false;
+		public string program1pulse;
+		[NonSerialized()]
+		internal bool program2pulseParsed = false;
+		public string program2pulse;
+		[NonSerialized()]
+		internal bool solutionNumberParsed = false;
+		public int solutionNumber;
+		[NonSerialized()]
+		internal bool resistorParsed = false;
+		public int resistor;
+		[NonSerialized()]
+		internal bool volumeParsed = false;
+		public int volume;
+		[NonSerialized()]
+		internal bool optionsParsed = false;
+		public int options;
+
+		public override string ToString() { return name; }
+
+		public bool IsCustomCtc() { return false; }
+		public string Program1Pulse { get { return program1pulse; } }
+		public string Program2Pulse { get { return program2pulse; } }
+		public int SolutionId { get { return solutionNumber; } }
+		public int Volume { get { return volume; } }
+		// standard codes have no custom number
+		public int CtcId { get { return -1; } }
+	}
+
+	/// <summary>
+	/// A cell-type code that a user puts together from pulse 1, pulse 2 and a solution; private to
+	/// its creator unless available for all.
+	/// </summary>
+	[Serializable()]
+	public class CustomizedCellTypeCode : CellTypeCodeInterface
+	{
+		public int cTCNumber;
+		public string cTCName;
+		public string cTCComment;
+		public bool cTCAvailableForAll;
+		public string cTCCreatedby;
+		public string cTCDate;
+		public Pulse1 pulse1;
+		public Pulse2 pulse2;
+		public Solution sol;
+
+		public override string ToString() { return cTCName; }
+
+		public bool IsCustomCtc() { return true; }
+		public string Program1Pulse { get { return pulse1.name; } }
+		public string Program2Pulse { get { return pulse2.name; } }
+		public int SolutionId { get { return sol.number; } }
+		public int Volume { get { return pulse2.volume; } }
+		public int CtcId { get { return cTCNumber; } }
+	}
 }

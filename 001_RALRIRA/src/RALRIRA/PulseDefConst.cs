@@ -1,4 +1,3 @@
-using info.valberix.CTCPC_Win_Mess;
 
 namespace RALRIRA
 {

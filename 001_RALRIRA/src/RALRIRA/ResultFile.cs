@@ -70,7 +70,7 @@ namespace RALRIRA
 			fileSettings		= (FileSettings) pFile.fileSettings.Clone();
 			lastModified		= DateTime.Now.ToString();
 
-			emu.Well[][] temp	= (emu.Well[][])pFile.GetWells();		// from ParameterFile
+			Well[][] temp		= (Well[][])pFile.GetWells();		// from ParameterFile
 			wells				= new ResultWell[temp.Length][];
 			for(int i=0; i<temp.Length; i++)
 			{

@@ -13,7 +13,7 @@ namespace RALRIRA
 
 		private ResultFile resultFile;
 		//delegates visualize result
-		private WellsControlResult2 wellsControlPlot;
+		private WellsControlResult wellsControlPlot;
 
 		private System.Windows.Forms.Button buttonOK;
 		private System.Windows.Forms.Label label1;
@@ -84,7 +84,7 @@ namespace RALRIRA
 
 			//delegates visualize result
 
-			wellsControlPlot = new WellsControlResult2(resultFile);
+			wellsControlPlot = new WellsControlResult(resultFile);
 			wellsControlPlot.Size = new Size(25 * Utils.Constants.columnsNumber + 50, 25 * Utils.Constants.rowsNumber + 50);
 			wellsControlPlot.Location = new Point(0, 0);
 

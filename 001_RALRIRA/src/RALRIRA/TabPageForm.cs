@@ -4,7 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.IO;
-using RALRIRA.UserLibrary;
 using RALRIRA.GuiCustom;
 using RALRIRA.Utils;
 
@@ -321,22 +320,22 @@ namespace RALRIRA
 			this.buttonApply = new System.Windows.Forms.Button();
 			this.buttonUpload = new System.Windows.Forms.Button();
 			this.buttonStart = new System.Windows.Forms.Button();
-			this.comboBoxProgramOption = new RALRIRA.UserControls.CyterixProgramOptionComboBox(this.components);
-			this.numericKvalue = new RALRIRA.UserControls.CyterixNumericUpDown();
-			this.numericT2lim = new RALRIRA.UserControls.CyterixNumericUpDown();
-			this.numericT2 = new RALRIRA.UserControls.CyterixNumericUpDown();
-			this.numericI2 = new RALRIRA.UserControls.CyterixNumericUpDown();
-			this.numericT1pause = new RALRIRA.UserControls.CyterixNumericUpDown();
-			this.numericT1max = new RALRIRA.UserControls.CyterixNumericUpDown();
-			this.numericT1 = new RALRIRA.UserControls.CyterixNumericUpDown();
-			this.textBoxSubstrateAmount = new RALRIRA.UserControls.CyterixTextBox();
-			this.textBoxSubstrate = new RALRIRA.UserControls.CyterixTextBox();
-			this.comboBoxCTC = new RALRIRA.UserControls.CyterixCellTypeComboBox(this.components);
-			this.comboBoxPC1 = new RALRIRA.UserControls.CyterixDevComboBox(this.components);
-			this.comboBoxPC2 = new RALRIRA.UserControls.CyterixDevComboBox(this.components);
-			this.comboBoxSolution = new RALRIRA.UserControls.CyterixSolutionComboBox(this.components);
-			this.textBoxCellType = new RALRIRA.UserControls.CyterixTextBox();
-			this.textBoxCellAmount = new RALRIRA.UserControls.CyterixTextBox();
+			this.comboBoxProgramOption = new UserControls.CyterixProgramOptionComboBox(this.components);
+			this.numericKvalue = new UserControls.CyterixNumericUpDown();
+			this.numericT2lim = new UserControls.CyterixNumericUpDown();
+			this.numericT2 = new UserControls.CyterixNumericUpDown();
+			this.numericI2 = new UserControls.CyterixNumericUpDown();
+			this.numericT1pause = new UserControls.CyterixNumericUpDown();
+			this.numericT1max = new UserControls.CyterixNumericUpDown();
+			this.numericT1 = new UserControls.CyterixNumericUpDown();
+			this.textBoxSubstrateAmount = new UserControls.CyterixTextBox();
+			this.textBoxSubstrate = new UserControls.CyterixTextBox();
+			this.comboBoxCTC = new UserControls.CyterixCellTypeComboBox(this.components);
+			this.comboBoxPC1 = new UserControls.CyterixDevComboBox(this.components);
+			this.comboBoxPC2 = new UserControls.CyterixDevComboBox(this.components);
+			this.comboBoxSolution = new UserControls.CyterixSolutionComboBox(this.components);
+			this.textBoxCellType = new UserControls.CyterixTextBox();
+			this.textBoxCellAmount = new UserControls.CyterixTextBox();
 			this.label2 = new System.Windows.Forms.Label();
 			this.labelAuthor = new System.Windows.Forms.Label();
 			this.label3 = new System.Windows.Forms.Label();
@@ -384,12 +383,12 @@ namespace RALRIRA
 			this.buttonUndefine = new System.Windows.Forms.Button();
 			this.controlsGroupBox = new System.Windows.Forms.GroupBox();
 			this.groupBoxPanel = new System.Windows.Forms.GroupBox();
-			this.numericMultiply = new RALRIRA.UserControls.CyterixNumericUpDown();
+			this.numericMultiply = new UserControls.CyterixNumericUpDown();
 			this.labelU2 = new System.Windows.Forms.Label();
 			this.label16 = new System.Windows.Forms.Label();
-			this.numericU1 = new RALRIRA.UserControls.CyterixNumericUpDown();
+			this.numericU1 = new UserControls.CyterixNumericUpDown();
 			this.lblQuitCopy = new System.Windows.Forms.Label();
-			this.cyterixCheckBox1 = new RALRIRA.UserControls.CyterixCheckBox();
+			this.cyterixCheckBox1 = new UserControls.CyterixCheckBox();
 			((System.ComponentModel.ISupportInitialize)(this.numericKvalue)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericT2lim)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericT2)).BeginInit();
@@ -1747,17 +1746,17 @@ namespace RALRIRA
 			
 			if( !enable )
 			{
-				this.textBoxSubstrateAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;
-				this.textBoxCellAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;
-				this.textBoxCellType.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;
-				this.textBoxSubstrate.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;
+				this.textBoxSubstrateAmount.EditableState = UserControls.ControlStates.Read_Only;
+				this.textBoxCellAmount.EditableState = UserControls.ControlStates.Read_Only;
+				this.textBoxCellType.EditableState = UserControls.ControlStates.Read_Only;
+				this.textBoxSubstrate.EditableState = UserControls.ControlStates.Read_Only;
 			}
 			else
 			{
-				this.textBoxSubstrateAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
-				this.textBoxCellAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
-				this.textBoxCellType.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
-				this.textBoxSubstrate.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
+				this.textBoxSubstrateAmount.EditableState = UserControls.ControlStates.Read_Write;
+				this.textBoxCellAmount.EditableState = UserControls.ControlStates.Read_Write;
+				this.textBoxCellType.EditableState = UserControls.ControlStates.Read_Write;
+				this.textBoxSubstrate.EditableState = UserControls.ControlStates.Read_Write;
 			}
 
 			this.comboBoxProgramOption.ReadOnly = !enable;
@@ -2569,13 +2568,13 @@ namespace RALRIRA
 			this.comboBoxPC2.SelectedIndex = 0;
 			this.numericMultiply.Value = 1;		
 			textBoxSubstrate.Text = "";
-			textBoxSubstrate.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
+			textBoxSubstrate.EditableState = UserControls.ControlStates.Read_Write;
 			textBoxSubstrateAmount.Text = "";
-			textBoxSubstrateAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
+			textBoxSubstrateAmount.EditableState = UserControls.ControlStates.Read_Write;
 			textBoxCellType.Text = "";
-			textBoxCellType.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
+			textBoxCellType.EditableState = UserControls.ControlStates.Read_Write;
 			textBoxCellAmount.Text = "";
-			textBoxCellAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Write;
+			textBoxCellAmount.EditableState = UserControls.ControlStates.Read_Write;
 			this.comboBoxProgramOption.SelectedIndex = 0;
 
 			if( parameterFile.IsDeveloperMode() )
@@ -3412,10 +3411,10 @@ namespace RALRIRA
 
 			if( !Editable )			
 			{
-				this.textBoxSubstrateAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;
-				this.textBoxCellAmount.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;
-				this.textBoxCellType.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;
-				this.textBoxSubstrate.EditableState = RALRIRA.UserControls.ControlStates.Read_Only;					  
+				this.textBoxSubstrateAmount.EditableState = UserControls.ControlStates.Read_Only;
+				this.textBoxCellAmount.EditableState = UserControls.ControlStates.Read_Only;
+				this.textBoxCellType.EditableState = UserControls.ControlStates.Read_Only;
+				this.textBoxSubstrate.EditableState = UserControls.ControlStates.Read_Only;					  
 			}
 
 			// If some selected wells are defined and others are not, every field is marked as

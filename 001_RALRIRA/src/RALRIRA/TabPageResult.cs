@@ -6,7 +6,6 @@ namespace RALRIRA
 	using System.Windows.Forms;
 	using System.IO;
 	using RALRIRA.Utils;
-	using UserLibrary;
 	using CustomToolbar;
 
 	

@@ -4,8 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using RALRIRA.Utils;
-using CyterixUILibrary;
-using CustomControlsLibrary;
 
 namespace RALRIRA
 {
@@ -55,7 +53,7 @@ namespace RALRIRA
 		private ToolTip toolTip;
 		
 
-		private WellsControlResult2 wellsControlResult;
+		private WellsControlResult wellsControlResult;
 		private Stream stream;
 		private WellsControlResultEventDelegate wellControlResultDelegate;
 		private string fileName;
@@ -635,7 +633,7 @@ namespace RALRIRA
 		private void addWellsControl()
 		{
 			this.SuspendLayout();
-			wellsControlResult = new WellsControlResult2(resultFile);
+			wellsControlResult = new WellsControlResult(resultFile);
 			// The wells grid gets 25 pixels per well in each direction, plus 50 pixels of width
 			// and 40 of height for headers and margins.
 			wellsControlResult.Size = new System.Drawing.Size(25 * Constants.columnsNumber + 50, 
@@ -657,7 +655,7 @@ namespace RALRIRA
 		}
 
 		//sets delegate which gets called when the user clicks on labels on wells control
-		public void SetWellsControlDelegate(WellsControlResult2 wellsControlResult)
+		public void SetWellsControlDelegate(WellsControlResult wellsControlResult)
 		{
 			this.wellControlResultDelegate = new WellsControlResultEventDelegate(ReceivedWellsControlEvent);
 			wellsControlResult.delegates += wellControlResultDelegate;

@@ -299,7 +299,9 @@ namespace emu
 
             CALLABEX_DEVICE m_dev = (CALLABEX_DEVICE)Marshal.PtrToStructure(m_device, typeof(CALLABEX_DEVICE));
             string m_name = Marshal.PtrToStringAnsi(m_file);
-            
+            foreach (Device d in dForm.devicesList)
+                if (m_dev.name == d.devname)
+                    workDevice = d;
 
 
             Thread t = new Thread(new ThreadStart(Work));
@@ -330,7 +332,9 @@ namespace emu
         {
             IntPtr m_device = new IntPtr(device);
             CALLABEX_DEVICE m_dev = (CALLABEX_DEVICE)Marshal.PtrToStructure(m_device, typeof(CALLABEX_DEVICE));
-
+            foreach (Device d in dForm.devicesList)
+                if (m_dev.name == d.devname)
+                    workDevice = d;
 
             Thread t = new Thread(new ThreadStart(Work));
             t.Start();
@@ -348,9 +352,10 @@ namespace emu
         }
 
         private static TimeSpan waitTime = new TimeSpan(0, 0, 1);
+        // the device that started the upload
+        private Device workDevice;
         /// <summary>
-        /// Sends progress 0 to 99 with one-second gaps. It always reports through the first device
-        /// in the list, whatever device started the upload, so the list must not be empty.
+        /// Sends progress 0 to 99 with one-second gaps, through the device that started the upload.
         /// </summary>
         void Work()
         {
@@ -358,7 +363,7 @@ namespace emu
             //emulate working progress
             for (int i = 0; i < 100; i++)
             {
-                PROGRESS_CALLBACK((Device) dForm.devicesList[0], i, "processing value" + i + ".");
+                PROGRESS_CALLBACK(workDevice, i, "processing value" + i + ".");
                 Thread.Sleep(waitTime);
             }
 
@@ -752,8 +757,8 @@ namespace emu
                         m_res.vtParameterValid = false;
                     }
 
-                    m_res.resultDSP = 128;
-                    m_res.resultPIC = 11;
+                    m_res.resultDSP = d.plate.well[col][row].dspResult;
+                    m_res.resultPIC = d.plate.well[col][row].picResult;
 
                     ret = true;
                 }
@@ -1039,8 +1044,8 @@ namespace emu
 
 
             m_res.well = well;
-            m_res.resultDSP = 128;
-            m_res.resultPIC = 11;
+            m_res.resultDSP = devF.plate.well[column][row].dspResult;
+            m_res.resultPIC = devF.plate.well[column][row].picResult;
 
 
             void* pT, pM, pM2, pT2;

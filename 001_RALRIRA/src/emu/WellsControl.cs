@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using emu;
-using info.valberix.CTCPC_Win_Mess;
 
 
 

@@ -145,10 +145,9 @@ namespace RALRIRA.GuiForms
 
 		private void buttonYes_Click(object sender, System.EventArgs e)
 		{
-			UploadSoftwareForm3 f=processUploadSoftware.StartSoftwareUpload();
-            // Modal with this form as owner: this form stays open behind it, and the handler
-            // returns only when the upload form closes.
-            f.ShowDialog(this);			 
+			// Modal with this form as owner: this form stays open behind it, and the handler
+			// returns only when the next step closes.
+			processUploadSoftware.CreateUploadForm2().ShowDialog(this);
 		}
 	}
 }

@@ -2,10 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Diagnostics;
-using UserLibrary;
 using RALRIRA.Utils;
-using RALRIRA.GUI;
-using RALRIRA.DataBase;
 
 namespace RALRIRA.Processes
 {

@@ -530,7 +530,7 @@ namespace RALRIRA.Processes
             }
 
             this.experimentResultFile = new ResultFile(this.uploadedResultFile, 
-                this.experimentFileName, mainForm.telbezoPc);
+                this.experimentFileName, mainForm.ctcPc);
 
             // Kirjaa experiment alkaneeksi
             this.experimentResultFile.eEvents.Add(new ExperimentEvents("Experiment started"));

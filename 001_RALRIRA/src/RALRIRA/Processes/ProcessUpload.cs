@@ -1,7 +1,6 @@
 using System;
 using RALRIRA.GuiForms;
 using RALRIRA.Utils;
-using RALRIRA.Parser;
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;

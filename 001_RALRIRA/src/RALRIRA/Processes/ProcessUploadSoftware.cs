@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using DllInterface;
 using RALRIRA.Utils;
 using RALRIRA.Processes;
-using RALRIRA.Exceptions;
 using RALRIRA.GuiForms;
 
 namespace RALRIRA.Processes

@@ -6,7 +6,7 @@ namespace RALRIRA.Utils
 	public class Constants
 	{
 
-    public static readonly bool versionDisabledDevAndLogs = true;
+    public static readonly bool versionDisabledDevAndLogs = false;
     public static readonly int ralriraVersionMajor = 2;
     public static readonly int ralriraVersionMinor = 16;
 

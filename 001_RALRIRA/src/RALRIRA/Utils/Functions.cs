@@ -233,9 +233,7 @@ namespace RALRIRA.Utils
             // obtain the operator profile
             foreach (OperatorProfile opProfile in profiles)
             {
-                // For Developers(also for DEBUG version)
-                if ((opProfile.Profile == Constants.Profile.developer || opProfile.Profile == Constants.Profile.superDeveloper)
-                    && (opProfile.Login.Equals(login)))
+                if (opProfile.Login.Equals(login))
                 {
                     return opProfile.IsLocked();
                 }
