@@ -3,7 +3,6 @@ using System.Drawing;
 using System.ComponentModel;
 using System.IO;
 using System.Security.Cryptography;
-using System.Text;
 using System.Windows.Forms;
 
 using RALRIRA.Utils;
@@ -48,20 +47,7 @@ namespace RALRIRA
 		/// </summary>
 		private static void EncryptFile(string source, string target)
 		{
-			string pulseDefPassword = Constants.pulseDefPassword;
-			if (pulseDefPassword.Length > 8)
-				pulseDefPassword = pulseDefPassword.Substring(0, 8);
-			else
-				if (pulseDefPassword.Length < 8)
-			{
-				int addChars = 8 - pulseDefPassword.Length;
-				for (int i = 0; i < addChars; i++)
-					pulseDefPassword += i;
-			}
-
-			UnicodeEncoding UE = new UnicodeEncoding();
-			byte[] key = UE.GetBytes(pulseDefPassword);
-
+			byte[] key = PulseDefParser.Key();
 			RijndaelManaged RM = new RijndaelManaged();
 			RM.Padding = PaddingMode.Zeros;
 

@@ -37,19 +37,7 @@ namespace RALRIRA
 			{
                 Stream fs = File.Open(textfile, FileMode.Open, FileAccess.Read, FileShare.None);
 
-                string pulseDefPassword = Utils.Constants.pulseDefPassword;
-                if (pulseDefPassword.Length > 8)
-                    pulseDefPassword = pulseDefPassword.Substring(0, 8);
-                else
-                    if (pulseDefPassword.Length < 8)
-                {
-                    int addChars = 8 - pulseDefPassword.Length;
-                    for (int i = 0; i < addChars; i++)
-                        pulseDefPassword += i;
-                }
-
-                UnicodeEncoding UE = new UnicodeEncoding();
-                byte[] key = UE.GetBytes(pulseDefPassword);
+                byte[] key = Key();
 
                 RijndaelManaged RM = new RijndaelManaged();
                 RM.Padding = PaddingMode.Zeros;
@@ -133,6 +121,24 @@ namespace RALRIRA
 
         return programPulseDef;
 	}
+
+    ///<summary>The key (and IV) of pulse definition files, from Constants.pulseDefPassword.</summary>
+    internal static byte[] Key()
+    {
+        string pulseDefPassword = Utils.Constants.pulseDefPassword;
+        if (pulseDefPassword.Length > 8)
+            pulseDefPassword = pulseDefPassword.Substring(0, 8);
+        else
+            if (pulseDefPassword.Length < 8)
+        {
+            int addChars = 8 - pulseDefPassword.Length;
+            for (int i = 0; i < addChars; i++)
+                pulseDefPassword += i;
+        }
+
+        UnicodeEncoding UE = new UnicodeEncoding();
+        return UE.GetBytes(pulseDefPassword);
+    }
 
     ///<summary> Parses headers </summary>
     private bool ParseHeader(ref string buf, ref int index, ref int arguments, ref string header)

@@ -22,13 +22,21 @@ namespace RALRIRA.GuiForms
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
-		public UploadPulseTableForm()
+		public UploadPulseTableForm() : this("Uploading pulse table")
+		{
+		}
+
+		/// <summary>
+		/// The same window for another upload, under its own title.
+		/// </summary>
+		protected UploadPulseTableForm(string title)
 		{
 			//
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
 			this.BackColor = RALRIRAColors.bgColorPaleBlue;
+			this.Text = label1.Text = title;
 		}
 
 		/// <summary>
@@ -73,7 +81,6 @@ namespace RALRIRA.GuiForms
 			this.label1.Name = "label1";
 			this.label1.Size = new System.Drawing.Size(200, 24);
 			this.label1.TabIndex = 0;
-			this.label1.Text = "Uploading pulse table";
 			this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
 			// labelMessage
@@ -101,7 +108,6 @@ namespace RALRIRA.GuiForms
 			this.Controls.Add(this.label1);
 			this.Name = "UploadPulseTableForm";
 			this.ShowInTaskbar = false;
-			this.Text = "Uploading pulse table";
 			this.ResumeLayout(false);
 
 		}

@@ -14,10 +14,10 @@ namespace RALRIRA.GuiForms
 	public class UploadSoftwareForm1 : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label labelMessage;
+		protected System.Windows.Forms.Label labelMessage;
 		private System.Windows.Forms.Button buttonYes;
 		private System.Windows.Forms.Button buttonNo;
-		private RALRIRA.Processes.ProcessUploadSoftware processUploadSoftware;
+		protected RALRIRA.Processes.ProcessUploadSoftware processUploadSoftware;
 
 	    /// <summary>
 		/// Required designer variable.
@@ -143,7 +143,7 @@ namespace RALRIRA.GuiForms
 			processUploadSoftware.CompatibilityFailed("The software is incompatible with the connected devices, therefore you will be logged out!");
 		}
 
-		private void buttonYes_Click(object sender, System.EventArgs e)
+		protected virtual void buttonYes_Click(object sender, System.EventArgs e)
 		{
 			// Modal with this form as owner: this form stays open behind it, and the handler
 			// returns only when the next step closes.

@@ -1,132 +1,19 @@
-using System;
-using System.Drawing;
-using System.ComponentModel;
-using System.Windows.Forms;
-
-using RALRIRA.Utils;
-using RALRIRA.Processes;
-
 namespace RALRIRA.GuiForms
 {
 	/// <summary>
 	/// Middle step of the software update: asks the user to leave the devices alone while the
-	/// update runs. Yes starts the upload as UploadSoftwareForm1's Yes does; No ends it the same way.
+	/// update runs. Yes starts the upload; No ends it as UploadSoftwareForm1's No does.
 	/// </summary>
-	public class UploadSoftwareForm2 : System.Windows.Forms.Form
+	public class UploadSoftwareForm2 : UploadSoftwareForm1
 	{
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label labelMessage;
-		private System.Windows.Forms.Button buttonYes;
-		private System.Windows.Forms.Button buttonNo;
-		private RALRIRA.Processes.ProcessUploadSoftware processUploadSoftware;
-
-		/// <summary>
-		/// Required designer variable.
-		/// </summary>
-		private System.ComponentModel.Container components = null;
-
-		public UploadSoftwareForm2(RALRIRA.Processes.ProcessUploadSoftware uploadSoft)
+		public UploadSoftwareForm2(RALRIRA.Processes.ProcessUploadSoftware uploadSoft) : base(uploadSoft)
 		{
-			//
-			// Required for Windows Form Designer support
-			//
-			InitializeComponent();
-			this.BackColor = RALRIRAColors.bgColorPaleBlue;
-			this.buttonNo.BackColor = RALRIRAColors.buttonColor;
-			this.buttonYes.BackColor = RALRIRAColors.buttonColor;
-			this.processUploadSoftware = uploadSoft;
-		}
-
-		/// <summary>
-		/// Clean up any resources being used.
-		/// </summary>
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if(components != null)
-				{
-					components.Dispose();
-				}
-			}
-			base.Dispose( disposing );
-		}
-
-		#region Windows Form Designer generated code
-		/// <summary>
-		/// Required method for Designer support - do not modify 
-		/// the contents of this method with the code editor.
-		/// </summary>
-		private void InitializeComponent()
-		{
-			this.label1 = new System.Windows.Forms.Label();
-			this.labelMessage = new System.Windows.Forms.Label();
-			this.buttonYes = new System.Windows.Forms.Button();
-			this.buttonNo = new System.Windows.Forms.Button();
-			this.SuspendLayout();
-			// 
-			// label1
-			// 
-			this.label1.Location = new System.Drawing.Point(152, 24);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(104, 16);
-			this.label1.TabIndex = 0;
-			this.label1.Text = "Uploading software";
-			// 
-			// labelMessage
-			// 
-			this.labelMessage.Location = new System.Drawing.Point(56, 80);
-			this.labelMessage.Name = "labelMessage";
-			this.labelMessage.Size = new System.Drawing.Size(320, 136);
-			this.labelMessage.TabIndex = 1;
 			this.labelMessage.Text = "During the update the device and the shuttle must be left alone: do not switch them off, disconnect them or use them until the update has finished. Do you agree to leave them alone and start the update?";
-			this.labelMessage.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-			// 
-			// buttonYes
-			// 
-			this.buttonYes.Location = new System.Drawing.Point(88, 256);
-			this.buttonYes.Name = "buttonYes";
-			this.buttonYes.TabIndex = 2;
-			this.buttonYes.Text = "Yes";
-			this.buttonYes.Click += new System.EventHandler(this.buttonYes_Click);
-			// 
-			// buttonNo
-			// 
-			this.buttonNo.Location = new System.Drawing.Point(248, 256);
-			this.buttonNo.Name = "buttonNo";
-			this.buttonNo.TabIndex = 3;
-			this.buttonNo.Text = "No";
-			this.buttonNo.Click += new System.EventHandler(this.buttonNo_Click);
-			// 
-			// UploadSoftwareForm2
-			// 
-			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
-			this.ClientSize = new System.Drawing.Size(440, 317);
-			this.ControlBox = false;
-			this.Controls.Add(this.buttonNo);
-			this.Controls.Add(this.buttonYes);
-			this.Controls.Add(this.labelMessage);
-			this.Controls.Add(this.label1);
-			this.MaximizeBox = false;
-			this.MinimizeBox = false;
-			this.Name = "UploadSoftwareForm2";
-			this.ShowInTaskbar = false;
-			this.Text = "Uploading software";
-			this.ResumeLayout(false);
-
-		}
-		#endregion
-
-		private void buttonNo_Click(object sender, System.EventArgs e)
-		{
-			Close();
-			processUploadSoftware.CompatibilityFailed("The software is incompatible with the connected devices, therefore you will be logged out!");
 		}
 
-		private void buttonYes_Click(object sender, System.EventArgs e)
+		protected override void buttonYes_Click(object sender, System.EventArgs e)
 		{
-			UploadSoftwareForm3 f=processUploadSoftware.StartSoftwareUpload();
-			f.ShowDialog(this);
+			processUploadSoftware.StartSoftwareUpload().ShowDialog(this);
 		}
 	}
 }
