@@ -21,9 +21,9 @@ namespace RALRIRA {
 	public partial class MainForm : System.Windows.Forms.Form, DllCaller {
 		public const int WM_COPYDATA = 74;
 		private const int SMTO_BLOCK = 1;
-		private const int MSG_RECONNECTING_SHOW = 1025;
+		private const int MSG_RECONNECTING_SHOW = 1042;
 		private const int MSG_RECONNECTING_HIDE = 1026;
-		private const int MSG_UPLOADING_SHOW = 1027;
+		private const int MSG_UPLOADING_SHOW = 1043;
 		private const int MSG_ADD_TABPAGE = 1028;
 		private const int MSG_DEVICE_CONNECTION_STATUS_CHANGED = 1029;
 		private const int MSG_RESP_AVAILABLE_DEVICES = 1030;
@@ -173,15 +173,17 @@ namespace RALRIRA {
 			applicationMutex =new Mutex(true, "EASWmutex");
 			if (!MainForm.IsAlreadyRunning()) 
 			{
+				MainForm mainForm;
+				if(args.Length!=1)
+					mainForm = new MainForm(null);
+				else
+					mainForm = new MainForm(args[0]);
 				// the device emulator's window runs beside the main window
 				Thread emuThread = new Thread(new ThreadStart(ThreadEmu));
 				emuThread.SetApartmentState(ApartmentState.STA);
 				emuThread.IsBackground = true;
 				emuThread.Start();
-				if(args.Length!=1)
-					Application.Run(new MainForm(null));
-				else
-					Application.Run(new MainForm(args[0]));
+				Application.Run(mainForm);
 			}
 			else
 			{
@@ -214,7 +216,8 @@ namespace RALRIRA {
 		static void ThreadEmu()
 		{
 			DevForm frm =new DevForm();
-			frm.ShowDialog();
+			// Not modal: under Mono a modal window disables the windows of every thread.
+			Application.Run(frm);
 		}
        
 

@@ -60,9 +60,10 @@ namespace RALRIRA.Utils
 		public enum RALRIRAMessage : int
 		{
 			WM_USER                                   = 0x0400,
-			WM_RECONNECTING_SHOW_MSG			  		      = WM_USER + 1,
+			// WM_USER + 1 and WM_USER + 3 are Mono's own messages (mouse enter, asynchronous calls)
+			WM_RECONNECTING_SHOW_MSG			  		      = WM_USER + 18,
 			WM_RECONNECTING_HIDE_MSG					        = WM_USER + 2,
-			WM_UPLOADING_SHOW_MSG			  					    = WM_USER + 3,
+			WM_UPLOADING_SHOW_MSG			  					    = WM_USER + 19,
 			WM_ADD_TABPAGE					  							  = WM_USER + 4,
 			WM_RECONNECT						  	  				  = WM_USER + 5,
       WM_RECEIVED_RESP_AVAILABLE_DEVICES   			= WM_USER + 6,
