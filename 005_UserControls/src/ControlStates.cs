@@ -20,7 +20,7 @@ namespace UserControls
 		IGNORE = WVMValueDiffers,
 		UNASSIGNED = WVMNotApplicable,
 		AMBIGOUS = WVMWellNotSelected,
-		WITHOUT_DEFAUL_VALUE_AND_READ_ONLY = WVMNotApplicable,
+		WITHOUT_DEFAUL_VALUE_AND_READ_ONLY = WVMOneValue,
 		DEFAUL_VALUE_AND_READ_ONLY = WVMOneValue
 	}
 
