@@ -71,6 +71,16 @@ namespace DorbeLio
 		}
 		#endregion
 
+		/// <summary>
+		/// Mono's TabControl reads its selected page on Enter, which fails when the selected page
+		/// was the last one and has just been removed while the control has the focus.
+		/// </summary>
+		protected override void OnEnter(EventArgs e)
+		{
+			if (this.SelectedIndex < this.TabCount)
+				base.OnEnter(e);
+		}
+
 		#region Custom Rendering
 
 		protected override void OnPaint(PaintEventArgs e)

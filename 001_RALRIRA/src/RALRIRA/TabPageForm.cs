@@ -83,6 +83,7 @@ namespace RALRIRA
 		private Label labelInfoDifferentSettings;
 		private Label labelFileType;
 		private Button buttonCreateParametFile;
+		private Button buttonSoundSettings;
 		private Button buttonCompleteTemplatePFile;
 		private Label label1;
 		private Label label12;
@@ -374,6 +375,7 @@ namespace RALRIRA
 			this.labelInfoDifferentSettings = new System.Windows.Forms.Label();
 			this.labelFileType = new System.Windows.Forms.Label();
 			this.buttonCreateParametFile = new System.Windows.Forms.Button();
+			this.buttonSoundSettings = new System.Windows.Forms.Button();
 			this.buttonCompleteTemplatePFile = new System.Windows.Forms.Button();
 			this.label1 = new System.Windows.Forms.Label();
 			this.label12 = new System.Windows.Forms.Label();
@@ -961,6 +963,15 @@ namespace RALRIRA
 			this.labelFileType.Size = new System.Drawing.Size(352, 23);
 			this.labelFileType.TabIndex = 61;
 			// 
+			// buttonSoundSettings
+			// 
+			this.buttonSoundSettings.Location = new System.Drawing.Point(715, 448);
+			this.buttonSoundSettings.Name = "buttonSoundSettings";
+			this.buttonSoundSettings.Size = new System.Drawing.Size(104, 25);
+			this.buttonSoundSettings.TabIndex = 4;
+			this.buttonSoundSettings.Text = "Sound settings";
+			this.buttonSoundSettings.Click += new System.EventHandler(this.buttonSoundSettings_Click);
+			// 
 			// buttonCreateParametFile
 			// 
 			this.buttonCreateParametFile.Location = new System.Drawing.Point(656, 72);
@@ -1178,6 +1189,7 @@ namespace RALRIRA
 			this.Controls.Add(this.buttonCreateParametFile);
 			this.Controls.Add(this.docuementDescription);
 			this.Controls.Add(this.checkBoxValueTransfer);
+			this.Controls.Add(this.buttonSoundSettings);
 			this.Controls.Add(this.labelWellError);
 			this.Controls.Add(this.groupBox2);
 			this.Controls.Add(this.buttonUndefine);
