@@ -10,7 +10,7 @@ public class PulseDefinitionTests
     static string Data(string name) { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", name); }
 
     // Encrypts a plain-text file with the developer's Encrypt file dialog and parses the result.
-    static ProgramPulseDef EncryptAndImport(string plainText)
+    public static ProgramPulseDef EncryptAndImport(string plainText)
     {
         string pd = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pd");
         EncryptFilePulseDef form = new EncryptFilePulseDef();
@@ -66,7 +66,7 @@ public class PulseDefinitionTests
         Assert.Equal("B22", code.Program2Pulse);
         Assert.Equal(2, code.SolutionId);
 
-        Assert.Equal(1, Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "dev1"), "listBoxCellTypeCodes").Items.Count);
-        Assert.Equal(0, Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "admin"), "listBoxCellTypeCodes").Items.Count);
+        Assert.Single(Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "dev1"), "listBoxCellTypeCodes").Items);
+        Assert.Empty(Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "admin"), "listBoxCellTypeCodes").Items);
     }
 }

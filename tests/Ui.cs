@@ -27,10 +27,32 @@ static class Ui
 
     public static void Call(object o, string handler)
     {
-        o.GetType().GetMethod(handler, Any).Invoke(o, new object[] { null, EventArgs.Empty });
+        Invoke(o, handler, null, EventArgs.Empty);
     }
 
-    // Runs action; each modal message box it opens is closed, and the texts shown are returned.
+    public static object Invoke(object o, string method, params object[] args)
+    {
+        Type[] types = Array.ConvertAll(args, a => a == null ? typeof(object) : a.GetType());
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            MethodInfo m = t.GetMethod(method, Any | BindingFlags.DeclaredOnly, null, types, null);
+            if (m != null) return m.Invoke(o, args);
+        }
+        throw new MissingMethodException(o.GetType().Name, method);
+    }
+
+    // The main window as it stands after op logged in, with the sample pulse definitions.
+    public static RALRIRA.MainForm LoggedIn(RALRIRA.OperatorProfile op)
+    {
+        RALRIRA.MainForm main = new RALRIRA.MainForm(null);
+        typeof(RALRIRA.MainForm).GetField("loggedIn", Any).SetValue(main, op);
+        main.ctcPc = new RALRIRA.CtcPc();
+        main.ctcPc.UpdateProgramPulseDef(PulseDefinitionTests.EncryptAndImport("pulsedef.txt"));
+        return main;
+    }
+
+    // Runs action; each modal window it opens is closed, and the texts of its message boxes
+    // (the caption of any other window) are returned.
     public static List<string> Messages(Action action)
     {
         List<string> texts = new List<string>();
@@ -40,8 +62,8 @@ static class Ui
             while (!Volatile.Read(ref done))
             {
                 foreach (Form f in new List<Form>(OpenForms()))
-                    if (f.Modal && f.IsHandleCreated && f is RALRIRA.MessageBoxes.MessageBoxOK)
-                        f.Invoke(new MethodInvoker(() => { lock (texts) texts.Add(f.Controls[1].Text); f.Close(); }));
+                    if (f.Modal && f.IsHandleCreated)
+                        f.Invoke(new MethodInvoker(() => { lock (texts) texts.Add(f is RALRIRA.MessageBoxes.MessageBoxOK ? f.Controls[1].Text : f.Text); f.Close(); }));
                 Thread.Sleep(50);
             }
         });
