@@ -548,6 +548,7 @@ namespace RALRIRA {
 			if(!acceptedDevice.htn_serial.Equals(device.htn_serial))
 				return;
 			acceptedDeviceStatus = new DllInterface.DeviceStatus(status);
+			statusBarRetainer.Text = "Retainer " + acceptedDeviceStatus.retainer;
 			
 			LogDebug("GuiMain - new status: "+acceptedDeviceStatus.htn + " retainer "+acceptedDeviceStatus.retainer+ " Strips "+acceptedDeviceStatus.strips);
 			LogDebug("GuiMain -current state: "+mainState);

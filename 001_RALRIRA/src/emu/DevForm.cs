@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using DllInterface;
 
@@ -465,8 +466,18 @@ namespace emu
 			}
 		}
 
+		// Mono's modal windows disable the windows of every thread. The device is a machine of
+		// its own, so its window is enabled again unless one of its own dialogs is open.
+		private static readonly Type xplatUI = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+		private static readonly MethodInfo enableWindow = xplatUI == null ? null : xplatUI.GetMethod("EnableWindow", BindingFlags.NonPublic | BindingFlags.Static);
+
 		private void timer1_Tick(object sender, System.EventArgs e)
 		{
+			if (enableWindow != null && !Enabled && OwnedForms.Length == 0)
+			{
+				enableWindow.Invoke(null, new object[] { Handle, true });
+				Enabled = true;
+			}
 			Device d = Settings.currentDevice;
 			if (d == null)
 				return;
