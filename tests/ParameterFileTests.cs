@@ -9,13 +9,6 @@ using Xunit;
 
 public class ParameterFileTests
 {
-    static OperatorProfile Operator(string login, Constants.Profile profile)
-    {
-        Sett settings = new Sett();
-        new SettingsForm(settings, login, Constants.SettingMode.modeInit);
-        return new OperatorProfile(login, Functions.CalculateMD5("secret12"), profile, settings);
-    }
-
     static string TempFile(string extension) { return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension); }
 
     static LabelWell Select(TabPageForm tab, int column, int row)
@@ -62,7 +55,7 @@ public class ParameterFileTests
     [Fact]
     public void AUserParameterFileReadsBackItsWells()
     {
-        MainForm main = Ui.LoggedIn(Operator("admin", Constants.Profile.administrator));
+        MainForm main = Ui.LoggedIn(Ui.Operator("admin", Constants.Profile.administrator));
         string path = TempFile(".up");
         TabPageForm tab = new TabPageForm(main, File.Open(path, FileMode.Create, FileAccess.ReadWrite), path, false);
         Define(tab, 0, 0, "Cells A", "HeLa");
@@ -81,7 +74,7 @@ public class ParameterFileTests
     [Fact]
     public void ADeveloperParameterFileReadsBackItsWellsAndPulses()
     {
-        MainForm main = Ui.LoggedIn(Operator("dev1", Constants.Profile.developer));
+        MainForm main = Ui.LoggedIn(Ui.Operator("dev1", Constants.Profile.developer));
         string path = TempFile(".dp");
         TabPageForm tab = new TabPageForm(main, File.Open(path, FileMode.Create, FileAccess.ReadWrite), path, true);
         Define(tab, 3, 2, "Cells A", "HeLa");
@@ -99,7 +92,7 @@ public class ParameterFileTests
     [Fact]
     public void ACompletedTemplateBecomesAParameterFileWithItsWells()
     {
-        OperatorProfile dev = Operator("dev1", Constants.Profile.developer);
+        OperatorProfile dev = Ui.Operator("dev1", Constants.Profile.developer);
         MainForm main = Ui.LoggedIn(dev);
         string template = TempFile(".tp");
         TabPageForm tab = new TabPageForm(main, File.Open(template, FileMode.Create, FileAccess.ReadWrite), template);
@@ -126,7 +119,7 @@ public class ParameterFileTests
     [Fact]
     public void AWellWithoutProgramIsNotDefined()
     {
-        MainForm main = Ui.LoggedIn(Operator("admin", Constants.Profile.administrator));
+        MainForm main = Ui.LoggedIn(Ui.Operator("admin", Constants.Profile.administrator));
         string path = TempFile(".up");
         TabPageForm tab = new TabPageForm(main, File.Open(path, FileMode.Create, FileAccess.ReadWrite), path, false);
         LabelWell well = Select(tab, 4, 4);

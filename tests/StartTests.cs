@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Threading;
+using System.Windows.Forms;
 using RALRIRA;
 using RALRIRA.Utils;
 using Xunit;
@@ -33,6 +34,33 @@ public class StartTests
         Assert.NotNull(mainForm.acceptedDevice);
         Assert.Equal("on", mainForm.acceptedDevice.name);
         Assert.Equal("22222222", mainForm.connectedHtnSerial);
+    }
+
+    [Fact]
+    public void TheAcceptedDevicesStatusFollowsTheEmulator()
+    {
+        emu.DevForm emulator = new emu.DevForm();
+        emulator.devicesList.Clear();
+        emu.Device device = Device("on", "33333333", true);
+        emulator.devicesList.Add(device);
+        OperatorProfile admin = Ui.Operator("admin", Constants.Profile.administrator);
+        MainForm mainForm = Ui.LoggedIn(admin);
+        Ui.Messages(() => Ui.Invoke(mainForm, "OperatorLoggedIn", admin));
+        DllLayer.GetAvailableDevices(mainForm);
+        for (int i = 0; i < 50 && mainForm.acceptedDeviceStatus == null; i++)
+            Thread.Sleep(100);
+        Assert.Equal(DllInterface.MWA_STATUS.CLOSED, mainForm.acceptedDeviceStatus.retainer);
+
+        device.mwaStatus = DllInterface.MWA_STATUS.OPEN;
+        device.htnStatus = DllInterface.HTN_STATUS.DEFINED;
+        Ui.Get<emu.DataExport>(emulator, "dataExport").STATUS_CALLBACK(device);
+        for (int i = 0; i < 50 && (mainForm.acceptedDeviceStatus == null || mainForm.acceptedDeviceStatus.retainer != DllInterface.MWA_STATUS.OPEN); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(100);
+        }
+        Assert.Equal(DllInterface.MWA_STATUS.OPEN, mainForm.acceptedDeviceStatus.retainer);
+        Assert.Equal(DllInterface.HTN_STATUS.DEFINED, mainForm.acceptedDeviceStatus.htn);
     }
 
     [Fact]

@@ -41,6 +41,14 @@ static class Ui
         throw new MissingMethodException(o.GetType().Name, method);
     }
 
+    // An account as Profiles management makes it: initial settings and the password secret12.
+    public static RALRIRA.OperatorProfile Operator(string login, RALRIRA.Utils.Constants.Profile profile)
+    {
+        RALRIRA.Sett settings = new RALRIRA.Sett();
+        new RALRIRA.SettingsForm(settings, login, RALRIRA.Utils.Constants.SettingMode.modeInit);
+        return new RALRIRA.OperatorProfile(login, RALRIRA.Utils.Functions.CalculateMD5("secret12"), profile, settings);
+    }
+
     // The main window as it stands after op logged in, with the sample pulse definitions.
     public static RALRIRA.MainForm LoggedIn(RALRIRA.OperatorProfile op)
     {
