@@ -173,17 +173,11 @@ namespace RALRIRA {
 			applicationMutex =new Mutex(true, "EASWmutex");
 			if (!MainForm.IsAlreadyRunning()) 
 			{
-				MainForm mainForm;
+				ThreadEmu();
 				if(args.Length!=1)
-					mainForm = new MainForm(null);
+					Application.Run(new MainForm(null));
 				else
-					mainForm = new MainForm(args[0]);
-				// the device emulator's window runs beside the main window
-				Thread emuThread = new Thread(new ThreadStart(ThreadEmu));
-				emuThread.SetApartmentState(ApartmentState.STA);
-				emuThread.IsBackground = true;
-				emuThread.Start();
-				Application.Run(mainForm);
+					Application.Run(new MainForm(args[0]));
 			}
 			else
 			{
@@ -216,8 +210,9 @@ namespace RALRIRA {
 		static void ThreadEmu()
 		{
 			DevForm frm =new DevForm();
-			// Not modal: under Mono a modal window disables the windows of every thread.
-			Application.Run(frm);
+			// The device emulator's window opens beside the main window, on its thread: under Mono,
+			// windows drawn on two threads crash its drawing library.
+			frm.Show();
 		}
        
 
@@ -2330,6 +2325,12 @@ namespace RALRIRA {
 
 		public void addResultEvent(string msg)
 		{
+			// The DLL's answers call this on their own threads; the result tab belongs to the window's.
+			if(InvokeRequired)
+			{
+				BeginInvoke(new Action<string>(addResultEvent), msg);
+				return;
+			}
 			foreach(AbstractTabPage resultTab in tabControlFiles.TabPages)
 			{
 				if (!resultTab.IsParameterFile())

@@ -30,7 +30,7 @@ namespace emu
 		private System.Windows.Forms.Timer timerRun;
 		private System.ComponentModel.IContainer components;
 
-		public ArrayList devicesList;
+		public ArrayList devicesList = new ArrayList();
 		public MWA_STATUS previousMwaStatus;
 		public bool timer1Start = false;
 
@@ -50,9 +50,7 @@ namespace emu
 			InitializeComponent();
 			// Retrieve* show a message box for a missing file, which is the normal first start.
 			if (File.Exists(Application.StartupPath + "//devices.cfg"))
-				devicesList = Functions.RetrieveDevices();
-			if (devicesList == null)
-				devicesList = new ArrayList();
+				devicesList = Functions.RetrieveDevices() ?? devicesList;
 			if (File.Exists(Application.StartupPath + "//settings.set"))
 				settings = Functions.RetrieveSettings();
 			if (settings == null)
