@@ -17,6 +17,23 @@ public class PaintedControlsTests
         Assert.Equal(Color.Blue, tabs.BackColor);
     }
 
+    [Fact]
+    public void DorbeLioShowsThePageThatTakesTheRemovedSelectedPagesPlace()
+    {
+        Form form = new Form();
+        DorbeLio.DorbeLio tabs = new DorbeLio.DorbeLio();
+        form.Controls.Add(tabs);
+        TabPage first = new TabPage("first"), second = new TabPage("second");
+        tabs.TabPages.Add(first);
+        tabs.TabPages.Add(second);
+        form.Show();
+        tabs.SelectedTab = first;
+        tabs.TabPages.Remove(first);
+        Assert.Same(second, tabs.SelectedTab);
+        Assert.True(second.Visible);
+        form.Close();
+    }
+
     class Toolbar : CustomToolbar.CustomToolbar
     {
         public void PressAndRelease(int downX, int upX)

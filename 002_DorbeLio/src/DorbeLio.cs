@@ -81,6 +81,17 @@ namespace DorbeLio
 				base.OnEnter(e);
 		}
 
+		/// <summary>
+		/// When the selected page is removed and another takes its index, Mono keeps the index and
+		/// leaves that page hidden.
+		/// </summary>
+		protected override void OnControlRemoved(ControlEventArgs e)
+		{
+			base.OnControlRemoved(e);
+			if (this.SelectedIndex >= 0 && this.SelectedIndex < this.TabCount)
+				((Control)this.TabPages[this.SelectedIndex]).Visible = true;
+		}
+
 		#region Custom Rendering
 
 		protected override void OnPaint(PaintEventArgs e)

@@ -2328,7 +2328,7 @@ namespace RALRIRA {
 			// The DLL's answers call this on their own threads; the result tab belongs to the window's.
 			if(InvokeRequired)
 			{
-				BeginInvoke(new Action<string>(addResultEvent), msg);
+				Invoke(new Action<string>(addResultEvent), msg);
 				return;
 			}
 			foreach(AbstractTabPage resultTab in tabControlFiles.TabPages)

@@ -606,6 +606,8 @@ namespace RALRIRA
                 else
                     wellsControlResult.UpdateLabelState(column, row, LabelResultState.reportedOK);
             }
+            // The callers refresh the page, which under Mono repaints only its own children.
+            wellsControlResult.Invalidate();
         }
 
 		public void CloseStream() //closes stream

@@ -37,6 +37,7 @@ namespace emu
 		private DataExport dataExport;
 		private Settings settings;
 		private readonly object runLock = new object();
+		private readonly ArrayList statusToReport = new ArrayList();
 
 		// ErrorsForm's "Error N" is the device's Err N, coded as MainForm.ServiceCallbackResult counts it.
 		private static readonly string[] errorNames = {"Error 2", "Error 3", "Error 4", "Error 5", "Error 6", "Error 7", "Error 8", "Error 9", "Error 10", "Error 11"};
@@ -364,15 +365,17 @@ namespace emu
 			return SetRunStatus(Settings.currentDevice, HTN_STATUS.PAUSED);
 		}
 
-		// Results exist only after a run has gone over all its wells (see NextWell).
+		// Results exist only after a run has gone over all its wells (see NextWell). As its door
+		// does, the device tells the new status at its next step (timerRun), after the call returns.
 		private bool SetRunStatus(Device d, HTN_STATUS status)
 		{
 			lock (runLock)
 			{
 				d.htnStatus = status;
 				d.resultExists = false;
+				if (!statusToReport.Contains(d))
+					statusToReport.Add(d);
 			}
-			dataExport.STATUS_CALLBACK(d);
 			ShowDevice(d);
 			return true;
 		}
@@ -385,6 +388,14 @@ namespace emu
 
 		private void timerRun_Tick(object sender, System.EventArgs e)
 		{
+			Device[] changed;
+			lock (runLock)
+			{
+				changed = (Device[])statusToReport.ToArray(typeof(Device));
+				statusToReport.Clear();
+			}
+			foreach (Device d in changed)
+				dataExport.STATUS_CALLBACK(d);
 			foreach (Device d in devicesList)
 				if (d.htnStatus == HTN_STATUS.RUNNING)
 					NextWell(d);

@@ -65,8 +65,10 @@ namespace RALRIRA.Processes
 
         public void ReceivedProgressWindowMessage(int progress)
         {
-            // maxProgressValue is set only when the form is created, so this must not run before
-            // CreateAndShowDownloadForm.
+            // maxProgressValue is set only when the form is created; a download that failed before
+            // then shows no form (MainForm shows it only while downloading).
+            if (this.downloadExperimentForm == null)
+                return;
             this.mainForm.SetStatusBarRun("Downloading " + ((int)(100f * progress / maxProgressValue)).ToString() + "%");
             this.downloadExperimentForm.SetProgressValue(progress);
         }
@@ -477,9 +479,12 @@ namespace RALRIRA.Processes
             mainForm.LogDebug("Process download failed closing file ");
 
             // ProcessFailed can run before the form exists, for example from the first checks in
-            // StartDownloading, in which case downloadExperimentForm is still null.
-            this.downloadExperimentForm.StopTimer();
-            this.downloadExperimentForm.Close();
+            // StartDownloading; the form is then never shown.
+            if (this.downloadExperimentForm != null)
+            {
+                this.downloadExperimentForm.StopTimer();
+                this.downloadExperimentForm.Close();
+            }
 
             // close the stream if it was opened
             if (stream != null)
