@@ -9,7 +9,7 @@ using Xunit;
 
 public class ParameterFileTests
 {
-    static string TempFile(string extension) { return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension); }
+    internal static string TempFile(string extension) { return Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + extension); }
 
     static LabelWell Select(TabPageForm tab, int column, int row)
     {
@@ -22,7 +22,7 @@ public class ParameterFileTests
     }
 
     // Selects one well and defines it with a cell type code, as a user does in the well editors.
-    static void Define(TabPageForm tab, int column, int row, string ctcName, string cellType)
+    internal static void Define(TabPageForm tab, int column, int row, string ctcName, string cellType)
     {
         Select(tab, column, row);
         ComboBox ctcBox = Ui.Get<ComboBox>(tab, "comboBoxCTC");

@@ -8,7 +8,7 @@ using Xunit;
 
 public class StartTests
 {
-    static emu.Device Device(string name, string serial, bool connected)
+    internal static emu.Device Device(string name, string serial, bool connected)
     {
         emu.Device d = new emu.Device();
         d.devname = name;
@@ -45,7 +45,6 @@ public class StartTests
         emulator.devicesList.Add(device);
         OperatorProfile admin = Ui.Operator("admin", Constants.Profile.administrator);
         MainForm mainForm = Ui.LoggedIn(admin);
-        Ui.Messages(() => Ui.Invoke(mainForm, "OperatorLoggedIn", admin));
         DllLayer.GetAvailableDevices(mainForm);
         for (int i = 0; i < 50 && mainForm.acceptedDeviceStatus == null; i++)
             Thread.Sleep(100);

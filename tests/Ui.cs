@@ -53,15 +53,17 @@ static class Ui
     public static RALRIRA.MainForm LoggedIn(RALRIRA.OperatorProfile op)
     {
         RALRIRA.MainForm main = new RALRIRA.MainForm(null);
-        typeof(RALRIRA.MainForm).GetField("loggedIn", Any).SetValue(main, op);
+        Messages(() => Invoke(main, "OperatorLoggedIn", op));
+        main.errorManager = new RALRIRA.ErrorManager(op);
         main.ctcPc = new RALRIRA.CtcPc();
         main.ctcPc.UpdateProgramPulseDef(PulseDefinitionTests.EncryptAndImport("pulsedef.txt"));
         return main;
     }
 
     // Runs action; each modal window it opens is closed, and the texts of its message boxes
-    // (the caption of any other window) are returned.
-    public static List<string> Messages(Action action)
+    // (the caption of any other window) are returned. Given a file name, a file dialog takes it,
+    // and of the other windows only message boxes are closed.
+    public static List<string> Messages(Action action, string fileName = null)
     {
         List<string> texts = new List<string>();
         bool done = false;
@@ -70,7 +72,14 @@ static class Ui
             while (!Volatile.Read(ref done))
             {
                 foreach (Form f in new List<Form>(OpenForms()))
-                    if (f.Modal && f.IsHandleCreated)
+                    if (f.Modal && f.IsHandleCreated && fileName != null && f.GetType().Name == "DialogForm")
+                        f.Invoke(new MethodInvoker(() =>
+                        {
+                            object dialog = Get<object>(f, "owner");
+                            Get<Control>(dialog, "fileNameComboBox").Text = fileName;
+                            Get<Button>(dialog, "openSaveButton").PerformClick();
+                        }));
+                    else if (f.Modal && f.IsHandleCreated && (fileName == null || f is RALRIRA.MessageBoxes.MessageBoxOK))
                         f.Invoke(new MethodInvoker(() => { lock (texts) texts.Add(f is RALRIRA.MessageBoxes.MessageBoxOK ? f.Controls[1].Text : f.Text); f.Close(); }));
                 Thread.Sleep(50);
             }

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using RALRIRA;
+using RALRIRA.Utils;
+using Xunit;
+
+public class ExperimentTests
+{
+    static void Pump(Func<bool> done)
+    {
+        for (int i = 0; i < 1200 && !done(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(50);
+        }
+        Application.DoEvents();
+    }
+
+    // The main window of op, logged in and connected through the device DLL to one emulated device.
+    static MainForm Connected(OperatorProfile op)
+    {
+        emu.DevForm emulator = new emu.DevForm();
+        emulator.devicesList.Clear();
+        emulator.devicesList.Add(StartTests.Device("on", "55555555", true));
+        Ui.Invoke(emulator, "FillDevices");
+        emulator.Show();
+        MainForm main = Ui.LoggedIn(op);
+        DllLayer.GetAvailableDevices(main);
+        Pump(() => main.acceptedDeviceStatus != null);
+        return main;
+    }
+
+    [Fact]
+    public void AnExperimentRunsFromUploadToASavedResultFile()
+    {
+        OperatorProfile op = Ui.Operator("user1", Constants.Profile.user);
+        MainForm main = Connected(op);
+        string parameters = ParameterFileTests.TempFile(".up"), results = ParameterFileTests.TempFile(".ur");
+        TabPageForm tab = new TabPageForm(main, File.Open(parameters, FileMode.Create, FileAccess.ReadWrite), parameters, false);
+        ParameterFileTests.Define(tab, 0, 0, "Cells A", "HeLa");
+        ParameterFileTests.Define(tab, 1, 0, "Cells B", "Jurkat");
+        ParameterFileTests.Define(tab, 2, 0, "Cells A", "K562");
+
+        List<string> messages = Ui.Messages(() =>
+        {
+            Ui.Call(tab, "buttonStart_Click");
+            Pump(() => main.GetResultTabPage() != null && main.GetResultTabPage().TabPageResultForm.resultFile.Completed
+                && main.MainState == Constants.MainState.initial);
+        }, results);
+
+        Assert.Contains("Download completed.", messages);
+        ResultFile saved;
+        using (Stream s = File.OpenRead(results))
+            saved = ResultFile.ReadResultFile(s, results, op);
+        string[] cellTypes = { "HeLa", "Jurkat", "K562" };
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(cellTypes[i], saved.wells[i][0].CellType);
+            Assert.True(saved.wells[i][0].ResultDownloaded);
+            Assert.False(saved.wells[i][0].Result.error);
+        }
+        Assert.Null(saved.wells[0][1].Result);
+    }
+
+    [Fact]
+    public void ErrorLimitCountsOneErrorInARowAsTheProfileSays()
+    {
+        OperatorProfile developer = Ui.Operator("dev1", Constants.Profile.developer);
+        ErrorManager manager = new ErrorManager(developer);
+        bool interrupting = false;
+        for (int i = 0; i < 15; i++)
+            manager.increaseErr2();
+        manager.increaseErr3();
+        manager.increaseErr2();
+        Assert.False(manager.errorLimit(developer.errorHandling.errors, ref interrupting));
+        for (int i = 0; i < 15; i++)
+            manager.increaseErr2();
+        Assert.True(manager.errorLimit(developer.errorHandling.errors, ref interrupting));
+        Assert.True(interrupting);
+
+        developer.errorHandling.errors[0] = new DevError(2, false);
+        Assert.False(manager.errorLimit(developer.errorHandling.errors, ref interrupting));
+
+        OperatorProfile user = Ui.Operator("user1", Constants.Profile.user);
+        manager = new ErrorManager(user);
+        for (int i = 0; i < ErrorManager.MAX_ERRORS; i++)
+            manager.increaseErr2();
+        Assert.True(manager.errorLimit(user.errorHandling.errors, ref interrupting));
+    }
+
+    [Fact]
+    public void APulseTableUploadShowsTheDevicesProgressUntilTheDeviceDllAnswers()
+    {
+        FieldInfo step = typeof(emu.DataExport).GetField("waitTime", BindingFlags.NonPublic | BindingFlags.Static);
+        object oneSecond = step.GetValue(null);
+        step.SetValue(null, TimeSpan.FromMilliseconds(10));
+        try
+        {
+            MainForm main = Connected(Ui.Operator("dev1", Constants.Profile.developer));
+            string table = ParameterFileTests.TempFile(".npd");
+            File.WriteAllText(table, "pulse table");
+
+            Ui.Messages(() =>
+            {
+                Ui.Call(main, "menuItemNucleofector_Click");
+                Pump(() => main.MainState == Constants.MainState.initial);
+            }, table);
+
+            Form form = Ui.Get<Form>(Ui.Get<object>(main, "processUploadPulseTable"), "uploadPulseTableForm");
+            Assert.False(form.Visible);
+            Assert.True(Ui.Get<ProgressBar>(form, "progressBar1").Value > 0);
+            Assert.StartsWith("processing value", Ui.Get<Label>(form, "labelMessage").Text);
+        }
+        finally { step.SetValue(null, oneSecond); }
+    }
+}
