@@ -210,7 +210,7 @@ namespace RALRIRA {
 		static void ThreadEmu()
 		{
 			DevForm frm =new DevForm();
-			// The device emulator's window opens beside the main window, on its thread: under Mono,
+			// The device emulator's window opens beside the main window, on the main thread: under Mono,
 			// windows drawn on two threads crash its drawing library.
 			frm.Show();
 		}
