@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using RALRIRA;
 using RALRIRA.Utils;
@@ -10,35 +9,12 @@ using Xunit;
 
 public class ExperimentTests
 {
-    static void Pump(Func<bool> done)
-    {
-        for (int i = 0; i < 1200 && !done(); i++)
-        {
-            Application.DoEvents();
-            Thread.Sleep(50);
-        }
-        Application.DoEvents();
-    }
-
-    // The main window of op, logged in and connected through the device DLL to one emulated device.
-    static MainForm Connected(OperatorProfile op)
-    {
-        emu.DevForm emulator = new emu.DevForm();
-        emulator.devicesList.Clear();
-        emulator.devicesList.Add(StartTests.Device("on", "55555555", true));
-        Ui.Invoke(emulator, "FillDevices");
-        emulator.Show();
-        MainForm main = Ui.LoggedIn(op);
-        DllLayer.GetAvailableDevices(main);
-        Pump(() => main.acceptedDeviceStatus != null);
-        return main;
-    }
-
     [Fact]
     public void AnExperimentRunsFromUploadToASavedResultFile()
     {
         OperatorProfile op = Ui.Operator("user1", Constants.Profile.user);
-        MainForm main = Connected(op);
+        emu.DevForm emulator;
+        MainForm main = Ui.Connected(op, StartTests.Device("on", "55555555", true), out emulator);
         string parameters = ParameterFileTests.TempFile(".up"), results = ParameterFileTests.TempFile(".ur");
         TabPageForm tab = new TabPageForm(main, File.Open(parameters, FileMode.Create, FileAccess.ReadWrite), parameters, false);
         ParameterFileTests.Define(tab, 0, 0, "Cells A", "HeLa");
@@ -48,7 +24,7 @@ public class ExperimentTests
         List<string> messages = Ui.Messages(() =>
         {
             Ui.Call(tab, "buttonStart_Click");
-            Pump(() => main.GetResultTabPage() != null && main.GetResultTabPage().TabPageResultForm.resultFile.Completed
+            Ui.Pump(() => main.GetResultTabPage() != null && main.GetResultTabPage().TabPageResultForm.resultFile.Completed
                 && main.MainState == Constants.MainState.initial);
         }, results);
 
@@ -100,14 +76,15 @@ public class ExperimentTests
         step.SetValue(null, TimeSpan.FromMilliseconds(10));
         try
         {
-            MainForm main = Connected(Ui.Operator("dev1", Constants.Profile.developer));
+            emu.DevForm emulator;
+            MainForm main = Ui.Connected(Ui.Operator("dev1", Constants.Profile.developer), StartTests.Device("on", "55555555", true), out emulator);
             string table = ParameterFileTests.TempFile(".npd");
             File.WriteAllText(table, "pulse table");
 
             Ui.Messages(() =>
             {
                 Ui.Call(main, "menuItemNucleofector_Click");
-                Pump(() => main.MainState == Constants.MainState.initial);
+                Ui.Pump(() => main.MainState == Constants.MainState.initial);
             }, table);
 
             Form form = Ui.Get<Form>(Ui.Get<object>(main, "processUploadPulseTable"), "uploadPulseTableForm");

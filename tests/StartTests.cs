@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Threading;
-using System.Windows.Forms;
 using RALRIRA;
 using RALRIRA.Utils;
 using Xunit;
@@ -28,8 +26,7 @@ public class StartTests
         MainForm mainForm = new MainForm(null);
 
         DllLayer.GetAvailableDevices(mainForm);
-        for (int i = 0; i < 50 && mainForm.acceptedDevice == null; i++)
-            Thread.Sleep(100);
+        Ui.Pump(() => mainForm.acceptedDevice != null);
 
         Assert.NotNull(mainForm.acceptedDevice);
         Assert.Equal("on", mainForm.acceptedDevice.name);
@@ -39,25 +36,15 @@ public class StartTests
     [Fact]
     public void TheAcceptedDevicesStatusFollowsTheEmulator()
     {
-        emu.DevForm emulator = new emu.DevForm();
-        emulator.devicesList.Clear();
         emu.Device device = Device("on", "33333333", true);
-        emulator.devicesList.Add(device);
-        OperatorProfile admin = Ui.Operator("admin", Constants.Profile.administrator);
-        MainForm mainForm = Ui.LoggedIn(admin);
-        DllLayer.GetAvailableDevices(mainForm);
-        for (int i = 0; i < 50 && mainForm.acceptedDeviceStatus == null; i++)
-            Thread.Sleep(100);
+        emu.DevForm emulator;
+        MainForm mainForm = Ui.Connected(Ui.Operator("admin", Constants.Profile.administrator), device, out emulator);
         Assert.Equal(DllInterface.MWA_STATUS.CLOSED, mainForm.acceptedDeviceStatus.retainer);
 
         device.mwaStatus = DllInterface.MWA_STATUS.OPEN;
         device.htnStatus = DllInterface.HTN_STATUS.DEFINED;
         Ui.Get<emu.DataExport>(emulator, "dataExport").STATUS_CALLBACK(device);
-        for (int i = 0; i < 50 && (mainForm.acceptedDeviceStatus == null || mainForm.acceptedDeviceStatus.retainer != DllInterface.MWA_STATUS.OPEN); i++)
-        {
-            Application.DoEvents();
-            Thread.Sleep(100);
-        }
+        Ui.Pump(() => mainForm.acceptedDeviceStatus.retainer == DllInterface.MWA_STATUS.OPEN);
         Assert.Equal(DllInterface.MWA_STATUS.OPEN, mainForm.acceptedDeviceStatus.retainer);
         Assert.Equal(DllInterface.HTN_STATUS.DEFINED, mainForm.acceptedDeviceStatus.htn);
     }

@@ -60,6 +60,32 @@ static class Ui
         return main;
     }
 
+    // Handles this thread's window messages until done, for a minute at most.
+    public static void Pump(Func<bool> done)
+    {
+        for (int i = 0; i < 1200 && !done(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(50);
+        }
+        Application.DoEvents();
+    }
+
+    // The main window of op, logged in and connected through the device DLL to an emulator
+    // that holds the one device given.
+    public static RALRIRA.MainForm Connected(RALRIRA.OperatorProfile op, emu.Device device, out emu.DevForm emulator)
+    {
+        emulator = new emu.DevForm();
+        emulator.devicesList.Clear();
+        emulator.devicesList.Add(device);
+        Invoke(emulator, "FillDevices");
+        emulator.Show();
+        RALRIRA.MainForm main = LoggedIn(op);
+        RALRIRA.DllLayer.GetAvailableDevices(main);
+        Pump(() => main.acceptedDeviceStatus != null);
+        return main;
+    }
+
     // Runs action; each modal window it opens is closed, and the texts of its message boxes
     // (the caption of any other window) are returned. Given a file name, a file dialog takes it,
     // and of the other windows only message boxes are closed.
