@@ -1,7 +1,7 @@
 /* Stand-in for Windows' user32.dll: the window messages and window DCs that the program uses,
  * which Mono lacks. Messages go to the target form's WndProc on its UI thread through Mono's
- * System.Windows.Forms.XplatUI, called through the Mono embedding API that /usr/bin/mono exports.
- * Only windows of this process can be reached. */
+ * System.Windows.Forms (XplatUI, Control.Invoke), called through the Mono embedding API that
+ * /usr/bin/mono exports. Only windows of this process can be reached. */
 #include <stdint.h>
 #include <stdlib.h>
 #include <string.h>
@@ -18,6 +18,15 @@ void *mono_object_unbox(void *obj);
 uint32_t mono_gchandle_new(void *obj, int pinned);
 void *mono_gchandle_get_target(uint32_t handle);
 void mono_gchandle_free(uint32_t handle);
+void *mono_get_corlib(void);
+void *mono_get_object_class(void);
+void *mono_get_intptr_class(void);
+void *mono_class_get_type(void *klass);
+void *mono_type_get_object(void *domain, void *type);
+void *mono_value_box(void *domain, void *klass, void *val);
+void *mono_array_new(void *domain, void *eclass, uintptr_t n);
+char *mono_array_addr_with_size(void *array, int size, uintptr_t idx);
+void mono_gc_wbarrier_set_arrayref(void *array, void *slot, void *value);
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 
@@ -51,27 +60,63 @@ int PostMessage(int hWnd, uint32_t msg, intptr_t wParam, intptr_t lParam)
 	return r && *(uint8_t *)mono_object_unbox(r);
 }
 
-/* From another thread the message reaches WndProc later and 0 is returned at once. */
-int SendMessage(int hWnd, uint32_t msg, intptr_t wParam, intptr_t lParam)
-{
-	void *r = message("SendMessage", hWnd, msg, wParam, lParam);
-
-	return r ? (int)*(intptr_t *)mono_object_unbox(r) : 0;
-}
-
-/* Delivers only to a window of this process owned by the calling thread, where the answer comes
- * at once; otherwise fails as a timeout does (lParam may point to memory freed on return). */
-int SendMessageTimeout(int hWnd, uint32_t msg, intptr_t wParam, intptr_t lParam, int flags, uint32_t timeout, intptr_t *result)
+/* The control of a window of this process, or NULL. */
+static void *control(int hWnd)
 {
 	intptr_t hwnd = hWnd;
 	void *arg[] = { &hwnd };
-	void *control = invoke("System.Windows.Forms", "System.Windows.Forms", "Control", "FromHandle", 1, NULL, arg);
-	void *other = control ? invoke("System.Windows.Forms", "System.Windows.Forms", "Control", "get_InvokeRequired", 0, control, NULL) : NULL;
 
+	return invoke("System.Windows.Forms", "System.Windows.Forms", "Control", "FromHandle", 1, NULL, arg);
+}
+
+struct sent { int hWnd; uint32_t msg; intptr_t wParam, lParam; };
+
+/* Runs on the window's own thread, where WndProc is called at once. */
+static intptr_t deliver(intptr_t sent)
+{
+	struct sent *s = (struct sent *)sent;
+	void *r = message("SendMessage", s->hWnd, s->msg, s->wParam, s->lParam);
+
+	return r ? *(intptr_t *)mono_object_unbox(r) : 0;
+}
+
+/* As Windows does, a window owned by another thread gets the message on its own thread, and the
+ * caller waits for WndProc's result: Control.Invoke calls deliver through a delegate made for it. */
+int SendMessage(int hWnd, uint32_t msg, intptr_t wParam, intptr_t lParam)
+{
+	static uint32_t delegate;
+	struct sent s = { hWnd, msg, wParam, lParam };
+	intptr_t sent = (intptr_t)&s, function = (intptr_t)deliver;
+	void *c = control(hWnd), *other = c ? invoke("System.Windows.Forms", "System.Windows.Forms", "Control", "get_InvokeRequired", 0, c, NULL) : NULL;
+	void *domain = mono_get_root_domain(), *args[2], *r;
+
+	if (!other || !*(uint8_t *)mono_object_unbox(other))
+		return (int)deliver(sent);
+	pthread_mutex_lock(&lock);
+	if (!delegate) {
+		args[0] = &function;
+		args[1] = mono_type_get_object(domain, mono_class_get_type(mono_class_from_name(mono_get_corlib(), "System.Runtime.InteropServices", "ObjectCreationDelegate")));
+		r = invoke("mscorlib", "System.Runtime.InteropServices", "Marshal", "GetDelegateForFunctionPointer", 2, NULL, args);
+		delegate = r ? mono_gchandle_new(r, 0) : 0;
+	}
+	pthread_mutex_unlock(&lock);
+	if (!delegate)
+		return 0;
+	args[0] = mono_gchandle_get_target(delegate);
+	args[1] = mono_array_new(domain, mono_get_object_class(), 1);
+	mono_gc_wbarrier_set_arrayref(args[1], mono_array_addr_with_size(args[1], sizeof(void *), 0), mono_value_box(domain, mono_get_intptr_class(), &sent));
+	r = invoke("System.Windows.Forms", "System.Windows.Forms", "Control", "Invoke", 2, c, args);
+	return r ? (int)*(intptr_t *)mono_object_unbox(r) : 0;
+}
+
+/* Delivers to a window of this process as SendMessage does; another process's window is out of
+ * reach and fails as a timeout does. */
+int SendMessageTimeout(int hWnd, uint32_t msg, intptr_t wParam, intptr_t lParam, int flags, uint32_t timeout, intptr_t *result)
+{
 	(void)flags;
 	(void)timeout;
 	*result = 0;
-	if (!other || *(uint8_t *)mono_object_unbox(other))
+	if (!control(hWnd))
 		return 0;
 	*result = SendMessage(hWnd, msg, wParam, lParam);
 	return 1;

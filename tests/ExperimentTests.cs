@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using RALRIRA;
 using RALRIRA.Utils;
@@ -40,6 +41,55 @@ public class ExperimentTests
             Assert.False(saved.wells[i][0].Result.error);
         }
         Assert.Null(saved.wells[0][1].Result);
+    }
+
+    [Fact]
+    public void TheAnswerToAnUploadsFirstRequestReachesItThoughItIsStoredAfterAsking()
+    {
+        emu.DevForm emulator;
+        MainForm main = Ui.Connected(Ui.Operator("user1", Constants.Profile.user), StartTests.Device("on", "55555555", true), out emulator);
+        string parameters = ParameterFileTests.TempFile(".up"), results = ParameterFileTests.TempFile(".ur");
+        TabPageForm tab = new TabPageForm(main, File.Open(parameters, FileMode.Create, FileAccess.ReadWrite), parameters, false);
+        ParameterFileTests.Define(tab, 0, 0, "Cells A", "HeLa");
+        Ui.Invoke(tab, "Save");
+
+        // As StartExperiment does, with the device answering before the process is stored.
+        List<string> messages = Ui.Messages(() =>
+        {
+            typeof(MainForm).GetField("mainState", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, Constants.MainState.uploadingExperiment);
+            object upload = new RALRIRA.Processes.ProcessUpload(main, Ui.Get<AbstractParameterFile>(tab, "parameterFile"), RALRIRA.Processes.UploadReason.uploadAndStart);
+            Thread.Sleep(500);
+            typeof(MainForm).GetField("processUpload", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main, upload);
+            Ui.Pump(() => main.GetResultTabPage() != null && main.MainState == Constants.MainState.initial);
+        }, results);
+
+        Assert.Contains("Download completed.", messages);
+    }
+
+    [Fact]
+    public void TheResultTabOfARecoveryIsAddedBeforeTheRecoveryThreadGoesOn()
+    {
+        OperatorProfile op = Ui.Operator("user1", Constants.Profile.user);
+        MainForm main = Ui.LoggedIn(op);
+        string parameters = ParameterFileTests.TempFile(".up"), results = ParameterFileTests.TempFile(".ur");
+        TabPageForm tab = new TabPageForm(main, File.Open(parameters, FileMode.Create, FileAccess.ReadWrite), parameters, false);
+        ParameterFileTests.Define(tab, 0, 0, "Cells A", "HeLa");
+        Ui.Invoke(tab, "Save");
+        ResultFile file = new ResultFile(op, Ui.Get<ParameterFile>(tab, "parameterFile"), main.ctcPc, new HardSoftInfo(main), results);
+        Stream stream = File.Open(results, FileMode.Create, FileAccess.ReadWrite);
+
+        // ProcessReconnecting's recovery thread makes the process, then RecoveryExecuting asks for the tab.
+        bool added = false;
+        Thread recovery = new Thread(() =>
+        {
+            new RALRIRA.Processes.ProcessExecutingExperiment(file, stream, main, true);
+            added = main.ContainsResultTab();
+        });
+        recovery.Start();
+        Ui.Pump(() => !recovery.IsAlive);
+
+        Assert.True(added);
+        Assert.Same(file, main.GetResultTabPage().TabPageResultForm.resultFile);
     }
 
     [Fact]

@@ -2296,7 +2296,7 @@ namespace RALRIRA {
 				{
 					mainState = RALRIRA.Utils.Constants.MainState.initial;
 					LogDebug("\nGuiMain - succesfully uploaded experiment (upload only)");
-					RALRIRA.Utils.Functions.ShowMessage("The experiment was successfully uploaded to the device", this);
+					RALRIRA.Utils.Functions.PostStringMessage(this, RALRIRA.Utils.Constants.RALRIRAMessage.WM_SHOW_MESSAGE, "", "The experiment was successfully uploaded to the device");
 				}
 			}			
 			else if(finishedProcess == RALRIRA.Utils.Constants.MainState.executingExperiment)
@@ -3646,6 +3646,12 @@ namespace RALRIRA {
 		}
 		public void RespGetExperimentId(bool result, byte[] experimentId)
 		{
+			// The first answer of a process can come before the window's thread has stored the process.
+			if(InvokeRequired)
+			{
+				Invoke(new Action<bool, byte[]>(RespGetExperimentId), result, experimentId);
+				return;
+			}
 			if(!CanServiceDllCall())
 				return;
 			string idstring ="";
@@ -3679,6 +3685,11 @@ namespace RALRIRA {
         
 		public void RespExistResultPulseList(bool result, bool exists)
 		{
+			if(InvokeRequired)
+			{
+				Invoke(new Action<bool, bool>(RespExistResultPulseList), result, exists);
+				return;
+			}
 			LogDebug("GuiMain RespExistResultPulseList: result "+result+" exists " + exists + " state "+mainState);
 			if(!CanServiceDllCall())
 				return;

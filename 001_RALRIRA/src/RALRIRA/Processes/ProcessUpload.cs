@@ -251,10 +251,9 @@ namespace RALRIRA.Processes
 		                {
 		                    mainForm.LogDebug("All parameters set, now create a result file " + Functions.CurrentTimeForLog());
 		                    uploadSubstate = UploadSubstate.creatingResultFile;
-		                    // CreateResultFile runs on its own thread because it shows a save
-		                    // dialog and does file I/O, which would otherwise block this callback.
-		                    Thread t = new Thread(CreateResultFile);
-		                    t.Start();
+		                    // CreateResultFile runs on the window's thread after this callback returns, because
+		                    // it shows a save dialog and does file I/O, which would otherwise block this callback.
+		                    mainForm.BeginInvoke(new MethodInvoker(CreateResultFile));
 		                }
 		                break;
 		            }
@@ -623,7 +622,7 @@ namespace RALRIRA.Processes
         }
 
         /// <summary>
-        /// Runs on a worker thread. Builds the result file, computes progress steps, then either
+        /// Runs on the window's thread. Builds the result file, computes progress steps, then either
         /// uploads pulses directly or closes the retainer first.
         /// </summary>
         private void CreateResultFile()
@@ -671,8 +670,8 @@ namespace RALRIRA.Processes
             if (uploadReason == UploadReason.uploadAndStart)
                 maxProgress += 5; // move to start position; and others
             currentProgress = 0;
-            // Message 1041 is posted to the main window so it handles the progress step on its own
-            // thread instead of this worker thread.
+            // Message 1041 is posted to the main window so the progress window opens after this
+            // returns (its ShowDialog blocks).
             PostMessage(mainForm.Handle.ToInt32(), 1041, 0, 0);
 
             if (uploadReason == UploadReason.uploadOnly)
