@@ -79,10 +79,13 @@ public class AccountTests
         OperatorProfile op = (OperatorProfile)Operators()[0];
         new SettingsForm(op.settings, "admin", Constants.SettingMode.modeInit);
         SettingsForm settings = new SettingsForm(op.settings, "admin", Constants.SettingMode.modeChange);
-        Ui.Get<NumericUpDown>(settings, "numericAutosaveInterval").Value = 7;
+        Ui.Set(settings, "numericRunInterrErr", "2");
+        Ui.Set(settings, "numericRunNonInterrErr", "3");
+        Ui.Set(settings, "numericExperCompleted", "300");
+        Ui.Set(settings, "numericAutosaveInterval", "7");
         Ui.Get<CheckBox>(settings, "checkBoxRetainer").Checked = true;
         Ui.Call(settings, "buttonOK_Click");
-        Assert.Equal(7, settings.settings.autosaveInterval);
+        Assert.Equal(new byte[] { 2, 3, 255, 7 }, new[] { op.settings.runInterrErrVolume, op.settings.runNonInterrErrVolume, op.settings.experCompletedVolume, op.settings.autosaveInterval });
         Assert.True(op.settings.retainerAutOpens);
 
         ErrorHandlingForm errors = new ErrorHandlingForm(op);
@@ -90,5 +93,16 @@ public class AccountTests
         Ui.Call(errors, "buttonOK_Click");
         Assert.False(((DevError)op.errorHandling.errors[1]).interrupError);
         Assert.True(((DevError)op.errorHandling.errors[0]).interrupError);
+    }
+
+    [Fact]
+    public void FileSoundSettingsKeepTheVolumesTypedInTheirDialog()
+    {
+        FileSettingsForm form = new FileSettingsForm(new FileSettings(new Sett()), true);
+        Ui.Set(form, "numericInterrErr", "4");
+        Ui.Set(form, "numericNonInterrErr", "5");
+        Ui.Set(form, "numericCompleted", "999");
+        Ui.Call(form, "buttonOK_Click");
+        Assert.Equal(new byte[] { 4, 5, 255 }, new[] { form.fileSettings.runInterrErrVolume, form.fileSettings.runNonInterrErrVolume, form.fileSettings.experCompletedVolume });
     }
 }

@@ -184,6 +184,9 @@ namespace RALRIRA
 
 		private void buttonOK_Click(object sender, System.EventArgs e)
 		{
+			// Mono does not always carry typed text into Value: parse it as the control does, within Minimum and Maximum.
+			foreach (NumericUpDown numeric in new NumericUpDown[] { numericInterrErr, numericNonInterrErr, numericCompleted })
+				typeof(UpDownBase).GetMethod("ValidateEditText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(numeric, null);
 			fileSettings.runInterrErrVolume = (byte)numericInterrErr.Value;
 			fileSettings.runNonInterrErrVolume = (byte)numericNonInterrErr.Value;
 			fileSettings.experCompletedVolume = (byte)numericCompleted.Value;

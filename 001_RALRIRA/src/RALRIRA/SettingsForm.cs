@@ -350,6 +350,9 @@ namespace RALRIRA
 
 		private void buttonOK_Click(object sender, System.EventArgs e)
 		{
+			// Mono does not always carry typed text into Value: parse it as the control does, within Minimum and Maximum.
+			foreach (NumericUpDown numeric in new NumericUpDown[] { numericRunInterrErr, numericRunNonInterrErr, numericExperCompleted, numericAutosaveInterval })
+				typeof(UpDownBase).GetMethod("ValidateEditText", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(numeric, null);
 			settings.paramFilePath = textBoxParamPath.Text;
 			settings.resultFilePath = textBoxResultPath.Text;
 			settings.runInterrErrVolume = (byte)numericRunInterrErr.Value;
