@@ -90,6 +90,24 @@ public class ParameterFileTests
     }
 
     [Fact]
+    public void ADeveloperParameterFileKeepsACellTypeCodeWhoseVolumeIsNotTheDefault()
+    {
+        MainForm main = Ui.LoggedIn(Ui.Operator("dev1", Constants.Profile.developer));
+        string path = TempFile(".dp");
+        Ui.Messages(() => Ui.Call(main, "menuItemNewParameter_Click"), path);
+        TabPageParameter page = main.GetParameterTabPage();
+        Define(page.TabPageParameterForm, 1, 1, "Cells B", "Jurkat");
+        Assert.Empty(Ui.Messages(() => Ui.Call(main, "menuItemSave_Click")));
+        Ui.Invoke(main, "CloseParameterPage", page);
+
+        DevWell well;
+        using (Stream s = File.OpenRead(path))
+            well = (DevWell)DevParameterFile.ReadParameterFile(s).GetWells()[1][1];
+        AssertWell(well, "Cells B", "B1", "B22", "Jurkat");
+        Assert.Equal(35f, well.getVolume());
+    }
+
+    [Fact]
     public void ACompletedTemplateBecomesAParameterFileWithItsWells()
     {
         OperatorProfile dev = Ui.Operator("dev1", Constants.Profile.developer);

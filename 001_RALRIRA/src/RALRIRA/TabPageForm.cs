@@ -2760,9 +2760,13 @@ namespace RALRIRA
 				}
 				else
 				{
+					// The volume set here is the program's, not the user's change of it, so it must
+					// not clear the codes it comes from: numericMultiply_ValueChanged is off meanwhile.
+					numericMultiply.ValueChanged -= new EventHandler(numericMultiply_ValueChanged);
 					numericMultiply.Maximum = (decimal) tmax;
 					numericMultiply.Minimum = (decimal) tmin;
 					numericMultiply.Value = (decimal)GetDefaultVolume();
+					numericMultiply.ValueChanged += new EventHandler(numericMultiply_ValueChanged);
 					
 					// From here on, volume is edited to two decimal places in steps of 0.01.
 					numericMultiply.Increment = (decimal)0.01;
@@ -3901,9 +3905,9 @@ namespace RALRIRA
 
 		private void numericMultiply_ValueChanged(object sender, EventArgs e)
 		{
-			// Changing the volume invalidates the chosen program code 2 and cell-type code, so
-			// both are cleared. The pulse-2 handler then tries to match them again from the
-			// numerics.
+			// The user's change of the volume invalidates the chosen program code 2 and cell-type
+			// code, so both are cleared. The pulse-2 handler then tries to match them again from
+			// the numerics.
 			comboBoxPC2.SelectedIndex = -1;
 			comboBoxCTC.SelectedIndex = -1;
 			numericPulse2Physical_ValueChanged(sender, e);
