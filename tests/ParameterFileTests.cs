@@ -105,6 +105,13 @@ public class ParameterFileTests
             well = (DevWell)DevParameterFile.ReadParameterFile(s).GetWells()[1][1];
         AssertWell(well, "Cells B", "B1", "B22", "Jurkat");
         Assert.Equal(35f, well.getVolume());
+
+        Ui.Messages(() => Ui.Call(main, "menuItemOpenParameterF_Click"), path);
+        page = main.GetParameterTabPage();
+        LabelWell opened = Ui.Get<WellsControl>(page.TabPageParameterForm, "wellsControl").labelWell[1][1];
+        Ui.Invoke(main, "CloseParameterPage", page);
+        Assert.Equal("Cells B", opened.CellTypeCode);
+        Assert.Equal("B22", opened.ProgramCode2);
     }
 
     [Fact]

@@ -2133,12 +2133,14 @@ namespace RALRIRA
 				else
 					wellsControl.SetNumericU1(GetFirstPulse1().u1, numericU1.Modified);
 
-				// The volume is applied first: T2 is scaled and the volume is stored. Program code
-				// 2 and the cell-type code are then matched again against the updated numerics and
-				// written to each selected well.
+				// The volume is applied first: T2 is scaled and the volume is stored. With a chosen
+				// program code 2, T2 and the volume shown are the code's own, so T2 is scaled only
+				// without one. Program code 2 and the cell-type code are then matched again against
+				// the updated numerics and written to each selected well.
 				if(this.numericMultiply.Enabled)
 				{
-					wellsControl.MultiplyT2((float)numericMultiply.Value, true);
+					if(comboBoxPC2.Text.Equals(""))
+						wellsControl.MultiplyT2((float)numericMultiply.Value, true);
 					
 					wellsControl.SetNumericVolume((float)numericMultiply.Value, true );
 
