@@ -90,6 +90,31 @@ public class ParameterFileTests
     }
 
     [Fact]
+    public void ADeveloperParameterFileKeepsACellTypeCodeWhoseVolumeIsNotTheDefault()
+    {
+        MainForm main = Ui.LoggedIn(Ui.Operator("dev1", Constants.Profile.developer));
+        string path = TempFile(".dp");
+        Ui.Messages(() => Ui.Call(main, "menuItemNewParameter_Click"), path);
+        TabPageParameter page = main.GetParameterTabPage();
+        Define(page.TabPageParameterForm, 1, 1, "Cells B", "Jurkat");
+        Assert.Empty(Ui.Messages(() => Ui.Call(main, "menuItemSave_Click")));
+        Ui.Invoke(main, "CloseParameterPage", page);
+
+        DevWell well;
+        using (Stream s = File.OpenRead(path))
+            well = (DevWell)DevParameterFile.ReadParameterFile(s).GetWells()[1][1];
+        AssertWell(well, "Cells B", "B1", "B22", "Jurkat");
+        Assert.Equal(35f, well.getVolume());
+
+        Ui.Messages(() => Ui.Call(main, "menuItemOpenParameterF_Click"), path);
+        page = main.GetParameterTabPage();
+        LabelWell opened = Ui.Get<WellsControl>(page.TabPageParameterForm, "wellsControl").labelWell[1][1];
+        Ui.Invoke(main, "CloseParameterPage", page);
+        Assert.Equal("Cells B", opened.CellTypeCode);
+        Assert.Equal("B22", opened.ProgramCode2);
+    }
+
+    [Fact]
     public void ACompletedTemplateBecomesAParameterFileWithItsWells()
     {
         OperatorProfile dev = Ui.Operator("dev1", Constants.Profile.developer);
