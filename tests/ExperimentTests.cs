@@ -43,6 +43,34 @@ public class ExperimentTests
     }
 
     [Fact]
+    public void AStoppedRunGivesAResultFileWithTheWellsItRan()
+    {
+        OperatorProfile op = Ui.Operator("user1", Constants.Profile.user);
+        emu.DevForm emulator;
+        MainForm main = Ui.Connected(op, StartTests.Device("on", "55555555", true), out emulator);
+        string parameters = ParameterFileTests.TempFile(".up"), results = ParameterFileTests.TempFile(".ur");
+        TabPageForm tab = new TabPageForm(main, File.Open(parameters, FileMode.Create, FileAccess.ReadWrite), parameters, false);
+        for (int i = 0; i < 10; i++)
+            ParameterFileTests.Define(tab, i % 8, i / 8, "Cells A", "HeLa");
+
+        List<string> messages = Ui.Messages(() =>
+        {
+            Ui.Call(tab, "buttonStart_Click");
+            Ui.Pump(() => main.GetResultTabPage() != null && main.GetResultTabPage().TabPageResultForm.resultFile.wells[2][0].Result != null);
+            Ui.Call(main.GetResultTabPage().TabPageResultForm, "buttonStop_Click");
+            Ui.Pump(() => main.GetResultTabPage().TabPageResultForm.resultFile.Completed && main.MainState == Constants.MainState.initial);
+        }, results);
+
+        Assert.Contains("Download completed.", messages);
+        ResultFile saved;
+        using (Stream s = File.OpenRead(results))
+            saved = ResultFile.ReadResultFile(s, results, op);
+        Assert.True(saved.Completed);
+        for (int i = 0; i < 10; i++)
+            Assert.Equal(i < 3, saved.wells[i % 8][i / 8].ResultDownloaded);
+    }
+
+    [Fact]
     public void ErrorLimitCountsOneErrorInARowAsTheProfileSays()
     {
         OperatorProfile developer = Ui.Operator("dev1", Constants.Profile.developer);

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Reflection;
+using System.Windows.Forms;
 using RALRIRA;
 using RALRIRA.Utils;
 using Xunit;
@@ -47,6 +49,44 @@ public class StartTests
         Ui.Pump(() => mainForm.acceptedDeviceStatus.retainer == DllInterface.MWA_STATUS.OPEN);
         Assert.Equal(DllInterface.MWA_STATUS.OPEN, mainForm.acceptedDeviceStatus.retainer);
         Assert.Equal(DllInterface.HTN_STATUS.DEFINED, mainForm.acceptedDeviceStatus.htn);
+    }
+
+    [Fact]
+    public void ConnectingShowsTheRetainerAtOnce()
+    {
+        emu.Device device = Device("on", "66666666", true);
+        device.mwaStatus = DllInterface.MWA_STATUS.OPEN;
+        emu.DevForm emulator;
+        MainForm mainForm = Ui.Connected(Ui.Operator("user1", Constants.Profile.user), device, out emulator);
+        StatusBarPanel retainer = Ui.Get<StatusBarPanel>(mainForm, "statusBarRetainer");
+        Ui.Pump(() => retainer.Text != "");
+        Assert.Equal("Retainer OPEN", retainer.Text);
+    }
+
+    [Fact]
+    public void AfterASoftwareUpdateTheDeviceConnectsWithoutAnother()
+    {
+        FieldInfo step = typeof(emu.DataExport).GetField("waitTime", BindingFlags.NonPublic | BindingFlags.Static);
+        object oneSecond = step.GetValue(null);
+        step.SetValue(null, TimeSpan.FromMilliseconds(10));
+        try
+        {
+            emu.Device device = Device("on", "77777777", true);
+            device.compatibility = 2;
+            emu.DevForm emulator;
+            MainForm mainForm = Ui.Connected(Ui.Operator("user1", Constants.Profile.user), device, out emulator);
+            mainForm.dllLayer.UploadSoftware();
+            Ui.Pump(() => device.compatibility == 0);
+
+            Ui.Messages(() =>
+            {
+                Ui.Call(mainForm, "menuItemReconnect_Click");
+                Ui.Pump(() => mainForm.MainState == Constants.MainState.initial);
+            });
+            Assert.Null(Ui.Get<object>(mainForm, "processUploadSoftware"));
+            Assert.Equal("Connected", Ui.Get<StatusBarPanel>(mainForm, "statusBarConnectionStatus").Text);
+        }
+        finally { step.SetValue(null, oneSecond); }
     }
 
     [Fact]

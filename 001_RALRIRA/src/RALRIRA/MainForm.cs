@@ -1361,6 +1361,7 @@ namespace RALRIRA {
 			acceptedDeviceStatus=null;
 			menuItemErrHand.Visible =false;
 			SetConnectionStatusBarText("No connection");
+			statusBarRetainer.Text = "";
 			Show();
 			if(loginForm!=null)
 				loginForm.info.Text =  "";
@@ -3784,6 +3785,7 @@ namespace RALRIRA {
 			{
 				if(acceptedDeviceStatus!=null)
 				{
+					statusBarRetainer.Text = "Retainer " + acceptedDeviceStatus.retainer;
 					if(acceptedDeviceStatus.retainer== DllInterface.MWA_STATUS.OFF)
 					{
 						SetConnectionStatusBarText("96-well Shuttle not connected");

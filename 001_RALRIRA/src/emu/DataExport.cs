@@ -326,7 +326,7 @@ namespace emu
 
         /// <summary>
         /// Emulates a firmware upload the same way as UploadPulseTable: it blocks on Work for up to
-        /// three minutes and always returns true.
+        /// three minutes and always returns true. A device whose upload ended is compatible (0).
         /// </summary>
         public unsafe bool UploadSoftware(void* device)
         {
@@ -341,6 +341,8 @@ namespace emu
             if (t.Join(new TimeSpan(0, 3, 0)))
             {
                 Console.WriteLine("New thread terminated.");
+                workDevice.compatibility = 0;
+                dForm.ShowDevice(workDevice);
             }
             else
             {
@@ -660,7 +662,7 @@ namespace emu
         /// <summary>
         /// *result, *vt_parameter and *vt_pulse must each point to caller memory holding the
         /// matching struct. Each one is read first and written back, so fields not set here keep
-        /// the caller's values.
+        /// the caller's values. A well the last run has not processed has no result: false.
         /// </summary>
         public unsafe bool QueryResult(void* device, byte well, void** result,  void** vt_parameter, void** vt_pulse)
         {
@@ -760,7 +762,7 @@ namespace emu
                     m_res.resultDSP = d.plate.well[col][row].dspResult;
                     m_res.resultPIC = d.plate.well[col][row].picResult;
 
-                    ret = true;
+                    ret = d.plate.well[col][row].processed;
                 }
 
 

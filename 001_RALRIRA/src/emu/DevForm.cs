@@ -365,14 +365,13 @@ namespace emu
 			return SetRunStatus(Settings.currentDevice, HTN_STATUS.PAUSED);
 		}
 
-		// Results exist only after a run has gone over all its wells (see NextWell). As its door
+		// The results of the wells run so far stay through a stop (see NextWell). As its door
 		// does, the device tells the new status at its next step (timerRun), after the call returns.
 		private bool SetRunStatus(Device d, HTN_STATUS status)
 		{
 			lock (runLock)
 			{
 				d.htnStatus = status;
-				d.resultExists = false;
 				if (!statusToReport.Contains(d))
 					statusToReport.Add(d);
 			}
@@ -401,8 +400,9 @@ namespace emu
 					NextWell(d);
 		}
 
-		// Processes the next defined well in well-number order; with none left the run is over:
-		// DEFINED with results, which the program takes as finished and downloads.
+		// Processes the next defined well in well-number order, whose results the device keeps
+		// until ClearResultPulseList; with none left the run is over: DEFINED with results, which
+		// the program takes as finished and downloads, as it does after a stop.
 		private void NextWell(Device d)
 		{
 			int total = 0, done = 0, next = -1;
@@ -422,14 +422,12 @@ namespace emu
 						next = n;
 				}
 				if (next < 0)
-				{
 					d.htnStatus = HTN_STATUS.DEFINED;
-					d.resultExists = true;
-				}
 				else
 				{
 					SetResults(d, next);
 					d.plate.well[next / 8][next % 8].processed = true;
+					d.resultExists = true;
 					done++;
 				}
 			}
