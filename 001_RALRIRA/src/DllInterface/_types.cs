@@ -123,6 +123,7 @@ namespace DllInterface
             ist2 = callabexParameter.ist2;
             letzterI = callabexParameter.letzterI;
             Ohmcal = callabexParameter.Ohmcal;
+            Q = callabexParameter.Q;
             RL = callabexParameter.RL;
             T2max = callabexParameter.T2max;
             T2reg = callabexParameter.T2reg;
