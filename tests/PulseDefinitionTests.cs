@@ -43,18 +43,26 @@ public class PulseDefinitionTests
         Assert.Contains("U1 out of range", e.Message);
     }
 
-    [Fact]
-    public void ACustomCodeIsSavedWithTheDefinitionsAndShownOnlyToItsCreator()
+    // Adds the code "My cells" of login in the Edit dialog, shared with all users or not.
+    static CustomizeCellTypeCodeForm AddCode(CtcPc ctcPc, string login, bool shared)
     {
-        CtcPc ctcPc = new CtcPc();
-        ctcPc.UpdateProgramPulseDef(EncryptAndImport("pulsedef.txt"));
-        CustomizeCellTypeCodeForm form = new CustomizeCellTypeCodeForm(ctcPc, "dev1");
+        CustomizeCellTypeCodeForm form = new CustomizeCellTypeCodeForm(ctcPc, login);
         Ui.Call(form, "bNew_Click");
         Ui.Set(form, "textBoxCellTypeCode", "My cells");
         Ui.Get<ComboBox>(form, "comboBoxPulse1").SelectedIndex = 0;
         Ui.Get<ComboBox>(form, "comboBoxPulse2").SelectedIndex = 1;
         Ui.Get<ComboBox>(form, "comboBoxSolution").SelectedIndex = 1;
+        Ui.Get<CheckBox>(form, "checkBoxAllUsers").Checked = shared;
         Assert.Empty(Ui.Messages(() => Ui.Call(form, "bApply_Click")));
+        return form;
+    }
+
+    [Fact]
+    public void ACustomCodeIsSavedWithTheDefinitionsAndShownOnlyToItsCreator()
+    {
+        CtcPc ctcPc = new CtcPc();
+        ctcPc.UpdateProgramPulseDef(EncryptAndImport("pulsedef.txt"));
+        AddCode(ctcPc, "dev1", false);
 
         MemoryStream file = new MemoryStream();
         new BinaryFormatter().Serialize(file, ctcPc);
@@ -68,5 +76,27 @@ public class PulseDefinitionTests
 
         Assert.Single(Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "dev1"), "listBoxCellTypeCodes").Items);
         Assert.Empty(Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "admin"), "listBoxCellTypeCodes").Items);
+    }
+    [Fact]
+    public void ASharedCodeStaysSharedAndEachUserChangesAndDeletesTheirOwnCodeOfAName()
+    {
+        CtcPc ctcPc = new CtcPc();
+        ctcPc.UpdateProgramPulseDef(EncryptAndImport("pulsedef.txt"));
+        CustomizeCellTypeCodeForm form = AddCode(ctcPc, "dev1", true);
+        Assert.True(Ui.Get<CheckBox>(form, "checkBoxAllUsers").Checked);
+        Ui.Call(form, "Change_Click");
+        Ui.Set(form, "textBoxComment", "changed");
+        Assert.Empty(Ui.Messages(() => Ui.Call(form, "bApply_Click")));
+        CustomizedCellTypeCode code = (CustomizedCellTypeCode)Assert.Single(ctcPc.CustomizedCellTypeCodeList);
+        Assert.Equal("changed", code.cTCComment);
+        Assert.True(code.cTCAvailableForAll);
+
+        ctcPc.CustomizedCellTypeCodeList.Clear();
+        AddCode(ctcPc, "dev2", false);
+        form = AddCode(ctcPc, "dev1", false);
+        Assert.True(Ui.Get<Button>(form, "bDelete").Enabled);
+        Ui.Call(form, "bDelete_Click");
+        Assert.Empty(Ui.Messages(() => Ui.Call(form, "bApply_Click")));
+        Assert.Equal("dev2", ((CustomizedCellTypeCode)Assert.Single(ctcPc.CustomizedCellTypeCodeList)).cTCCreatedby);
     }
 }

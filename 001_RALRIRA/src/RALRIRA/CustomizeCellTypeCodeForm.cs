@@ -822,9 +822,9 @@ namespace RALRIRA
 				{
 					foreach(CustomizedCellTypeCode ce in ctcPc.CustomizedCellTypeCodeList)
 					{
-						// The first code whose name matches the selection is removed. The match
-						// flag stops later codes with the same name from replacing it.
-						if((string)listBoxCellTypeCodes.SelectedItem == ce.cTCName && !match)
+						// The first code of this user whose name matches the selection is removed.
+						// The match flag stops later codes with the same name from replacing it.
+						if((string)listBoxCellTypeCodes.SelectedItem == ce.cTCName && !match && ce.cTCCreatedby == login)
 						{
 							deleteElement = ce;
 							match = true;
@@ -847,8 +847,8 @@ namespace RALRIRA
 				
 			}
 			if(listBoxCellTypeCodes.CanFocus) listBoxCellTypeCodes.Focus();
-			// The share flag is reset after every Apply, including one that a name clash stopped.
-			checkBoxAllUsers.Checked = false;
+			// The share flag is reset after an Apply that leaves no code selected and nothing pending.
+			if(!newPosition && !changePosition && !deletePosition && listBoxCellTypeCodes.SelectedIndex == -1) checkBoxAllUsers.Checked = false;
 		}
 
 		private void bCancel_Click(object sender, System.EventArgs e)
@@ -991,9 +991,9 @@ namespace RALRIRA
 			{
 				foreach(CustomizedCellTypeCode ce in ctcPc.CustomizedCellTypeCodeList)
 				{
-					// Codes are looked up by display name, and the first match wins. The list box
-					// holds names only, not the objects.
-					if((string)listBoxCellTypeCodes.SelectedItem == ce.cTCName && !find)
+					// Codes this user can see are looked up by display name, and the first match
+					// wins. The list box holds names only, not the objects.
+					if((string)listBoxCellTypeCodes.SelectedItem == ce.cTCName && !find && (ce.cTCCreatedby == login || ce.cTCAvailableForAll))
 					{
 						elementSelected = ce;
 						find = true;
