@@ -640,7 +640,7 @@ namespace RALRIRA
             this.checkBoxPulse2.Location = new System.Drawing.Point(232, 152);
             this.checkBoxPulse2.Name = "checkBoxPulse2";
             this.checkBoxPulse2.TabIndex = 5;
-            this.checkBoxPulse2.Text = "Pulse1";
+            this.checkBoxPulse2.Text = "Pulse2";
             // 
             // checkBoxLen2
             // 
@@ -667,7 +667,7 @@ namespace RALRIRA
             this.checkBoxPulse1.Location = new System.Drawing.Point(88, 152);
             this.checkBoxPulse1.Name = "checkBoxPulse1";
             this.checkBoxPulse1.TabIndex = 2;
-            this.checkBoxPulse1.Text = "Pulse2";
+            this.checkBoxPulse1.Text = "Pulse1";
             // 
             // checkBoxLen1
             // 
