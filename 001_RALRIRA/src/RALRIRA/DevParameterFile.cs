@@ -47,6 +47,7 @@ namespace RALRIRA
 
 			CryptoStream csDecryptor = new CryptoStream (stream, RMCrypto.CreateDecryptor (encryptionKey, encryptionKey), CryptoStreamMode.Read);
 			BinaryFormatter bF = new BinaryFormatter ();
+			bF.Binder = new ParameterFileBinder ();
 			DevParameterFile devP;
 			try 
 			{
@@ -182,5 +183,20 @@ namespace RALRIRA
 		}
 
 		private static readonly string passPhrase = "<PASSPHRASE_PLACEHOLDER>";
+
+		internal sealed class ParameterFileBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				Type inner = type;
+				while (inner != null && inner.IsArray)
+					inner = inner.GetElementType();
+				if (inner == null || !(inner.IsPrimitive || inner.IsEnum || inner == typeof(string) || inner == typeof(DateTime) || inner == typeof(decimal)
+					|| inner.Assembly == typeof(DevParameterFile).Assembly || inner.Assembly == typeof(Utils.Constants.Profile).Assembly))
+					throw new SerializationException("Unexpected type in parameter file: " + typeName);
+				return type;
+			}
+		}
 	}
 }

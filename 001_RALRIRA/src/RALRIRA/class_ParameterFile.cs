@@ -328,6 +328,7 @@ namespace RALRIRA
 		{
 			ParameterFile paramFile;
 			BinaryFormatter parser = new BinaryFormatter();
+			parser.Binder = new DevParameterFile.ParameterFileBinder();
 			try
 			{
 				paramFile = (ParameterFile)parser.Deserialize(stream);
