@@ -287,9 +287,8 @@ namespace RALRIRA
 			dllCaller.LogDebug("DllLayer: ExecuteSetPulseParameter wellId " + setPulseParameterId);
 			IntPtr iptr_tmp = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(callabexPulseToSet)).ToPointer());
 		    Marshal.StructureToPtr(callabexPulseToSet, iptr_tmp, false);
-			// The library's return value is not kept, so RespSetPulseParameter always reports
-			// true.
-			CALLABEX_SetPulseParameter(this.iptrAcceptedDevice.ToPointer(), setPulseParameterId, iptr_tmp.ToPointer());
+			// The library's return value is passed on to RespSetPulseParameter.
+			returnCode = CALLABEX_SetPulseParameter(this.iptrAcceptedDevice.ToPointer(), setPulseParameterId, iptr_tmp.ToPointer());
 			
 			lock (lockSetPulseParameter)
 				dllCaller.RespSetPulseParameter(returnCode, setPulseParameterId);
@@ -349,9 +348,7 @@ namespace RALRIRA
 			else
 				returnCode = CALLABEX_SetExperimentId(this.iptrAcceptedDevice.ToPointer(), null);
 			
-			// The response is reported twice, once without the lock and once under it, so the
-			// caller receives RespSetExperimentId two times for each call.
-			dllCaller.RespSetExperimentId(returnCode);
+			// The response is reported once, under the lock.
 			lock (lockSetExperimentId) {
 				dllCaller.RespSetExperimentId(returnCode);
 			}
