@@ -184,9 +184,9 @@ namespace RALRIRA
 				}
 				g.DrawString(pString,dataGridConfig.Font,blackBrush,rectstring1,cellformat);
 
-				// The message starts at a fixed 125 units from the margin. Its rectangle reuses
-				// the date's measured size, so a longer message is trimmed with an ellipsis.
-				rectstring2 = new RectangleF(leftMargin+125,currentY,sizepString.Width, sizepString.Height);
+				// The message starts at a fixed 125 units from the margin. Its rectangle takes
+				// the message's own measured width and the date's height.
+				rectstring2 = new RectangleF(leftMargin+125,currentY,g.MeasureString(aux.msg, dataGridConfig.Font).Width, sizepString.Height);
 				
 				pString =  aux.msg;
 				g.DrawString(pString,dataGridConfig.Font,blackBrush,rectstring2,cellformat);
@@ -320,8 +320,9 @@ namespace RALRIRA
 			else
 			{
 				// Once all columns and rows are done, the next section is monitoring, starting
-				// from column 0.
+				// from column 0 and row 0.
 				this.firstColumnToPrint = 0;
+				this.currentDataRow = 0;
 				this.state = Constants.PrintingResultFileState.monit;
 				return false;
 			}
@@ -960,9 +961,6 @@ namespace RALRIRA
 				this.currentYSubPage = currentY;
 
 				this.DrawMonitHeaders(e.Graphics);
-				// The monitoring table always restarts at row 0 here, whatever was left over from
-				// the config table.
-				this.currentDataRow = 0;
 				if(this.DrawMonitRows(e.Graphics)==true)
 				{
 					e.HasMorePages = true;
