@@ -140,7 +140,7 @@ namespace RALRIRA
 
 				// A cell type code tied to another solution than the well's own invalidates the
 				// code and the solution together.
-				if (ctc != null && ctc.SolutionId != solutionObject.number)
+				if (ctc != null && ctc.SolutionId != (solutionObject == null ? -1 : solutionObject.number))
 				{
 					ctc = null;
 					cellTypeCode = null;
@@ -205,9 +205,12 @@ namespace RALRIRA
 		{
 			// Unlike VerifyDeveloperSettings, this method stops at the first problem and marks the
 			// well as corrupted instead of clearing single fields.
-			if (cellTypeCode != null && !cellTypeCode.Equals(""))
+			if ((cellTypeCode != null && !cellTypeCode.Equals("")) ||
+				(programCode1 != null && !programCode1.Equals("")) ||
+				(programCode2 != null && !programCode2.Equals("")) ||
+				(solution != null && !solution.Equals("")))
 			{	
-				if (CellTypeCodeId != -1)
+				if (CellTypeCodeId != -1 && cellTypeCode != null && !cellTypeCode.Equals(""))
 				{
 					
 					string newName = ctcPc.GetCustomCtcName(CellTypeCodeId);
@@ -278,11 +281,11 @@ namespace RALRIRA
 				}
 				else		
 				{
-					// Without a cell type code, the program codes and any named solution are
+					// Without a cell type code, the named program codes and solution are
 					// checked against the definitions on their own.
 					Pulse1 pu1 = ctcPc.programPulseDef.Pulse1ByName(ProgramCode1);
 
-					if (pu1 == null)
+					if (pu1 == null && programCode1 != null && !programCode1.Equals(""))
 					{
 						SetWellAsCorrupted("Program code1 not found - "+ProgramCode1);
 						return;
@@ -290,7 +293,7 @@ namespace RALRIRA
 
 					Pulse2 pu2 = ctcPc.programPulseDef.Pulse2ByName(ProgramCode2);
 
-					if ( pu2 == null)
+					if ( pu2 == null && programCode2 != null && !programCode2.Equals(""))
 					{
 						SetWellAsCorrupted("Program code2 not found - "+ProgramCode2);
 						return;
