@@ -57,4 +57,18 @@ public class ReportTests
         Assert.Contains(lines, l => l.Contains("Jurkat") && !l.Contains("OK"));
         Assert.Contains("PC software version," + Constants.ralriraVersionMajor + "." + Constants.ralriraVersionMinor, lines);
     }
+    [Fact]
+    public void AResultFileThatIsNotCompletedIsRefusedAndLeftFree()
+    {
+        OperatorProfile op = Ui.Operator("admin", Constants.Profile.administrator);
+        MainForm main = Ui.LoggedIn(op);
+        string path = ParameterFileTests.TempFile(".ur");
+        ResultFile results = new ResultFile(op, (ParameterFile)Parameters(main).ParameterFile, main.ctcPc, new HardSoftInfo(main), path);
+        using (Stream s = File.Open(path, FileMode.Create, FileAccess.ReadWrite))
+            results.Save(op, s);
+
+        Assert.Equal(new[] { "The result file is not completed. Connect the device and complete the experiment first." },
+            Ui.Messages(() => main.readResultFile(path)));
+        File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+    }
 }

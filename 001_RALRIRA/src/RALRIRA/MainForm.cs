@@ -1268,6 +1268,7 @@ namespace RALRIRA {
 			if(!ImportOrCreateUsers())
 			{
 				CloseApplication();
+				return;
 			}
 			LoginUser();
 		}
@@ -1983,6 +1984,7 @@ namespace RALRIRA {
 					if(!resultFile.Completed)
 					{
 						RALRIRA.Utils.Functions.ShowError("The result file is not completed. Connect the device and complete the experiment first.", this);
+						stream.Close();
 						return;
 					}
 					
