@@ -61,6 +61,7 @@ namespace RALRIRA.Processes{
             mainForm.LogDebug("Reconnection reseted");
             mainForm.SetConnectionStatusBarText("Connecting...");
             this.previousState = previousState;           
+            nextState = RALRIRA.Utils.Constants.MainState.initial;
             experimentId = null;
             resultReadyToDownload = false;
             reconnectingSubstate = ReconnectingSubstate.reconnectingStarted;
@@ -179,6 +180,13 @@ namespace RALRIRA.Processes{
                             else
                             {//iny rezultat bol otvoreny, neda sa vykoat rekonnekt.
                                 mainForm.LogDebug("Unable to execute recovery, there is already opened result file - " + rt.TabPageResultForm.resultFile.fileFullName);
+                                try
+                                {
+                                    recoveryStream.Close();
+                                }
+                                catch (Exception)
+                                {
+                                }
                                 nextState = RALRIRA.Utils.Constants.MainState.initial;
                                 mainForm.ProcessFinished(RALRIRA.Utils.Constants.MainState.reconnecting);
                                 return;
