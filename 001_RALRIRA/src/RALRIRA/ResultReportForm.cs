@@ -813,7 +813,7 @@ namespace RALRIRA
                                 drMonit[cnU3cal] = well.Result.parameter.U3cal;
                                 drMonit[cnU5cal] = well.Result.parameter.U5cal;
                                 drMonit[cnU4scal] = well.Result.parameter.U4scal;
-                                drMonit[cnU4hcal] = well.Result.parameter.U4sval;
+                                drMonit[cnU4hcal] = well.Result.parameter.U4hcal;
                                 drMonit[cnCap1cal] = well.Result.parameter.Cap1cal;
                                 drMonit[cnCap2cal] = well.Result.parameter.Cap2cal;
                                 drMonit[cnIst1] = well.Result.parameter.ist1;
