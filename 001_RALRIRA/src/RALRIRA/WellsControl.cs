@@ -807,9 +807,8 @@ namespace RALRIRA
 		{
 			// Only key-down messages are handled: 0x100 is WM_KEYDOWN and 0x104 is WM_SYSKEYDOWN,
 			// so key-up and character messages never reach the switch. Returning true marks the
-			// key as consumed. That covers every unlisted key, and also the key-up messages that
-			// skip the switch, so none of them reach the base class or the focused child. Only the
-			// plain arrows can return false, and only when there is nothing to move.
+			// key as consumed. Unlisted keys and the messages that skip the switch are passed to
+			// the base class. The plain arrows return false when there is nothing to move.
 			if (msg.Msg == 0x100 || msg.Msg == 0x104)
 				switch (keyData)
 				{
@@ -868,8 +867,10 @@ namespace RALRIRA
 					case Keys.Control | Keys.X:
 						break;
 					default:
-						break;
+						return base.ProcessCmdKey(ref msg, keyData);
 				}
+			else
+				return base.ProcessCmdKey(ref msg, keyData);
 			return true;
 		}
 
@@ -1034,10 +1035,10 @@ namespace RALRIRA
 			{
 				ClearSelectedWells();
 				int x = selectedArea.X + PIECE;
-				// One pitch down; the 30 px margin against the control height stops the move past
-				// the last row.
+				// One pitch down; the 30 px margin against the control height and the well lookup
+				// at the target point stop the move past the last row.
 				int seleectedY = selectedArea.Y + FRAME + PIECE;
-				if (seleectedY < this.Height - 30)
+				if (seleectedY < this.Height - 30 && GetLabelWellAtPosition(x, seleectedY) != null)
 				{
 					moveAboutKeys(x, seleectedY);
 				}
