@@ -118,9 +118,11 @@ namespace RALRIRA
           else
             brush = this.brushNotDefinedWell;
           
-          // Selection state is not painted here; every well is drawn only as defined or not
-          // defined.
+          // Every well is drawn as defined or not defined; a selected well then gets the partly
+          // transparent yellow drawn over it.
           args.Graphics.FillEllipse(brush,labelWell.Location.X, labelWell.Location.Y, labelWell.Size.Width, labelWell.Size.Height);
+          if(labelWell.IsSelected())
+            args.Graphics.FillEllipse(this.brushSelectedWell,labelWell.Location.X, labelWell.Location.Y, labelWell.Size.Width, labelWell.Size.Height);
         }
         
     }
