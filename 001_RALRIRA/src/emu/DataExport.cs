@@ -834,9 +834,9 @@ namespace emu
                     ret = true;
                     
                     
-                    for (i = 0; i < 8; ++i)
+                    for (i = 0; i < 12; ++i)
                     {
-                        for (j = 0; j < 12; ++j)
+                        for (j = 0; j < 8; ++j)
                         {
                             if (d.plate.well[i][j].definedParam)
                                 m_all++;
