@@ -15,9 +15,9 @@ namespace CustomToolbar
         private const int spaceBetweenButtons = 2;
         private const int spaceFromTop = 2;
 
-        private Color backColor;
-        private Color colorItemMouseOn;
-        private Color colorItemMousePressed;
+        private Color backColor = Color.Blue;
+        private Color colorItemMouseOn = Color.Yellow;
+        private Color colorItemMousePressed = Color.Red;
 
         private int selectedIndex = -1;
         private int buttonPressedIndex = -1;
