@@ -229,10 +229,10 @@ namespace Nucleofector_Switch
                             }
                         }
 
-                        // Both errors must be non-empty to abort, and error2 is only set when an
-                        // ini was missing, so a failed DLL copy alone still counts as success and
-                        // the config is still written.
-                        if ((error1 != "") && (error2 !=""))
+                        // Either error aborts; error2 is only set when an ini was missing and its
+                        // copy failed, so a failed DLL copy alone also stops the config from being
+                        // written.
+                        if ((error1 != "") || (error2 !=""))
                         {
                             var t3 = new Thread(FormIn_useThread);
                             t3.Start();
