@@ -196,11 +196,12 @@ namespace UserControls
 				string label = degrees.ToString();
 				// Long labels are cut to one digit after the decimal separator, which may be '.'
 				// or ',' depending on the culture; labels of more than 4 characters without a
-				// separator reach Substring with a negative index and throw.
+				// separator are left whole.
 				if (label.Length > 4)
 				{
 					int idx = ( label.IndexOf(".") == -1 ? label.IndexOf(",") : label.IndexOf(".") );
-					label = label.Substring(0, idx + 2);
+					if (idx != -1)
+						label = label.Substring(0, idx + 2);
 				}
 				// Integer division: labels of one character get a width of 0 and are nudged 4
 				// pixels instead, so they are still centred under the tick.
@@ -241,7 +242,8 @@ namespace UserControls
 				if (label.Length > 4)
 				{
 					int idx = ( label.IndexOf(".") == -1 ? label.IndexOf(",") : label.IndexOf(".") );
-					label = label.Substring(0, idx + 2);
+					if (idx != -1)
+						label = label.Substring(0, idx + 2);
 				}
 				g.DrawString(label, scaleFont, b, 
 					0, 
