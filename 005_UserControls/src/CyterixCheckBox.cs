@@ -155,11 +155,24 @@ namespace UserControls
 
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
-			// Only mouse clicks are blocked; the space key can still toggle a read-only box and
-			// set Modified.
+			// Mouse clicks are blocked here; the space key is blocked in the key handlers below.
 			if (ReadOnly)
 				return;
 			base.OnMouseDown (e);
+		}
+
+		protected override void OnKeyDown(KeyEventArgs e)
+		{
+			if (ReadOnly && e.KeyCode == Keys.Space)
+				return;
+			base.OnKeyDown (e);
+		}
+
+		protected override void OnKeyUp(KeyEventArgs e)
+		{
+			if (ReadOnly && e.KeyCode == Keys.Space)
+				return;
+			base.OnKeyUp (e);
 		}
 
 
