@@ -195,9 +195,9 @@ namespace UserControls
 					Parent.Focus();
 			}
 			base.OnGotFocus (e);
-			// Focusing a values-differ spinner resets it to Minimum and one value; this runs even
+			// Focusing a values-differ spinner resets it to Minimum and one value; this is skipped
 			// when read-only has just sent focus to the parent.
-			if (WellValueMode == WellValueModes.WVMValueDiffers)
+			if (WellValueMode == WellValueModes.WVMValueDiffers && !ReadOnlyCyterix)
 			{
 				// Setting Value raises OnValueChanged, so Modified becomes true.
 				Value = Minimum;
