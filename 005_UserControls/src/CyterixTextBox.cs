@@ -169,6 +169,14 @@ namespace UserControls
 				OneValue = true;
 		}
 
+		protected override void OnKeyPress(KeyPressEventArgs e)
+		{
+			// A typed character first clears the values-differ placeholder, so it is kept.
+			if (!_OneValue && !char.IsControl(e.KeyChar))
+				OneValue = true;
+			base.OnKeyPress (e);
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			base.Dispose (disposing);
