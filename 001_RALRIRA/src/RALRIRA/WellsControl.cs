@@ -11,7 +11,7 @@ namespace RALRIRA
 	/// </summary>
 	public class WellsControl : System.Windows.Forms.Panel
 	{
-		private enum MoveingDirection
+		private enum MovingDirection
 		{
 			NotInitialised = -1,
 			RightRight,
@@ -33,7 +33,7 @@ namespace RALRIRA
 		private const int COUNT_OF_COLORS = 5;
 		
 		public LabelWell[][] labelWell;
-		private LabelWell labeWellWherePaste = null;
+		private LabelWell labelWellWherePaste = null;
 		private wellControlState state = wellControlState.selectingUsingMouse;
 		public WellsBuffer wellsBuffer;
 		public event WellsControlEventDelegate delegates;
@@ -60,8 +60,8 @@ namespace RALRIRA
 		private Brush brushDraggedWell;
 		private int AUTOFILL_RECTANGE_SITE = 5;
 		private TabPageForm tabPageForm;
-		private WellsControl.MoveingDirection VerticalMoveing = WellsControl.MoveingDirection.NotInitialised;
-		private WellsControl.MoveingDirection HorizontalMoveing = WellsControl.MoveingDirection.NotInitialised;
+		private WellsControl.MovingDirection VerticalMoving = WellsControl.MovingDirection.NotInitialised;
+		private WellsControl.MovingDirection HorizontalMoving = WellsControl.MovingDirection.NotInitialised;
 
 		private System.Windows.Forms.ContextMenu contextMenu1;
 		private System.Windows.Forms.MenuItem menuItemCopy;
@@ -73,7 +73,7 @@ namespace RALRIRA
 		{
 			this.BackColor = Color.FromArgb(232, 241, 255);
 			this.tabPageForm = tabPageForm;
-			this.MouseHover += new EventHandler(hoover);
+			this.MouseHover += new EventHandler(WellsControl_MouseHover);
 			this.MouseMove += new MouseEventHandler(move);
 			wellsBuffer = new WellsBuffer(SIZE_OF_BUFFER);
 			selectedWells = new ArrayList();
@@ -164,7 +164,7 @@ namespace RALRIRA
 			this.SetStyle(ControlStyles.DoubleBuffer, true);
 		}
 
-		private void hoover(object sender, EventArgs e)
+		private void WellsControl_MouseHover(object sender, EventArgs e)
 		{
 			this.Cursor = Cursors.Default;
 		}
@@ -280,13 +280,13 @@ namespace RALRIRA
 		}
 
 		/// <summary>
-		/// Places a block of wells so that its top-left well lands on labeWellWherePaste. For a
+		/// Places a block of wells so that its top-left well lands on labelWellWherePaste. For a
 		/// block spanning rows 1-2 and columns 3-4, pasted at C1 (row 2, column 0), the offsets are
 		/// rowDiff = 1 and columnDiff = -3. Cells past the last row or column are skipped.
 		/// </summary>
 		private void pasteOperation(ArrayList wells)
 		{
-			if(labeWellWherePaste == null)
+			if(labelWellWherePaste == null)
 				return;
 
 			int minRow = Constants.rowsNumber;
@@ -312,8 +312,8 @@ namespace RALRIRA
 				clonedWellsFromBuffer.Add(((LabelWell)l.Clone()));
 			}
 			// set labelWell[selectedRow][selectedColumn] as left upper corner " start copy point" 
-			int selectedRow = labeWellWherePaste.RowNumber;
-			int selectedColumn = labeWellWherePaste.ColumnNumber;
+			int selectedRow = labelWellWherePaste.RowNumber;
+			int selectedColumn = labelWellWherePaste.ColumnNumber;
 			int rowDiff = selectedRow - minRow;
 			int columnDiff = selectedColumn - minCol;
 			
@@ -642,7 +642,7 @@ namespace RALRIRA
 				for(int j = firstColumnNumber; j < firstColumnNumber + wt; j++){  
 					// 12 columns and 8 rows is the plate size, so cells that would fall off the
 					// right or bottom edge are dropped.
-					if(j<12 && i<8){  
+					if(j<Constants.columnsNumber && i<Constants.rowsNumber){  
 						LabelWell labelWellCW = null;  
 						foreach(LabelWell labelWell1 in copyWells){  
 							// The copy buffer may have holes, such as a non-rectangular selection.
@@ -979,13 +979,13 @@ namespace RALRIRA
 				// adding PIECE lands 2 px inside the neighbouring well. Example: a well at X = 50
 				// gives a frame X of 45, and 45 - 25 + 7 = 27 falls inside the well spanning
 				// 25..40.
-				int seleectedX = selectedArea.X - FRAME + PIECE;
-				int x = selectedArea.Y + PIECE;
+				int selectedX = selectedArea.X - FRAME + PIECE;
+				int y = selectedArea.Y + PIECE;
 				// A result of 5 or less means the move would leave the first column, so the
 				// selection stays where it was.
-				if (seleectedX > 5 )
+				if (selectedX > 5 )
 				{
-					moveAboutKeys(seleectedX, x);
+					moveAboutKeys(selectedX, y);
 				}
 			}			
 		}
@@ -998,15 +998,15 @@ namespace RALRIRA
 				ClearSelectedWells();
 				// Same arithmetic as KeyLeftCmd, shifted one pitch to the right. The 30 px margin
 				// stops the move past the last column.
-				int seleectedX = selectedArea.X + FRAME + PIECE;
-				int x = selectedArea.Y + PIECE;
-				if (seleectedX < this.Width - 30) 
+				int selectedX = selectedArea.X + FRAME + PIECE;
+				int y = selectedArea.Y + PIECE;
+				if (selectedX < this.Width - 30) 
 				{
 					if (state == wellControlState.selectingUsingMouse)
 					{
-						labeWellWherePaste = this.GetLabelWellAtPosition(seleectedX, x);
+						labelWellWherePaste = this.GetLabelWellAtPosition(selectedX, y);
 					}
-					moveAboutKeys(seleectedX, x);
+					moveAboutKeys(selectedX, y);
 				}
 			}
 		}
@@ -1020,10 +1020,10 @@ namespace RALRIRA
 				int x = selectedArea.X + PIECE;
 				// Vertical counterpart of KeyLeftCmd: one FRAME pitch up, then PIECE pixels into
 				// the target well.
-				int seleectedY = selectedArea.Y - FRAME + PIECE;
-				if (seleectedY > 5 ) 
+				int selectedY = selectedArea.Y - FRAME + PIECE;
+				if (selectedY > 5 ) 
 				{
-					moveAboutKeys(x, seleectedY);
+					moveAboutKeys(x, selectedY);
 				}
 			}
 		}
@@ -1037,10 +1037,10 @@ namespace RALRIRA
 				int x = selectedArea.X + PIECE;
 				// One pitch down; the 30 px margin against the control height and the well lookup
 				// at the target point stop the move past the last row.
-				int seleectedY = selectedArea.Y + FRAME + PIECE;
-				if (seleectedY < this.Height - 30 && GetLabelWellAtPosition(x, seleectedY) != null)
+				int selectedY = selectedArea.Y + FRAME + PIECE;
+				if (selectedY < this.Height - 30 && GetLabelWellAtPosition(x, selectedY) != null)
 				{
-					moveAboutKeys(x, seleectedY);
+					moveAboutKeys(x, selectedY);
 				}
 			}			
 		}
@@ -1067,7 +1067,7 @@ namespace RALRIRA
 
 		
 		/// <summary>
-		/// Shift+arrow grows or shrinks the frame by one FRAME pitch. HorizontalMoveing remembers
+		/// Shift+arrow grows or shrinks the frame by one FRAME pitch. HorizontalMoving remembers
 		/// which edge moved last. RightRight and LeftRight move the right edge; LeftLeft and
 		/// RightLeft move the left edge. A reversal therefore shrinks the frame from the side that
 		/// last grew.
@@ -1078,35 +1078,35 @@ namespace RALRIRA
 			{
 				if (state == wellControlState.selectingUsingMouse)
 				{
-					int seleectedX = selectedArea.X + selectedArea.Width;
-					int seleectedY = selectedArea.Y;
+					int selectedX = selectedArea.X + selectedArea.Width;
+					int selectedY = selectedArea.Y;
 					int selectPoint1X = selectedArea.X;
 					int selectPoint1Y = selectedArea.Y + selectedArea.Height;
-					if (this.HorizontalMoveing == MoveingDirection.NotInitialised || HorizontalMoveing == MoveingDirection.RightRight ||
-						this.HorizontalMoveing == MoveingDirection.LeftRight) 
+					if (this.HorizontalMoving == MovingDirection.NotInitialised || HorizontalMoving == MovingDirection.RightRight ||
+						this.HorizontalMoving == MovingDirection.LeftRight) 
 					{
-						seleectedX += FRAME;
-						this.HorizontalMoveing = MoveingDirection.RightRight;
+						selectedX += FRAME;
+						this.HorizontalMoving = MovingDirection.RightRight;
 					}
-					else if (this.HorizontalMoveing == MoveingDirection.RightLeft ||
-						this.HorizontalMoveing == MoveingDirection.LeftLeft)
+					else if (this.HorizontalMoving == MovingDirection.RightLeft ||
+						this.HorizontalMoving == MovingDirection.LeftLeft)
 					{
 						selectPoint1X += FRAME;
-						this.HorizontalMoveing = MoveingDirection.RightLeft;
+						this.HorizontalMoving = MovingDirection.RightLeft;
 						// When shrinking collapses the frame to zero width, the direction flips,
 						// and the right edge moves one pitch further. This keeps at least one
 						// column selected.
-						if (seleectedX == selectPoint1X)
+						if (selectedX == selectPoint1X)
 						{
-							this.HorizontalMoveing = MoveingDirection.RightRight;
-							seleectedX += FRAME;
+							this.HorizontalMoving = MovingDirection.RightRight;
+							selectedX += FRAME;
 						}
 					}
 					// The right edge may not pass Width - FRAME, which keeps the frame inside the
 					// plate grid.
-					if (seleectedX < this.Width - FRAME) 
+					if (selectedX < this.Width - FRAME) 
 					{						
-						moveAboutKeysPlusShift(new Point(seleectedX, seleectedY), new Point(selectPoint1X, selectPoint1Y), true);
+						moveAboutKeysPlusShift(new Point(selectedX, selectedY), new Point(selectPoint1X, selectPoint1Y), true);
 					} 				
 				}				
 			}
@@ -1117,26 +1117,26 @@ namespace RALRIRA
 			{
 				if (state == wellControlState.selectingUsingMouse)
 				{
-					int seleectedX = selectedArea.X + selectedArea.Width;
-					int seleectedY = selectedArea.Y;
+					int selectedX = selectedArea.X + selectedArea.Width;
+					int selectedY = selectedArea.Y;
 					int selectPoint1X = selectedArea.X;
 					int selectPoint1Y = selectedArea.Y + selectedArea.Height;
-					if (this.HorizontalMoveing == MoveingDirection.NotInitialised || HorizontalMoveing == MoveingDirection.LeftLeft ||
-						this.HorizontalMoveing == MoveingDirection.RightLeft) 
+					if (this.HorizontalMoving == MovingDirection.NotInitialised || HorizontalMoving == MovingDirection.LeftLeft ||
+						this.HorizontalMoving == MovingDirection.RightLeft) 
 					{
 						selectPoint1X -= FRAME;
-						this.HorizontalMoveing = MoveingDirection.LeftLeft;
+						this.HorizontalMoving = MovingDirection.LeftLeft;
 					} 
-					else if (this.HorizontalMoveing == MoveingDirection.LeftRight ||
-						this.HorizontalMoveing == MoveingDirection.RightRight) 
+					else if (this.HorizontalMoving == MovingDirection.LeftRight ||
+						this.HorizontalMoving == MovingDirection.RightRight) 
 					{
-						seleectedX -= FRAME;
-						this.HorizontalMoveing = MoveingDirection.LeftRight;
+						selectedX -= FRAME;
+						this.HorizontalMoving = MovingDirection.LeftRight;
 						// Mirror of KeyShiftRightCmd. A collapse to zero width flips to growing
 						// leftward so one column stays selected.
-						if (seleectedX == selectPoint1X)
+						if (selectedX == selectPoint1X)
 						{
-							this.HorizontalMoveing = MoveingDirection.LeftLeft;
+							this.HorizontalMoving = MovingDirection.LeftLeft;
 							selectPoint1X -= FRAME;
 						}
 					}
@@ -1144,7 +1144,7 @@ namespace RALRIRA
 					// margin.
 					if (selectPoint1X > 7 ) 
 					{
-						moveAboutKeysPlusShift(new Point(seleectedX, seleectedY), new Point(selectPoint1X, selectPoint1Y), true);
+						moveAboutKeysPlusShift(new Point(selectedX, selectedY), new Point(selectPoint1X, selectPoint1Y), true);
 					} 				
 				}				
 			}
@@ -1155,35 +1155,35 @@ namespace RALRIRA
 			{
 				if (state == wellControlState.selectingUsingMouse)
 				{
-					int seleectedX = selectedArea.X + selectedArea.Width;
-					int seleectedY = selectedArea.Y + selectedArea.Height;
+					int selectedX = selectedArea.X + selectedArea.Width;
+					int selectedY = selectedArea.Y + selectedArea.Height;
 					int selectPoint1X = selectedArea.X;
 					int selectPoint1Y = selectedArea.Y;
-					// Vertical counterpart of KeyShiftLeftCmd, driven by VerticalMoveing. UpUp and
+					// Vertical counterpart of KeyShiftLeftCmd, driven by VerticalMoving. UpUp and
 					// DownUp move the top edge; UpDown and DownDown move the bottom edge.
-					if (this.VerticalMoveing == MoveingDirection.NotInitialised ||
-						this.VerticalMoveing == MoveingDirection.UpUp ||
-						this.VerticalMoveing == MoveingDirection.DownUp) 
+					if (this.VerticalMoving == MovingDirection.NotInitialised ||
+						this.VerticalMoving == MovingDirection.UpUp ||
+						this.VerticalMoving == MovingDirection.DownUp) 
 					{
 						selectPoint1Y -= FRAME;
-						this.VerticalMoveing = MoveingDirection.UpUp;
+						this.VerticalMoving = MovingDirection.UpUp;
 					}
-					else if (this.VerticalMoveing == MoveingDirection.UpDown ||
-						this.VerticalMoveing == MoveingDirection.DownDown) 
+					else if (this.VerticalMoving == MovingDirection.UpDown ||
+						this.VerticalMoving == MovingDirection.DownDown) 
 					{
-						seleectedY -= FRAME;
-						this.VerticalMoveing = MoveingDirection.UpDown;
+						selectedY -= FRAME;
+						this.VerticalMoving = MovingDirection.UpDown;
 						// A zero-height frame flips the direction, and the top edge moves up one
 						// more pitch so at least one row stays selected.
-						if (seleectedY == selectPoint1Y)
+						if (selectedY == selectPoint1Y)
 						{
-							this.VerticalMoveing = MoveingDirection.UpUp;
+							this.VerticalMoving = MovingDirection.UpUp;
 							selectPoint1Y -= FRAME;
 						}
 					}
 					if (selectPoint1Y > 7 ) 
 					{
-						moveAboutKeysPlusShift(new Point(seleectedX, seleectedY), new Point(selectPoint1X, selectPoint1Y), true);
+						moveAboutKeysPlusShift(new Point(selectedX, selectedY), new Point(selectPoint1X, selectPoint1Y), true);
 					} 				
 				}				
 			}
@@ -1192,32 +1192,32 @@ namespace RALRIRA
 		private void KeyShiftDownCmd() {
 			if (!selectedArea.IsEmpty)
 			{
-				int seleectedX = selectedArea.X + selectedArea.Width;
-				int seleectedY = selectedArea.Y + selectedArea.Height;
+				int selectedX = selectedArea.X + selectedArea.Width;
+				int selectedY = selectedArea.Y + selectedArea.Height;
 				int selectPoint1X = selectedArea.X;
 				int selectPoint1Y = selectedArea.Y;
 				// Mirror of KeyShiftUpCmd. The bottom edge may not reach Height - FRAME.
-				if (this.VerticalMoveing == MoveingDirection.NotInitialised ||
-					this.VerticalMoveing == MoveingDirection.DownDown ||
-					this.VerticalMoveing == MoveingDirection.UpDown) 
+				if (this.VerticalMoving == MovingDirection.NotInitialised ||
+					this.VerticalMoving == MovingDirection.DownDown ||
+					this.VerticalMoving == MovingDirection.UpDown) 
 				{
-					seleectedY += FRAME;
-					this.VerticalMoveing = MoveingDirection.DownDown;
+					selectedY += FRAME;
+					this.VerticalMoving = MovingDirection.DownDown;
 				} 
-				else if (this.VerticalMoveing == MoveingDirection.DownUp ||
-					this.VerticalMoveing == MoveingDirection.UpUp) 
+				else if (this.VerticalMoving == MovingDirection.DownUp ||
+					this.VerticalMoving == MovingDirection.UpUp) 
 				{
 					selectPoint1Y += FRAME;
-					this.VerticalMoveing = MoveingDirection.DownUp;
-					if (seleectedY == selectPoint1Y)
+					this.VerticalMoving = MovingDirection.DownUp;
+					if (selectedY == selectPoint1Y)
 					{
-						this.VerticalMoveing = MoveingDirection.DownDown;
+						this.VerticalMoving = MovingDirection.DownDown;
 						selectPoint1Y += FRAME;
 					}
 				}
-				if (seleectedY < this.Height - FRAME) 
+				if (selectedY < this.Height - FRAME) 
 				{
-					moveAboutKeysPlusShift(new Point(seleectedX, seleectedY), new Point(selectPoint1X, selectPoint1Y), true);
+					moveAboutKeysPlusShift(new Point(selectedX, selectedY), new Point(selectPoint1X, selectPoint1Y), true);
 				} 				
 			}
 		}
@@ -1261,7 +1261,7 @@ namespace RALRIRA
 					// The paste anchor for Ctrl+V is the top-left well of the current selection.
 					int row = this.minRowFromWells(this.selectedWells);
 					int column = this.minColFromWells(this.selectedWells);
-					this.labeWellWherePaste = labelWell[row][column];
+					this.labelWellWherePaste = labelWell[row][column];
 				} 
 				else 
 				{
@@ -1306,7 +1306,7 @@ namespace RALRIRA
 			}
 			// Re-applies the selected wells onto themselves, anchored at the first selected well.
 			// This runs ParameterFileModified and a repaint.
-			labeWellWherePaste = (LabelWell)selectedWells[0];
+			labelWellWherePaste = (LabelWell)selectedWells[0];
 			this.pasteOperation(selectedWells);
 			selectedArea.Width = 0;
 			selectedArea.Height = 0;
