@@ -540,8 +540,8 @@ namespace RALRIRA
 		/// Start the ClearPulseList thread
 		/// </summary>
 		public void ClearPulseList() {
-			Thread QueryStatusThread = new Thread(new ThreadStart(ExecuteClearPulseList));
-			QueryStatusThread.Start();
+			Thread ClearPulseListThread = new Thread(new ThreadStart(ExecuteClearPulseList));
+			ClearPulseListThread.Start();
 		}
 		
 		///<summary>
@@ -561,8 +561,8 @@ namespace RALRIRA
 		/// Start the ClearResultPulseList thread
 		/// </summary>
 		public void ClearResultPulseList() {
-			Thread QueryStatusThread = new Thread(new ThreadStart(ExecuteClearResultPulseList));
-			QueryStatusThread.Start();
+			Thread ClearResultPulseListThread = new Thread(new ThreadStart(ExecuteClearResultPulseList));
+			ClearResultPulseListThread.Start();
 		}
 		///<summary>
 		/// Executed on a separate thread!
@@ -623,8 +623,8 @@ namespace RALRIRA
 			// stopError is static and read later on the worker thread, so two quick stop calls can
 			// both send the second reason.
 			stopError = stopReason;
-			Thread PulseProcecssThread = new Thread(new ThreadStart(ExecuteStopPulseProcess));
-			PulseProcecssThread.Start();
+			Thread StopPulseProcessThread = new Thread(new ThreadStart(ExecuteStopPulseProcess));
+			StopPulseProcessThread.Start();
 		}
 		private static DllInterface.CALLABEX_STOP_ERROR stopError;
 		

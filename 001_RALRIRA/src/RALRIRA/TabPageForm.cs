@@ -66,7 +66,7 @@ namespace RALRIRA
 		private Label labelKval;
 		private Label labelA;
 		private Label labelms;
-		private GroupBox docuementDescription;
+		private GroupBox documentDescription;
 	
 		SolidBrush brushCtcCyterix;
 		SolidBrush brushCtcPublic;
@@ -366,7 +366,7 @@ namespace RALRIRA
 			this.labelA = new System.Windows.Forms.Label();
 			this.labelms = new System.Windows.Forms.Label();
 			this.labelms2 = new System.Windows.Forms.Label();
-			this.docuementDescription = new System.Windows.Forms.GroupBox();
+			this.documentDescription = new System.Windows.Forms.GroupBox();
 			this.label17 = new System.Windows.Forms.Label();
 			this.labelFile = new System.Windows.Forms.Label();
 			this.label15 = new System.Windows.Forms.Label();
@@ -398,7 +398,7 @@ namespace RALRIRA
 			((System.ComponentModel.ISupportInitialize)(this.numericT1pause)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericT1max)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericT1)).BeginInit();
-			this.docuementDescription.SuspendLayout();
+			this.documentDescription.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
 			this.groupBox2.SuspendLayout();
 			this.groupBoxPanel.SuspendLayout();
@@ -890,19 +890,19 @@ namespace RALRIRA
 			this.labelms2.TabIndex = 52;
 			this.labelms2.Text = "ms";
 			// 
-			// docuementDescription
+			// documentDescription
 			// 
-			this.docuementDescription.Controls.Add(this.label2);
-			this.docuementDescription.Controls.Add(this.labelAuthor);
-			this.docuementDescription.Controls.Add(this.label5);
-			this.docuementDescription.Controls.Add(this.labelLastModified);
-			this.docuementDescription.Controls.Add(this.label17);
-			this.docuementDescription.Controls.Add(this.labelFile);
-			this.docuementDescription.Location = new System.Drawing.Point(8, 32);
-			this.docuementDescription.Name = "docuementDescription";
-			this.docuementDescription.Size = new System.Drawing.Size(552, 104);
-			this.docuementDescription.TabIndex = 0;
-			this.docuementDescription.TabStop = false;
+			this.documentDescription.Controls.Add(this.label2);
+			this.documentDescription.Controls.Add(this.labelAuthor);
+			this.documentDescription.Controls.Add(this.label5);
+			this.documentDescription.Controls.Add(this.labelLastModified);
+			this.documentDescription.Controls.Add(this.label17);
+			this.documentDescription.Controls.Add(this.labelFile);
+			this.documentDescription.Location = new System.Drawing.Point(8, 32);
+			this.documentDescription.Name = "documentDescription";
+			this.documentDescription.Size = new System.Drawing.Size(552, 104);
+			this.documentDescription.TabIndex = 0;
+			this.documentDescription.TabStop = false;
 			// 
 			// label17
 			// 
@@ -1187,7 +1187,7 @@ namespace RALRIRA
 			this.Controls.Add(this.pictureBox1);
 			this.Controls.Add(this.buttonCompleteTemplatePFile);
 			this.Controls.Add(this.buttonCreateParametFile);
-			this.Controls.Add(this.docuementDescription);
+			this.Controls.Add(this.documentDescription);
 			this.Controls.Add(this.checkBoxValueTransfer);
 			this.Controls.Add(this.buttonSoundSettings);
 			this.Controls.Add(this.labelWellError);
@@ -1206,7 +1206,7 @@ namespace RALRIRA
 			((System.ComponentModel.ISupportInitialize)(this.numericT1pause)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericT1max)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.numericT1)).EndInit();
-			this.docuementDescription.ResumeLayout(false);
+			this.documentDescription.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
 			this.groupBox2.ResumeLayout(false);
 			this.groupBoxPanel.ResumeLayout(false);
@@ -2939,21 +2939,21 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).CellAmount != ((LabelWell)wells[j]).CellAmount )
 						{
 							CellAmountException e = new CellAmountException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType() ))
+							if(!ExceptionWasInComparing(exceptions, e.GetType() ))
 								exceptions.Add(e);
 						}
 						
 						if( ((LabelWell)wells[i]).CellType != ((LabelWell)wells[j]).CellType )
 						{
 							CellTypeException e = new CellTypeException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType() ))
+							if(!ExceptionWasInComparing(exceptions, e.GetType() ))
 								exceptions.Add(e);						
 						}
 
 						if( ((LabelWell)wells[i]).CellTypeCode != ((LabelWell)wells[j]).CellTypeCode )
 						{
 							CellTypeCodeException e = new CellTypeCodeException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType() ))
+							if(!ExceptionWasInComparing(exceptions, e.GetType() ))
 								exceptions.Add(e);						
 
 						}	
@@ -2961,7 +2961,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).CellTypeCodeId != ((LabelWell)wells[j]).CellTypeCodeId )
 						{
 							CellTypeCodeIdException e = new CellTypeCodeIdException() ;
-							if(!ExceptionWasInCompareing(exceptions, e.GetType() ))
+							if(!ExceptionWasInComparing(exceptions, e.GetType() ))
 								exceptions.Add(e);						
 
 						}	
@@ -2969,7 +2969,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).I2 != ((LabelWell)wells[j]).I2 )
 						{
 							I2Exception e = new I2Exception();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -2977,7 +2977,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).KValue != ((LabelWell)wells[j]).KValue )
 						{
 							KValueException e = new KValueException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}						
@@ -2985,7 +2985,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).ProgramCode1 != ((LabelWell)wells[j]).ProgramCode1 )
 						{
 							ProgramCode1Exception e = new ProgramCode1Exception();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -2993,7 +2993,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).ProgramCode2 != ((LabelWell)wells[j]).ProgramCode2 )
 						{
 							ProgramCode2Exception e = new ProgramCode2Exception();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3001,7 +3001,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).ProgramType != ((LabelWell)wells[j]).ProgramType )
 						{
 							ProgramTypeException e = new ProgramTypeException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3009,7 +3009,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).Substrate != ((LabelWell)wells[j]).Substrate )
 						{
 							SubstrateException e = new SubstrateException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3017,7 +3017,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).SubstrateAmount != ((LabelWell)wells[j]).SubstrateAmount )
 						{
 							SubstrateAmountException e = new SubstrateAmountException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3025,7 +3025,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).T1 != ((LabelWell)wells[j]).T1 )
 						{
 							T1Exception e = new T1Exception();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3033,7 +3033,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).T1Max != ((LabelWell)wells[j]).T1Max )
 						{
 							T1MaxException e = new T1MaxException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3041,7 +3041,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).T1Pause != ((LabelWell)wells[j]).T1Pause )
 						{
 							T1PauseException e = new T1PauseException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}				
@@ -3049,7 +3049,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).T2 != ((LabelWell)wells[j]).T2 )
 						{
 							T2Exception e = new T2Exception();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}							
@@ -3057,7 +3057,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).T2Lim != ((LabelWell)wells[j]).T2Lim )
 						{
 							T2LimException e = new T2LimException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}				
@@ -3065,7 +3065,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).U1 != ((LabelWell)wells[j]).U1 )
 						{
 							U1Exception e = new U1Exception();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}				
@@ -3074,7 +3074,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).Solution != ((LabelWell)wells[j]).Solution )
 						{
 							SolutionException e = new SolutionException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3082,7 +3082,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).Defined != ((LabelWell)wells[j]).Defined )
 						{
 							DefinedException e = new DefinedException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}			
@@ -3093,7 +3093,7 @@ namespace RALRIRA
 						if( ((LabelWell)wells[i]).ProgramType != ((LabelWell)wells[j]).ProgramType )
 						{
 							TypeOfProgramException e = new TypeOfProgramException();
-							if(!ExceptionWasInCompareing(exceptions, e.GetType())){
+							if(!ExceptionWasInComparing(exceptions, e.GetType())){
 								exceptions.Add(e);
 							}
 						}
@@ -3103,7 +3103,7 @@ namespace RALRIRA
 			return exceptions;
 		}
 
-		private bool ExceptionWasInCompareing( ArrayList buf, object type )
+		private bool ExceptionWasInComparing( ArrayList buf, object type )
 		{			
 			for(int i = 0; i < buf.Count; i++ )
 			{
@@ -3123,7 +3123,7 @@ namespace RALRIRA
 			if(this.wellsControl.SelectedWellsNumber == 0 )
 				throw new Exception();
 
-			if( ExceptionWasInCompareing(exceptions, typeof(SubstrateAmountException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(SubstrateAmountException)) )
 			{				
 				textBoxSubstrateAmount.OneValue = false;
 			}
@@ -3136,7 +3136,7 @@ namespace RALRIRA
 					textBoxSubstrateAmount.Text = "";
 			}
 
-			if( ExceptionWasInCompareing(exceptions, typeof(CellAmountException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(CellAmountException)) )
 			{
 				textBoxCellAmount.OneValue = false;
 			}
@@ -3150,7 +3150,7 @@ namespace RALRIRA
 					textBoxCellAmount.Text = "";
 			}
 			
-			if( ExceptionWasInCompareing(exceptions, typeof(CellTypeException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(CellTypeException)) )
 			{
 				textBoxCellType.OneValue = false;
 			}
@@ -3164,7 +3164,7 @@ namespace RALRIRA
 					textBoxCellType.Text = "";
 			}
 
-			if( ExceptionWasInCompareing(exceptions, typeof(SubstrateException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(SubstrateException)) )
 			{
 				textBoxSubstrate.OneValue = false;
 			}
@@ -3178,7 +3178,7 @@ namespace RALRIRA
 					textBoxSubstrate.Text = "";
 			}
 			
-			if( ExceptionWasInCompareing(exceptions, typeof(ProgramCode1Exception)) )
+			if( ExceptionWasInComparing(exceptions, typeof(ProgramCode1Exception)) )
 			{
 				comboBoxPC1.WellValueMode = UserControls.WellValueModes.IGNORE;
 			}
@@ -3200,7 +3200,7 @@ namespace RALRIRA
 				}
 			}
 
-			if( ExceptionWasInCompareing(exceptions, typeof(ProgramCode2Exception)) )
+			if( ExceptionWasInComparing(exceptions, typeof(ProgramCode2Exception)) )
 			{
 				comboBoxPC2.WellValueMode = UserControls.WellValueModes.IGNORE;
 			}
@@ -3225,7 +3225,7 @@ namespace RALRIRA
 				}
 			}
 			
-			if( ExceptionWasInCompareing(exceptions, typeof(CellTypeCodeException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(CellTypeCodeException)) )
 			{
 				comboBoxCTC.WellValueMode = UserControls.WellValueModes.IGNORE;
 			}
@@ -3248,7 +3248,7 @@ namespace RALRIRA
 				}
 			}
 			
-			if( ExceptionWasInCompareing(exceptions, typeof(SolutionException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(SolutionException)) )
 			{
 				comboBoxSolution.WellValueMode = UserControls.WellValueModes.IGNORE;
 			}
@@ -3270,7 +3270,7 @@ namespace RALRIRA
 				}
 			}
 											
-			if( ExceptionWasInCompareing(exceptions, typeof(TypeOfProgramException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(TypeOfProgramException)) )
 			{
 				comboBoxProgramOption.WellValueMode = UserControls.WellValueModes.IGNORE;
 			}
@@ -3288,7 +3288,7 @@ namespace RALRIRA
 
 			if( parameterFile.IsDeveloperMode() )
 			{
-				if( ExceptionWasInCompareing(exceptions, typeof(U1Exception)) )
+				if( ExceptionWasInComparing(exceptions, typeof(U1Exception)) )
 				{
 					numericU1.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3307,7 +3307,7 @@ namespace RALRIRA
 					}
 				}
 
-				if( ExceptionWasInCompareing(exceptions, typeof(T1Exception)) )
+				if( ExceptionWasInComparing(exceptions, typeof(T1Exception)) )
 				{
 					numericT1.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3321,7 +3321,7 @@ namespace RALRIRA
 						numericT1.Value = (decimal)GetFirstPulse1().t1;
 				}
 			
-				if( ExceptionWasInCompareing(exceptions, typeof(T1MaxException)) )
+				if( ExceptionWasInComparing(exceptions, typeof(T1MaxException)) )
 				{
 					numericT1max.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3335,7 +3335,7 @@ namespace RALRIRA
 						numericT1max.Value = (decimal)GetFirstPulse1().t1max;
 				}
 			
-				if( ExceptionWasInCompareing(exceptions, typeof(T1PauseException)) )
+				if( ExceptionWasInComparing(exceptions, typeof(T1PauseException)) )
 				{
 					numericT1pause.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3355,7 +3355,7 @@ namespace RALRIRA
 						numericT1pause.Value = (decimal)GetFirstPulse1().t1pause;
 				}
 
-				if( ExceptionWasInCompareing(exceptions, typeof(T2Exception)) )
+				if( ExceptionWasInComparing(exceptions, typeof(T2Exception)) )
 				{
 					numericT2.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3369,7 +3369,7 @@ namespace RALRIRA
 						numericT2.Value = (decimal)GetFirstPulse2().t2;
 				}
 			
-				if( ExceptionWasInCompareing(exceptions, typeof(T2LimException)) )
+				if( ExceptionWasInComparing(exceptions, typeof(T2LimException)) )
 				{
 					numericT2lim.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3388,7 +3388,7 @@ namespace RALRIRA
 						numericT2lim.Value = (decimal)GetFirstPulse2().t2lim;
 				}
 			
-				if( ExceptionWasInCompareing(exceptions, typeof(I2Exception)) )
+				if( ExceptionWasInComparing(exceptions, typeof(I2Exception)) )
 				{
 					numericI2.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3407,7 +3407,7 @@ namespace RALRIRA
 						numericI2.Value = (decimal)GetFirstPulse2().i2;
 				}
 			
-				if( ExceptionWasInCompareing(exceptions, typeof(KValueException)) )
+				if( ExceptionWasInComparing(exceptions, typeof(KValueException)) )
 				{
 					numericKvalue.WellValueMode = UserControls.WellValueModes.IGNORE;
 				}
@@ -3437,7 +3437,7 @@ namespace RALRIRA
 
 			// If some selected wells are defined and others are not, every field is marked as
 			// differing. This overrides the per-field states set above.
-			if( ExceptionWasInCompareing(exceptions, typeof(DefinedException)) )
+			if( ExceptionWasInComparing(exceptions, typeof(DefinedException)) )
 			{
 				AllValueDiffers();
 			}
