@@ -505,11 +505,11 @@ namespace RALRIRA
 
 				// get Image StreamResource
 				Assembly assem = Assembly.GetExecutingAssembly();
-				Stream ramOfj = assem.GetManifestResourceStream("RALRIRA.cyterix.bmp");
+				Stream logoStream = assem.GetManifestResourceStream("RALRIRA.cyterix.bmp");
 
-				if (ramOfj != null)
+				if (logoStream != null)
 				{
-					Bitmap img = new Bitmap(ramOfj);
+					Bitmap img = new Bitmap(logoStream);
 
 					if (img != null)
 					{

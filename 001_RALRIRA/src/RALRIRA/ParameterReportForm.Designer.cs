@@ -266,8 +266,8 @@ public class ParameterReportForm : System.Windows.Forms.Form
 					LabelWell lw = wells_temp[i][j];
 					if(!lw.Defined) continue;
 					
-					DataRow drCustomerRow = dt.NewRow();
-					drCustomerRow[cnWellRow] = (char)('A'+i);
+					DataRow wellRow = dt.NewRow();
+					wellRow[cnWellRow] = (char)('A'+i);
 					string column = "";
 					if(j < 9)
 					{
@@ -277,81 +277,81 @@ public class ParameterReportForm : System.Windows.Forms.Form
 					{
 						column = ""+(j+1);
 					}
-					drCustomerRow[cnWellColumn] = column;
+					wellRow[cnWellColumn] = column;
 				    if(lw.Substrate!=null)
-					    drCustomerRow[cnSubstrate] = lw.Substrate;
+					    wellRow[cnSubstrate] = lw.Substrate;
 					else
-						drCustomerRow[cnSubstrate] = "";
+						wellRow[cnSubstrate] = "";
 
 
 					if(lw.SubstrateAmount != null) 
-						drCustomerRow[cnSubstrateAmount] = lw.SubstrateAmount;
+						wellRow[cnSubstrateAmount] = lw.SubstrateAmount;
 					else
-						drCustomerRow[cnSubstrateAmount] = "";
+						wellRow[cnSubstrateAmount] = "";
 
 					if(lw.CellType != null) 
-						drCustomerRow[cnCellType] = lw.CellType;
+						wellRow[cnCellType] = lw.CellType;
 					else
-						drCustomerRow[cnCellType] = "";
+						wellRow[cnCellType] = "";
 
 					if(lw.CellAmount != null) 
-						drCustomerRow[cnCellAmount] = lw.CellAmount;
+						wellRow[cnCellAmount] = lw.CellAmount;
 					else
-						drCustomerRow[cnCellAmount] = "";
+						wellRow[cnCellAmount] = "";
 
 					if(lw.Solution != null) 
-						drCustomerRow[cnSolution] = lw.Solution;
+						wellRow[cnSolution] = lw.Solution;
 					else
-						drCustomerRow[cnSolution] = "";
+						wellRow[cnSolution] = "";
 
 					if(lw.ProgramType != TypeOfProgram.no_program_control)
 					{
 						if(lw.CellTypeCode != null)
-							drCustomerRow[cnCTC] = lw.CellTypeCode;
+							wellRow[cnCTC] = lw.CellTypeCode;
 						else
-							drCustomerRow[cnCTC] = "";
+							wellRow[cnCTC] = "";
 						if(lw.ProgramCode1 != null)
-							drCustomerRow[cnProgramCode1] = lw.ProgramCode1;					
+							wellRow[cnProgramCode1] = lw.ProgramCode1;					
 						else
-							drCustomerRow[cnProgramCode1] = "";
+							wellRow[cnProgramCode1] = "";
 
 						if(lw.ProgramCode2 !=  null)
-							drCustomerRow[cnProgramCode2] = lw.ProgramCode2;
+							wellRow[cnProgramCode2] = lw.ProgramCode2;
 						else
-							drCustomerRow[cnProgramCode2] = "";
+							wellRow[cnProgramCode2] = "";
 					}
 					else
 					{
-						drCustomerRow[cnCTC] = "";
-						drCustomerRow[cnProgramCode1] = "";
-						drCustomerRow[cnProgramCode2] = "";
+						wellRow[cnCTC] = "";
+						wellRow[cnProgramCode1] = "";
+						wellRow[cnProgramCode2] = "";
 					}
-					drCustomerRow[cnProgramType] = Functions.MapControlOption(lw.ProgramType);	
+					wellRow[cnProgramType] = Functions.MapControlOption(lw.ProgramType);	
 					
 					if(pFile.IsDeveloperMode() && (lw.ProgramType != TypeOfProgram.no_program_control))
 					{
-						drCustomerRow[cnU1] = lw.U1;
-						drCustomerRow[cnT1] = lw.T1;
-						drCustomerRow[cnT1max] = lw.T1Max;
-						drCustomerRow[cnT1pause] = lw.T1Pause;
-						drCustomerRow[cnI2] = lw.I2;			
-						drCustomerRow[cnT2] = lw.T2;
-						drCustomerRow[cnT2lim] = lw.T2Lim;
-						drCustomerRow[cnU2] = lw.KValue;
+						wellRow[cnU1] = lw.U1;
+						wellRow[cnT1] = lw.T1;
+						wellRow[cnT1max] = lw.T1Max;
+						wellRow[cnT1pause] = lw.T1Pause;
+						wellRow[cnI2] = lw.I2;			
+						wellRow[cnT2] = lw.T2;
+						wellRow[cnT2lim] = lw.T2Lim;
+						wellRow[cnU2] = lw.KValue;
 					}					
 					else if(pFile.IsDeveloperMode() && lw.ProgramType == TypeOfProgram.no_program_control)
 					{
-						drCustomerRow[cnU1] = "";
-						drCustomerRow[cnT1] = "";
-						drCustomerRow[cnT1max] = "";
-						drCustomerRow[cnT1pause] = "";
-						drCustomerRow[cnI2] ="";		
-						drCustomerRow[cnT2] = "";
-						drCustomerRow[cnT2lim] = "";
-						drCustomerRow[cnU2] = "";
+						wellRow[cnU1] = "";
+						wellRow[cnT1] = "";
+						wellRow[cnT1max] = "";
+						wellRow[cnT1pause] = "";
+						wellRow[cnI2] ="";		
+						wellRow[cnT2] = "";
+						wellRow[cnT2lim] = "";
+						wellRow[cnU2] = "";
 					}
 
-					dt.Rows.Add(drCustomerRow);
+					dt.Rows.Add(wellRow);
 
 			    }
 		    }

@@ -834,9 +834,9 @@ namespace emu
                     ret = true;
                     
                     
-                    for (i = 0; i < 12; ++i)
+                    for (i = 0; i < Constants.wellsNumberHorizontally; ++i)
                     {
-                        for (j = 0; j < 8; ++j)
+                        for (j = 0; j < Constants.wellsNumberVertically; ++j)
                         {
                             if (d.plate.well[i][j].definedParam)
                                 m_all++;
@@ -1109,11 +1109,11 @@ namespace emu
             void* pT, pA;
             IntPtr ptrA = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(mess.Length));
 
-            Encoding u8 = Encoding.ASCII;
+            Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
 
             byte[] bS = unicode.GetBytes(mess);
-            byte[] bA = Encoding.Convert(unicode, u8, bS);
+            byte[] bA = Encoding.Convert(unicode, ascii, bS);
 
             Marshal.Copy(bA, 0, ptrA, bA.Length);
             IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
@@ -1172,11 +1172,11 @@ namespace emu
 
             pS = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(mess.Length));
 
-            Encoding u8 = Encoding.ASCII;
+            Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
 
             byte[] bS = unicode.GetBytes(mess);
-            byte[] bA = Encoding.Convert(unicode, u8, bS);
+            byte[] bA = Encoding.Convert(unicode, ascii, bS);
 
             Marshal.Copy(bA, 0, pS, bA.Length);
             pD = pS.ToPointer();

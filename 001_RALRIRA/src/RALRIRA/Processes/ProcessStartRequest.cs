@@ -158,13 +158,13 @@ namespace RALRIRA.Processes
             mainForm.LogDebug("ExperimentId from device " + s);
             // PCKIT-6 end
 
-            byte[] experimentId2;
+            byte[] fileExperimentId;
 
             if (this.startRequestSubstate == StartRequestSubstate.verifyingExperimentId)
             {
-                experimentId2 = this.uploadedResultFile.GetResultFileId(); 
+                fileExperimentId = this.uploadedResultFile.GetResultFileId(); 
                 // A missing id on either side is treated as a mismatch, never as a match.
-                if( experimentId == null || experimentId2 == null)
+                if( experimentId == null || fileExperimentId == null)
                 {
                     mainForm.LogDebug("experimentId is null - failed");
                     this.ProcessFailedReason("OTHER",null);
@@ -174,7 +174,7 @@ namespace RALRIRA.Processes
                 // throws, and extra trailing bytes in the file id are never compared.
                 for (int i = 0; i < experimentId.Length; i ++)
                 {
-                    if (experimentId2[i] != experimentId[i])
+                    if (fileExperimentId[i] != experimentId[i])
                     {
                         mainForm.LogDebug("experiment id doesn't match");
                         this.ProcessFailedReason("OTHER", null);
@@ -489,7 +489,7 @@ namespace RALRIRA.Processes
             else
                    experimentFileName = tmp + "_" + Functions.CurrentDate() + ".ur";
             // extract filename part
-            string eexname = experimentFileName.Substring(experimentFileName.LastIndexOf("\\") + 1);
+            string fileNamePart = experimentFileName.Substring(experimentFileName.LastIndexOf("\\") + 1);
 
             // Only the folder part is kept here, including the trailing backslash. The cleaned
             // file name is added back below, so only the file name has its characters replaced,
@@ -498,9 +498,9 @@ namespace RALRIRA.Processes
             // sanitize the filename
             for (int i = 0; i < Constants.notAllowedCharsFileSystem.Length; i++)
             {
-        	eexname = eexname.Replace(Constants.notAllowedCharsFileSystem[i], '_');
+        	fileNamePart = fileNamePart.Replace(Constants.notAllowedCharsFileSystem[i], '_');
             }
-            experimentFileName += eexname;
+            experimentFileName += fileNamePart;
             }
             
             
