@@ -89,9 +89,9 @@ namespace CustomToolbar
                     Color pixelColor = grayImage.GetPixel(x, y);
                     // Plain average of the three channels, with alpha kept so transparent edges
                     // stay transparent. For example, (30, 60, 90) becomes (60, 60, 60).
-                    int ggg = (pixelColor.R + pixelColor.G + pixelColor.B) / 3;
+                    int gray = (pixelColor.R + pixelColor.G + pixelColor.B) / 3;
 
-                    grayImage.SetPixel(x, y, Color.FromArgb(pixelColor.A, ggg, ggg, ggg));
+                    grayImage.SetPixel(x, y, Color.FromArgb(pixelColor.A, gray, gray, gray));
                 }
             }
             return grayImage;
@@ -183,8 +183,8 @@ namespace CustomToolbar
                       
             for (int index = 0; index < this.Buttons.Count; index++)
             {
-                // The top offset of 2 must match spaceFromTop, which hit-testing uses.
-                buttonArea = new Rectangle(xLeftItemPosition, 2, buttonWidth, buttonHeight);
+                // The top offset is spaceFromTop, which hit-testing uses.
+                buttonArea = new Rectangle(xLeftItemPosition, spaceFromTop, buttonWidth, buttonHeight);
                 xLeftItemPosition += buttonWidth+spaceBetweenButtons;
 
                 

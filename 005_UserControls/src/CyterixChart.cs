@@ -15,8 +15,8 @@ namespace UserControls
 		/// <summary>
 		/// values for initialiation
 		/// </summary>
-		private const float minQwantX = 30.0f;
-		private const float minQwantY = 30.0f;
+		private const float minIntervalX = 30.0f;
+		private const float minIntervalY = 30.0f;
 
 		private double[] samples;		
 		private float distance;
@@ -130,20 +130,20 @@ namespace UserControls
 		{
 			Point[] HiThird;
 			Point[] LoThird;
-			int LEFT_TOP = LEFT;
-			int LEFT_BOTTOM = TOP;
+			int LEFT_MARGIN = LEFT;
+			int TOP_MARGIN = TOP;
 			// A 200 x 150 control gives a 120 x 70 plot area starting at (40, 40).
-			int WIDTH = Width - 2 * LEFT_TOP;
-			int HEIGHT = Height - 2 * LEFT_BOTTOM;
-			g.FillRectangle(BrushBackground, LEFT_TOP, LEFT_BOTTOM, WIDTH, HEIGHT);
+			int WIDTH = Width - 2 * LEFT_MARGIN;
+			int HEIGHT = Height - 2 * TOP_MARGIN;
+			g.FillRectangle(BrushBackground, LEFT_MARGIN, TOP_MARGIN, WIDTH, HEIGHT);
 			// The grey top and left edges and the white bottom and right edges give the plot area
 			// a sunken look.
-			HiThird = new Point [] {new Point(LEFT_TOP, Height - LEFT_BOTTOM),
-									new Point(LEFT_TOP, LEFT_BOTTOM),
-									new Point(Width - LEFT_TOP, LEFT_BOTTOM)};
-			LoThird = new Point [] {new Point(Width - LEFT_TOP, LEFT_BOTTOM),
-									new Point(Width - LEFT_TOP, Height - LEFT_BOTTOM),
-									new Point(LEFT_TOP, Height - LEFT_BOTTOM)};
+			HiThird = new Point [] {new Point(LEFT_MARGIN, Height - TOP_MARGIN),
+									new Point(LEFT_MARGIN, TOP_MARGIN),
+									new Point(Width - LEFT_MARGIN, TOP_MARGIN)};
+			LoThird = new Point [] {new Point(Width - LEFT_MARGIN, TOP_MARGIN),
+									new Point(Width - LEFT_MARGIN, Height - TOP_MARGIN),
+									new Point(LEFT_MARGIN, Height - TOP_MARGIN)};
 			g.DrawLines(GrayPen, HiThird);
 			g.DrawLines(WhitePen, LoThird);
 		}		
@@ -184,16 +184,16 @@ namespace UserControls
 				return;			
 			baseX = xlength / MaxVal;
 			// With Width 200, xlength is 106, so there are 3 intervals of at least 30 pixels each.
-			int qwantOfInterwalsOnScaleX = (int)(xlength / minQwantX);
-			float incrementation = MaxVal / qwantOfInterwalsOnScaleX;
-			for (int i = 0; i <= qwantOfInterwalsOnScaleX; ++i)
+			int intervalsOnScaleX = (int)(xlength / minIntervalX);
+			float incrementation = MaxVal / intervalsOnScaleX;
+			for (int i = 0; i <= intervalsOnScaleX; ++i)
 			{
 				float scale = xBeg + i * (incrementation * baseX);
 				g.DrawLine(BlackPen, 
 					new PointF(scale, Height - TOP), 
 					new PointF(scale, Height - TOP + LineHeight));
-				float degrees = i * incrementation;
-				string label = degrees.ToString();
+				float tickValue = i * incrementation;
+				string label = tickValue.ToString();
 				// Long labels are cut to one digit after the decimal separator, which may be '.'
 				// or ',' depending on the culture; labels of more than 4 characters without a
 				// separator are left whole.
@@ -229,16 +229,16 @@ namespace UserControls
 			baseY = ylength / MaxVal;            
 			// If ylength is below 30, no intervals fit, and the division by zero gives an infinite
 			// step.
-			int qwantOfInterwalsOnScaleY = (int)(ylength / minQwantY);
-			float incrementation = MaxVal / qwantOfInterwalsOnScaleY;
-			for (int i = 0; i <= qwantOfInterwalsOnScaleY; ++i)
+			int intervalsOnScaleY = (int)(ylength / minIntervalY);
+			float incrementation = MaxVal / intervalsOnScaleY;
+			for (int i = 0; i <= intervalsOnScaleY; ++i)
 			{
 				float scale = yBeg - i * (incrementation * baseY);
 				g.DrawLine(BlackPen, 
 					new PointF(LEFT, scale), 
 					new PointF(LEFT - LineHeight, scale));
-				float degrees = i * incrementation;
-				string label = degrees.ToString();
+				float tickValue = i * incrementation;
+				string label = tickValue.ToString();
 				if (label.Length > 4)
 				{
 					int idx = ( label.IndexOf(".") == -1 ? label.IndexOf(",") : label.IndexOf(".") );
@@ -254,9 +254,9 @@ namespace UserControls
 		private void drawLinearPlot(Graphics g, PointF[] points)
 		{
 	
-			Pen ltGr = new Pen(ColorOfPlotLine, 1);
-			g.DrawLines(ltGr, points);
-			ltGr.Dispose();
+			Pen plotLinePen = new Pen(ColorOfPlotLine, 1);
+			g.DrawLines(plotLinePen, points);
+			plotLinePen.Dispose();
 		}
 
 		private PointF[] MakePointsTable()
@@ -288,15 +288,15 @@ namespace UserControls
 
 		private double getMinValue(double[] table)
 		{
-			double max = table[0];
+			double min = table[0];
 			for (int i = 1; i < table.Length; ++i)
 			{
-				if ( table[i] < max )
+				if ( table[i] < min )
 				{
-					max = table[i];
+					min = table[i];
 				}
 			}
-			return max;
+			return min;
 		}
 
 		[DefaultValue(typeof(bool), "false")]
