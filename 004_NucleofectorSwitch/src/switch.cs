@@ -213,14 +213,14 @@ namespace Nucleofector_Switch
                         // gives C:\cyterix\A\. Replace removes every occurrence, so a folder name
                         // containing PSoftware.dll would also be altered.
                         var path_to_ini     = dirs[i].Replace(pSoftwareFile,"");
-                        var fileEntries     = Path.Combine(path_to_ini,pSoftwareFile_ini);
+                        var iniPath     = Path.Combine(path_to_ini,pSoftwareFile_ini);
 
                         // copy ini
-                        if (!File.Exists(fileEntries))
+                        if (!File.Exists(iniPath))
                         {
                             try
                             {
-                                File.Copy(fullPath_ini, fileEntries);
+                                File.Copy(fullPath_ini, iniPath);
                                 error2 = "";
                             }
                             catch (Exception ex)
@@ -363,9 +363,9 @@ namespace Nucleofector_Switch
             int app_selection;
             var xml_dev = "";
             string programfiles = Environment.GetEnvironmentVariable("ProgramFiles");
-            string string_path  = programfiles + @"\Lonza\Nucleofector Switch\";
-            string file_path    = "config.xml";
-            string path         = Path.Combine(string_path, file_path);
+            string configFolder  = programfiles + @"\Lonza\Nucleofector Switch\";
+            string configFileName    = "config.xml";
+            string path         = Path.Combine(configFolder, configFileName);
             var xml_line        = new StringBuilder();
             if (File.Exists(path))
             {
