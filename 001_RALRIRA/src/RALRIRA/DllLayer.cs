@@ -27,8 +27,6 @@ namespace RALRIRA
 			// every library call receives this pointer, never the managed struct. The final false
 			// means the buffer held nothing to release before the copy.
 			Marshal.StructureToPtr(this.acceptedDevice, this.iptrAcceptedDevice, false);
-			// Reads the copy back into a local that is not used again.
-			DllInterface.CALLABEX_DEVICE device_test = (DllInterface.CALLABEX_DEVICE)Marshal.PtrToStructure(this.iptrAcceptedDevice, typeof(DllInterface.CALLABEX_DEVICE));
 		}
 		
 		/// <summary>
@@ -118,7 +116,6 @@ namespace RALRIRA
 			// Must allocate memory before a call to methods that use pointers
 			iptr_status = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(status)).ToPointer());
 			
-			DllInterface.CALLABEX_DEVICE device_test = (DllInterface.CALLABEX_DEVICE)Marshal.PtrToStructure(iptrAcceptedDevice, typeof(DllInterface.CALLABEX_DEVICE));
 			
 			returnCode = CALLABEX_QueryStatus(this.iptrAcceptedDevice.ToPointer(), iptr_status.ToPointer());	
 			status = (DllInterface.CALLABEX_STATUS) Marshal.PtrToStructure(iptr_status, typeof(DllInterface.CALLABEX_STATUS));
@@ -221,7 +218,6 @@ namespace RALRIRA
 		private unsafe void ExecuteSetDeviceParameter() {
 			bool returnCode = true;
 			dllCaller.LogDebug("DllLayer: ExecuteSetDeviceParameter");
-			DllInterface.CALLABEX_DEVICE device_test = (DllInterface.CALLABEX_DEVICE)Marshal.PtrToStructure(iptrAcceptedDevice, typeof(DllInterface.CALLABEX_DEVICE));
 			returnCode = CALLABEX_SetDeviceParameter(this.iptrAcceptedDevice.ToPointer(), (UInt32)parameterToSet, valToSet);		
 			// Taking the same lock as SetDeviceParameter keeps the response from being reported
 			// while a newer request is storing its parameter and starting its thread.

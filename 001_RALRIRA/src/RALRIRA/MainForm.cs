@@ -169,7 +169,6 @@ namespace RALRIRA {
 		static void Main(string[] args)
 		{
 			System.Environment.CurrentDirectory = Application.StartupPath;
-			string time = RALRIRA.Utils.Functions.CurrentDate();
 			applicationMutex =new Mutex(true, "EASWmutex");
 			if (!MainForm.IsAlreadyRunning()) 
 			{
@@ -191,7 +190,6 @@ namespace RALRIRA {
 					System.Diagnostics.Process[] processes =System.Diagnostics.Process.GetProcessesByName("96wellShuttleSW");
 					if(processes.Length==2)
 					{
-						IntPtr FilenameAddress = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(args[0]);
 						IntPtr mainwind = processes[0].MainWindowHandle;
 						IntPtr mainwind2 = processes[1].MainWindowHandle;
 						CopyDataStruct cds = new CopyDataStruct();
@@ -1968,7 +1966,6 @@ namespace RALRIRA {
 				try
 				{	
 					ResultFile resultFile = ResultFile.ReadResultFile(stream, filename, loggedIn);
-					int a =resultFile.GetHashCode();
 
 					if(enforceReadOnly) resultFile.Editable = false ;
 					else if(resultFile.Author == loggedIn.Login)
@@ -3118,7 +3115,6 @@ namespace RALRIRA {
 				OperatorProfile op = (OperatorProfile)alOperators[i];
 				tempSupportContainer.Add(op.Clone());
 			}
-			OperatorProfile of = RALRIRA.Utils.Functions.GetProfile(tempSupportContainer, loggedIn.Login);
 			SettingsForm sf = new SettingsForm(RALRIRA.Utils.Functions.GetProfile(tempSupportContainer, loggedIn.Login).settings,  loggedIn.Login, RALRIRA.Utils.Constants.SettingMode.modeChange);
 			if (sf.ShowDialog() == DialogResult.OK)
 			{

@@ -870,7 +870,6 @@ public class ParameterReportForm : System.Windows.Forms.Form
 			Rectangle newBounds = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width+400, 19);
 			MenuItem mi = (MenuItem)sender;
 			 
-			Brush brush = Brushes.Black;
 			Font fnt = new Font("Microsoft Sans Serif", 8.25f,System.Drawing.FontStyle.Regular,System.Drawing.GraphicsUnit.Point);
 			StringFormat format = new StringFormat();
 			format.Alignment = StringAlignment.Center;

@@ -3498,7 +3498,6 @@ namespace RALRIRA
 				}
 				else
 				{
-					Type t = obj.GetType();
 					// Customized codes are coloured by visibility: public ones are white on the
 					// public brush, private ones black on the private brush. All other codes use
 					// the Cyterix brush.

@@ -649,7 +649,6 @@ namespace RALRIRA
 			SetWellsControlDelegate(wellsControlResult);
 			
 			ContextMenu contextMenu = new ContextMenu();
-			MenuItem menuItem = new MenuItem();
 			// The context menu is empty, so right-clicking the grid shows nothing.
 			contextMenu.MenuItems.AddRange(new MenuItem[] {});
 			this.wellsControlResult.ContextMenu = contextMenu;

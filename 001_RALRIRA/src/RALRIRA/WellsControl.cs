@@ -337,8 +337,6 @@ namespace RALRIRA
 			Graphics graph = args.Graphics;
 			base.OnPaint(args);
 
-			Font font = new System.Drawing.Font("Arial",8);
-			SolidBrush brush = new SolidBrush(Color.Black);
 			// Draw Background
 			if(state == wellControlState.selectingUsingMouse)
 				draw3DEffect(graph);
@@ -406,7 +404,6 @@ namespace RALRIRA
 
 		private void drawLabelWellDefined(Graphics g, LabelWell labelWell) 
 		{	
-			LabelState labelState = labelWell.State;
 			// Exactly COUNT_OF_COLORS (5) entries, indexed by drawLabelWellDefinedProgramType.
 			// Index 0 and 1 give the fill and diamond colours for no_DNA_control_program. Index 2
 			// and 3 give the fill and inner dot colours for no_program_control. Index 4 gives the
@@ -429,7 +426,6 @@ namespace RALRIRA
 			int height = labelWell.Size.Height;
 			
 			Brush brush = brushNotDefinedWell;
-			LabelState labelState = labelWell.State;
 			
 			g.FillEllipse(brush, x, y, width, height);
 			g.DrawEllipse(penControl3DEffect, x, y, width, height);

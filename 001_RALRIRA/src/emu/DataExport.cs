@@ -298,7 +298,6 @@ namespace emu
             IntPtr m_file = new IntPtr(filename);
 
             CALLABEX_DEVICE m_dev = (CALLABEX_DEVICE)Marshal.PtrToStructure(m_device, typeof(CALLABEX_DEVICE));
-            string m_name = Marshal.PtrToStringAnsi(m_file);
             foreach (Device d in dForm.devicesList)
                 if (m_dev.name == d.devname)
                     workDevice = d;
@@ -407,7 +406,6 @@ namespace emu
             byte[] m_id = null;
 
             IntPtr m_device = new IntPtr(device);
-            IntPtr m_Id = new IntPtr(id);
 
             CALLABEX_DEVICE m_dev = (CALLABEX_DEVICE)Marshal.PtrToStructure(m_device, typeof(CALLABEX_DEVICE));
 

@@ -369,7 +369,6 @@ namespace RALRIRA.Utils
             e.Graphics.FillRectangle(new SolidBrush(RALRIRAColors.bgColorCyterixBlue),tmpRect);
 
             MenuItem item = (MenuItem)sender;
-            System.Drawing.Brush fntBrush = Brushes.Black;
             Font fnt = new Font("Microsoft Sans Serif", (float)8.25, FontStyle.Regular, GraphicsUnit.Point);
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
@@ -414,7 +413,6 @@ namespace RALRIRA.Utils
         {
             Rectangle tmpRect = new Rectangle(e.Bounds.X, e.Bounds.Y, e.Bounds.Width+400, 19);
             MenuItem item = (MenuItem)sender;
-            System.Drawing.Brush fntBrush = Brushes.Black;
             Font fnt = new Font("Microsoft Sans Serif", (float)8.25, FontStyle.Regular, GraphicsUnit.Point); 
             StringFormat sf = new StringFormat();
             sf.Alignment = StringAlignment.Center;
