@@ -22,7 +22,7 @@ namespace RALRIRA
 			this.acceptedDevice.vt_enabled = 0;
 			this.dllCaller = caller;
 			// reserves memory and copies from layer accepted device
-			this.iptrAcceptedDevice = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(this.acceptedDevice)).ToPointer());
+			this.iptrAcceptedDevice = Marshal.AllocCoTaskMem(Marshal.SizeOf(this.acceptedDevice));
 			// Copies the device struct into unmanaged memory that lasts as long as the layer;
 			// every library call receives this pointer, never the managed struct. The final false
 			// means the buffer held nothing to release before the copy.
@@ -114,7 +114,7 @@ namespace RALRIRA
 			IntPtr iptr_status;
 			DllInterface.CALLABEX_STATUS status = new DllInterface.CALLABEX_STATUS(); // allocate memory
 			// Must allocate memory before a call to methods that use pointers
-			iptr_status = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(status)).ToPointer());
+			iptr_status = Marshal.AllocCoTaskMem(Marshal.SizeOf(status));
 			
 			
 			returnCode = CALLABEX_QueryStatus(this.iptrAcceptedDevice.ToPointer(), iptr_status.ToPointer());	
@@ -174,8 +174,8 @@ namespace RALRIRA
 			bool returnCode;
 			// Each 4-byte buffer receives one version number, written by the library and read back
 			// before both buffers are freed.
-			IntPtr iptrMajor = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 
-			IntPtr iptrMinor = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 
+			IntPtr iptrMajor = Marshal.AllocCoTaskMem(4); 
+			IntPtr iptrMinor = Marshal.AllocCoTaskMem(4); 
 			returnCode = CALLABEX_QueryPSoftwareVersion(iptrMajor.ToPointer(), iptrMinor.ToPointer());
 		  	UInt32 major = ConvertPtrToUInt32(iptrMajor);
 		  	UInt32 minor = ConvertPtrToUInt32(iptrMinor);
@@ -281,7 +281,7 @@ namespace RALRIRA
 			
 			bool returnCode = true;
 			dllCaller.LogDebug("DllLayer: ExecuteSetPulseParameter wellId " + setPulseParameterId);
-			IntPtr iptr_tmp = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(callabexPulseToSet)).ToPointer());
+			IntPtr iptr_tmp = Marshal.AllocCoTaskMem(Marshal.SizeOf(callabexPulseToSet));
 		    Marshal.StructureToPtr(callabexPulseToSet, iptr_tmp, false);
 			// The library's return value is passed on to RespSetPulseParameter.
 			returnCode = CALLABEX_SetPulseParameter(this.iptrAcceptedDevice.ToPointer(), setPulseParameterId, iptr_tmp.ToPointer());
@@ -336,7 +336,7 @@ namespace RALRIRA
 			if (experimentIdToSet != null) {	
 				// The buffer is always experimentIdLength bytes, but the copy uses the array
 				// length, so the array must not be longer than experimentIdLength.
-				IntPtr iptr_tmp = new IntPtr(Marshal.AllocCoTaskMem(Utils.Constants.experimentIdLength).ToPointer());
+				IntPtr iptr_tmp = Marshal.AllocCoTaskMem(Utils.Constants.experimentIdLength);
 				Marshal.Copy(experimentIdToSet, 0, iptr_tmp, experimentIdToSet.Length);
 				returnCode = CALLABEX_SetExperimentId(this.iptrAcceptedDevice.ToPointer(), iptr_tmp.ToPointer());
 				Marshal.FreeCoTaskMem(iptr_tmp);
@@ -421,7 +421,7 @@ namespace RALRIRA
 			
 			// The library writes a 4-byte value into this buffer; it is read back before the
 			// response and freed last.
-			IntPtr iptr = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 
+			IntPtr iptr = Marshal.AllocCoTaskMem(4); 
 			
 			returnCode = CALLABEX_GetDeviceParameter(this.iptrAcceptedDevice.ToPointer(), (UInt32)parameterToGet, (void*)iptr);
 			value = ConvertPtrToUInt32(iptr);
@@ -449,7 +449,7 @@ namespace RALRIRA
 			bool returnCode;
 			// Holds the 4-byte result that the library writes; it is read back before the buffer
 			// is freed.
-			IntPtr iptr_result = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 	
+			IntPtr iptr_result = Marshal.AllocCoTaskMem(4); 	
 			returnCode = CALLABEX_QueryCompatibility(this.iptrAcceptedDevice.ToPointer(), (void*)iptr_result);
 			UInt32 result = ConvertPtrToUInt32(iptr_result);
 		    dllCaller.RespQueryCompatibility(returnCode, result);
@@ -522,7 +522,7 @@ namespace RALRIRA
 			dllCaller.LogDebug("DllLayer: ExecuteExistResultPulseList");
 			bool returnCode, result;
 			// The library writes a 1-byte flag here; any non-zero value reads as true.
-			IntPtr iptr_result = new IntPtr(Marshal.AllocCoTaskMem(1).ToPointer()); 	
+			IntPtr iptr_result = Marshal.AllocCoTaskMem(1); 	
 			returnCode = CALLABEX_ExistResultPulseList(this.iptrAcceptedDevice.ToPointer(), (void*) iptr_result);
 			result = ConvertPtrToBool(iptr_result);
 			dllCaller.RespExistResultPulseList(returnCode, result);

@@ -530,7 +530,7 @@ namespace RALRIRA
 			strCol = leftMargin+cellWidth + shift;
 			for(int j=0;j<Constants.columnsNumber;j++)
 			{
-				string colString = ((int) (j+1))+"";
+				string colString = (j+1)+"";
 				g.DrawString(colString,dataGridConfig.Font,blackBrush,strCol,currentY);
 				strCol += cellWidth + shift;
 			}

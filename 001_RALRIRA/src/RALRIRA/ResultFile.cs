@@ -155,15 +155,14 @@ namespace RALRIRA
 				throw new Exception("The specified file is not a valid result file.");
 			try 
 			{
-				author				= (string)info.GetString("author");
-				htnSerial			= (string)info.GetString("htnSerial");
-				developerMode		= (bool)info.GetBoolean("developerMode");//
-				valueTransfer		= (bool)info.GetBoolean("valueTransfer");
+				author				= info.GetString("author");
+				htnSerial			= info.GetString("htnSerial");
+				developerMode		= info.GetBoolean("developerMode");//
+				valueTransfer		= info.GetBoolean("valueTransfer");
 
-				author				= (string)info.GetString("author");
-				creationDate		= (string)info.GetString("creationDate");
-				completed			= (bool)info.GetBoolean("completed");
-				stopped				= (bool)info.GetBoolean("stopped");
+				creationDate		= info.GetString("creationDate");
+				completed			= info.GetBoolean("completed");
+				stopped				= info.GetBoolean("stopped");
 				hsInfo				= (HardSoftInfo) info.GetValue("hsInfo", typeof(HardSoftInfo));
 				eEvents				= (ArrayList) info.GetValue("eEvents", typeof(ArrayList));
 				wells				= (ResultWell[][]) info.GetValue("wells", typeof(ResultWell[][]));
@@ -180,15 +179,15 @@ namespace RALRIRA
 			info.AddValue("htnSerial", htnSerial);
 			info.AddValue("author", author);
 			info.AddValue("developerMode",developerMode);
-			info.AddValue("valueTransfer", (bool)valueTransfer);
-			info.AddValue("completed", (bool)completed);
-			info.AddValue("stopped", (bool)stopped);
+			info.AddValue("valueTransfer", valueTransfer);
+			info.AddValue("completed", completed);
+			info.AddValue("stopped", stopped);
 			info.AddValue("creationDate", creationDate);
 			info.AddValue("eEvents", eEvents);
 
 			info.AddValue("hsInfo", hsInfo);
 			info.AddValue("wells", wells);
-			info.AddValue("fileSettings", (FileSettings)fileSettings);
+			info.AddValue("fileSettings", fileSettings);
 		}
 
 		public void Save(OperatorProfile modifierProfile, Stream stream)

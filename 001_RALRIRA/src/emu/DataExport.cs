@@ -64,7 +64,7 @@ namespace emu
                     m_dev.mwa.minor = d.MWAminor;
                     m_dev.capabilities = d.capabilities;
                     
-                    m_devPtr = new IntPtr((void*) (IntPtr) Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
+                    m_devPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
 
                     Marshal.StructureToPtr(m_dev, m_devPtr, false);
 
@@ -957,8 +957,8 @@ namespace emu
                 m_stat.strips |= DllConstants.maskStrip[5];
 
             void* pS, pA;
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
-            IntPtr ptrSta = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_stat)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
+            IntPtr ptrSta = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_stat));
 
             Marshal.StructureToPtr(m_dev, ptrDev, false);
             Marshal.StructureToPtr(m_stat, ptrSta, false);
@@ -1049,10 +1049,10 @@ namespace emu
 
 
             void* pT, pM, pM2, pT2;
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
-            IntPtr ptrRes = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_res)));
-            IntPtr ptrVt = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_param)));
-            IntPtr ptrPulse = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_pulse)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
+            IntPtr ptrRes = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_res));
+            IntPtr ptrVt = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_param));
+            IntPtr ptrPulse = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_pulse));
 
             Marshal.StructureToPtr(m_dev, ptrDev, false);
             Marshal.StructureToPtr(m_res, ptrRes, false);
@@ -1105,7 +1105,7 @@ namespace emu
 
 
             void* pT, pA;
-            IntPtr ptrA = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(mess.Length));
+            IntPtr ptrA = Marshal.AllocCoTaskMem(mess.Length);
 
             Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
@@ -1114,7 +1114,7 @@ namespace emu
             byte[] bA = Encoding.Convert(unicode, ascii, bS);
 
             Marshal.Copy(bA, 0, ptrA, bA.Length);
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
             Marshal.StructureToPtr(m_dev, ptrDev, false);
 
             pT = ptrDev.ToPointer();
@@ -1160,7 +1160,7 @@ namespace emu
             IntPtr pS;
             void* pD;
              
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
             Marshal.StructureToPtr(m_dev, ptrDev, false);
 
             pM = ptrDev.ToPointer();
@@ -1168,7 +1168,7 @@ namespace emu
 
 
 
-            pS = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(mess.Length));
+            pS = Marshal.AllocCoTaskMem(mess.Length);
 
             Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;

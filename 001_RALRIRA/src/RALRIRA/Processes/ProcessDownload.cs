@@ -210,7 +210,7 @@ namespace RALRIRA.Processes
             // 0 row 0, wellId 9 gives col 1 row 0, wellId 96 gives col 11 row 7. A wellId of 0
             // would wrap the unsigned subtraction, so callers must only pass ids from 1 upward.
             int col = (int)(tempWellId / 8);
-            int row = (int)(((UInt32)tempWellId) - col * 8);
+            int row = (int)(tempWellId - col * 8);
             mainForm.LogDebug("saving wellId " + wellId + " col " + col + " row " + row);
 
             if (result != null)                                     // well can have result or not
@@ -284,7 +284,7 @@ namespace RALRIRA.Processes
             else
             {
                 currentlyDownloadingWellId = (int)nextWellIdToDownload;
-                mainForm.dllLayer.QueryResult((int)currentlyDownloadingWellId);
+                mainForm.dllLayer.QueryResult(currentlyDownloadingWellId);
             }
         }
 
@@ -374,7 +374,7 @@ namespace RALRIRA.Processes
                 downloadSubstate = DownloadSubstate.downloading;
                 // Passing 0 asks for the first well that has a result to fetch.
                 currentlyDownloadingWellId = (int)resultFile.GetNextWellIdToDownload(0);
-                mainForm.dllLayer.QueryResult((int)currentlyDownloadingWellId);
+                mainForm.dllLayer.QueryResult(currentlyDownloadingWellId);
             }
 
 
