@@ -224,7 +224,7 @@ namespace RALRIRA.Processes
                     if (resultFile.wells[row][col].getMeasure() == 0 || mainForm.ctcPc.programPulseDef.Resistance.MaxR == 255)
                     { resultFile.wells[row][col].Result.parameter.RL = 0; }
                 }
-                // fix for 81545: correction of result for 96 well shuttle with RMO-version (= value transfer)
+                // correction of result for 96 well shuttle with RMO-version (= value transfer)
                 if (resultFile.wells[row][col].Result.pulse != null && resultFile.wells[row][col].Result.pulse.data1 != null && resultFile.wells[row][col].Result.pulse.data2 != null)
                 {
                     for (int i = 0; i < resultFile.wells[row][col].Result.pulse.data1.Length; i++)

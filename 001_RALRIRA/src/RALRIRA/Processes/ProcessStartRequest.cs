@@ -131,7 +131,7 @@ namespace RALRIRA.Processes
         {
             mainForm.LogDebug("Process startRequest -verifying exprimentid");
 
-            // PCKIT-6 - debug logging of experimentId
+            // Debug logging of the experiment ids
             String s = "null";
             String s2 = "null";
             if (experimentId != null)
@@ -156,7 +156,6 @@ namespace RALRIRA.Processes
             }
             mainForm.LogDebug("ExperimentId from File " + s2);
             mainForm.LogDebug("ExperimentId from device " + s);
-            // PCKIT-6 end
 
             byte[] fileExperimentId;
 
@@ -462,7 +461,6 @@ namespace RALRIRA.Processes
                 return;
             }
 
-            // PCKIT-7
             this.startRequestSubstate = StartRequestSubstate.creatingResultFile;
 
             // With no manual runs counted, the specified result file name is used as given, or
@@ -508,7 +506,6 @@ namespace RALRIRA.Processes
             // Errors are cleared only after the file name has been built, just before the result
             // file is created.
             mainForm.errorManager.clearErrors();
-            // PCKIT-7	
         
             try
             {
