@@ -171,9 +171,9 @@ namespace DllInterface
         public byte dT2;
         public uint len1;
         public uint len2;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 600)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = DllConstants.MAX_SAMPLE_LENGTH)]
         public byte[] data1;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 600)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = DllConstants.MAX_SAMPLE_LENGTH)]
         public byte[] data2;
     }
 }

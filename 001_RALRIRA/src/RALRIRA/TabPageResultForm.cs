@@ -726,9 +726,9 @@ namespace RALRIRA
 			{
 				// The 17 rows are 9 shared parameter rows plus 8 developer rows (indices 9 to 16).
 				// The monitoring array has 24 slots, all filled below, and SetWellSettings clears
-				// them with a fixed loop of 24.
-				listViewItems = new ListViewItem[17];
-				listViewMonitoringItems = new System.Windows.Forms.ListViewItem[24];
+				// them with a loop over the same count.
+				listViewItems = new ListViewItem[(int)ParamItemDev.lastItemDev];
+				listViewMonitoringItems = new System.Windows.Forms.ListViewItem[(int)MonitItemDev.lastItemMonit];
 
                 checkBoxValueTransfer.Visible = true;
                 checkBoxValueTransfer.Checked = resultFile.valueTransfer;
@@ -739,7 +739,7 @@ namespace RALRIRA
 				// Outside developer mode only 9 rows exist and listViewMonitoringItems stays null.
 				// Every access to indices 9 and above, and to the monitoring items, is guarded by
 				// DevMode.
-				listViewItems = new ListViewItem[9];
+				listViewItems = new ListViewItem[(int)ParamItem.lastItemUser];
 			}
 			//parameters window
 			parameters = new string[] {"Substrate", ""};	listViewItems[0] = new ListViewItem(parameters);
@@ -902,8 +902,8 @@ namespace RALRIRA
                     }
                     else
                     {
-                        // The bound of 24 must match the size of listViewMonitoringItems.
-                        for (int i = 0; i < 24; i++)
+                        // The bound is the size of listViewMonitoringItems.
+                        for (int i = 0; i < (int)MonitItemDev.lastItemMonit; i++)
                             listViewMonitoringItems[i].SubItems[1].Text = "";
                     }
                 }
@@ -918,7 +918,7 @@ namespace RALRIRA
                     listViewItems[15].SubItems[1].Text = "";
                     listViewItems[16].SubItems[1].Text = "";
 
-                    for (int i = 0; i < 24; i++)
+                    for (int i = 0; i < (int)MonitItemDev.lastItemMonit; i++)
                         listViewMonitoringItems[i].SubItems[1].Text = "";
                 }
 			}
