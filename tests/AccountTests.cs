@@ -32,7 +32,7 @@ public class AccountTests
         form.Show();
         Ui.Get<ListView>(form, "listViewAccounts").Items[1].Selected = true;
         Ui.Get<CheckBox>(form, "checkBoxLocked").Checked = true;
-        Assert.True(Functions.IsLockedAccont(operators, "dev1"));
+        Assert.True(Functions.IsLockedAccount(operators, "dev1"));
         form.Close();
     }
 

@@ -101,8 +101,8 @@ public class StartTests
         Assert.False(Functions.VerifyPassword(operators, "nobody", "secret12"));
         for (int i = 0; i < 2; i++)
             admin.LoginFailed();
-        Assert.False(Functions.IsLockedAccont(operators, "admin"));
+        Assert.False(Functions.IsLockedAccount(operators, "admin"));
         admin.LoginFailed();
-        Assert.True(Functions.IsLockedAccont(operators, "admin"));
+        Assert.True(Functions.IsLockedAccount(operators, "admin"));
     }
 }

@@ -1371,7 +1371,7 @@ namespace RALRIRA {
 				loginForm.StartPosition = FormStartPosition.CenterScreen;
 				if(loginForm.ShowDialog(this)== DialogResult.OK)
 				{
-					if(RALRIRA.Utils.Functions.IsLockedAccont(alOperators, loginForm.User))
+					if(RALRIRA.Utils.Functions.IsLockedAccount(alOperators, loginForm.User))
 					{
 						loginForm.info.Text = "Your account is already locked! Please contact with the administrator.";
 						loginForm.info.ForeColor = Color.Red;
@@ -1394,7 +1394,7 @@ namespace RALRIRA {
 								op.LoginFailed();
 								RALRIRA.Utils.Functions.SaveOperatorsProfiles(usersStreamFile, alOperators);
 							}
-							if(RALRIRA.Utils.Functions.IsLockedAccont(alOperators, loginForm.User))
+							if(RALRIRA.Utils.Functions.IsLockedAccount(alOperators, loginForm.User))
 							{
 								loginForm.info.Text = "Incorrect password. Your account has been locked! Please contact with the administrator.";
 								loginForm.info.ForeColor = Color.Red;
@@ -3591,7 +3591,7 @@ namespace RALRIRA {
 			RALRIRA.Processes.ProcessInterface pi = GetProcessByState();
 			if(pi!=null)
 			{
-				pi.RespSetPulseParamter(success, wellId);
+				pi.RespSetPulseParameter(success, wellId);
 			}
 		}
 

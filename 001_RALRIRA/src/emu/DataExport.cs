@@ -559,7 +559,7 @@ namespace emu
                     }
                     else
                     {
-                       ret = dForm.RunExperim();
+                       ret = dForm.RunExperiment();
                     }
                 }
             }

@@ -338,7 +338,7 @@ namespace emu
 
 		// DataExport names no device for the run calls, so they act on the device shown, which
 		// ShowDevice switches to whenever the program sets up a device.
-		public bool RunExperim()
+		public bool RunExperiment()
 		{
 			Device d = Settings.currentDevice;
 			lock (runLock)

@@ -288,7 +288,7 @@ namespace RALRIRA.Processes
             }
         }
 
-        public void RespSetPulseParamter(bool success, UInt32 wellId)
+        public void RespSetPulseParameter(bool success, UInt32 wellId)
         {
         }
 

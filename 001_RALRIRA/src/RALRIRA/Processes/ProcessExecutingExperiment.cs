@@ -96,7 +96,7 @@ namespace RALRIRA.Processes
 		#region interface ProcessInterface
     public void RespGetAvailableDevices(bool success)
     {}
-    public void RespSetPulseParamter(bool success, uint wellId)
+    public void RespSetPulseParameter(bool success, uint wellId)
     {}
     public void RespUploadSoftware(bool success)
     {}

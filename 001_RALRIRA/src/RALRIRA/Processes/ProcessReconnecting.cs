@@ -368,7 +368,7 @@ namespace RALRIRA.Processes{
         #region DLL RESULTS
 
 
-        public void RespSetPulseParamter(bool success, uint wellId) {}
+        public void RespSetPulseParameter(bool success, uint wellId) {}
 
         /// <summary>
         /// Step 1: the device found must match the serial already connected; otherwise reconnection

@@ -121,7 +121,7 @@ namespace RALRIRA.Processes
             return;
         }
 
-        public void RespSetPulseParamter(bool success, uint wellId)
+        public void RespSetPulseParameter(bool success, uint wellId)
         {
             return;
         }

@@ -42,7 +42,7 @@ namespace RALRIRA.Processes
         void RespSetExperimentId(bool success);
         void RespClearPulseList(bool success);
         void RespClearResultPulseList(bool success);
-        void RespSetPulseParamter(bool success, uint wellId);
+        void RespSetPulseParameter(bool success, uint wellId);
         void RespSetExperimentReference(bool success);
         void RespStartPulseProcess(bool success);
         void DeviceStatusChanged();

@@ -102,9 +102,9 @@ namespace RALRIRA.Processes
 		/// Each successful reply uploads the next well; when GetNextWellToUpload returns null, the
 		/// experiment reference is sent next.
 		/// </summary>
-		public void RespSetPulseParamter(bool success, uint wellId) 
+		public void RespSetPulseParameter(bool success, uint wellId) 
 		{
-		    mainForm.LogDebug("RespSetPulseParamter -process upload, wellId=" + wellId + " " + Functions.CurrentTimeForLog());
+		    mainForm.LogDebug("RespSetPulseParameter -process upload, wellId=" + wellId + " " + Functions.CurrentTimeForLog());
 		    if (uploadSubstate != UploadSubstate.uploadingPulseParameter)
 		        return;
 		    if (!success)
@@ -119,7 +119,7 @@ namespace RALRIRA.Processes
             ResultWell nextWell = resultFile.GetNextWellToUpload(currentlyUploadedWell, out tmpWellId);
 		    if (nextWell == null)
 		    {
-                mainForm.LogDebug("RespSetPulseParamter - last uploaded");
+                mainForm.LogDebug("RespSetPulseParameter - last uploaded");
                 uploadSubstate = UploadSubstate.uploadingExperimentReference;
                 // Pauses 100 ms after the last well before sending the reference.
                 System.Threading.Thread.Sleep(100); //wait specfield upload time
@@ -128,7 +128,7 @@ namespace RALRIRA.Processes
 		    else
 		    {
 		        currentlyUploadedWell = (uint)tmpWellId;
-                mainForm.LogDebug("RespSetPulseParamter - next to upload " + currentlyUploadedWell);
+                mainForm.LogDebug("RespSetPulseParameter - next to upload " + currentlyUploadedWell);
 
                 // A MaxR of 255 selects the pressurized (closed) state for every well; any other
                 // value sends false. The same rule is used in StartUploadingPulses.

@@ -43,7 +43,7 @@ namespace RALRIRA.Processes{
 		public void RespSetExperimentId(bool success){}
 		public void RespClearPulseList(bool success){}
 		public void RespClearResultPulseList(bool success){}
-		public void RespSetPulseParamter(bool success, uint wellId){}
+		public void RespSetPulseParameter(bool success, uint wellId){}
 		public void RespSetExperimentReference(bool success){}
 		public void RespStartPulseProcess(bool success){}
 		public void DeviceStatusChanged(){}

@@ -148,7 +148,7 @@ namespace RALRIRA.Processes
 		{
 		}
 
-		public void RespSetPulseParamter(bool success, uint wellId)
+		public void RespSetPulseParameter(bool success, uint wellId)
 		{
 		}
 

@@ -228,7 +228,7 @@ namespace RALRIRA.Utils
 			return messageBox.ShowDialog(parent);
 		}
 
-        public static bool IsLockedAccont(ArrayList profiles, string login)
+        public static bool IsLockedAccount(ArrayList profiles, string login)
         {
             // obtain the operator profile
             foreach (OperatorProfile opProfile in profiles)
