@@ -22,13 +22,11 @@ namespace RALRIRA
 			this.acceptedDevice.vt_enabled = 0;
 			this.dllCaller = caller;
 			// reserves memory and copies from layer accepted device
-			this.iptrAcceptedDevice = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(this.acceptedDevice)).ToPointer());
+			this.iptrAcceptedDevice = Marshal.AllocCoTaskMem(Marshal.SizeOf(this.acceptedDevice));
 			// Copies the device struct into unmanaged memory that lasts as long as the layer;
 			// every library call receives this pointer, never the managed struct. The final false
 			// means the buffer held nothing to release before the copy.
 			Marshal.StructureToPtr(this.acceptedDevice, this.iptrAcceptedDevice, false);
-			// Reads the copy back into a local that is not used again.
-			DllInterface.CALLABEX_DEVICE device_test = (DllInterface.CALLABEX_DEVICE)Marshal.PtrToStructure(this.iptrAcceptedDevice, typeof(DllInterface.CALLABEX_DEVICE));
 		}
 		
 		/// <summary>
@@ -116,9 +114,8 @@ namespace RALRIRA
 			IntPtr iptr_status;
 			DllInterface.CALLABEX_STATUS status = new DllInterface.CALLABEX_STATUS(); // allocate memory
 			// Must allocate memory before a call to methods that use pointers
-			iptr_status = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(status)).ToPointer());
+			iptr_status = Marshal.AllocCoTaskMem(Marshal.SizeOf(status));
 			
-			DllInterface.CALLABEX_DEVICE device_test = (DllInterface.CALLABEX_DEVICE)Marshal.PtrToStructure(iptrAcceptedDevice, typeof(DllInterface.CALLABEX_DEVICE));
 			
 			returnCode = CALLABEX_QueryStatus(this.iptrAcceptedDevice.ToPointer(), iptr_status.ToPointer());	
 			status = (DllInterface.CALLABEX_STATUS) Marshal.PtrToStructure(iptr_status, typeof(DllInterface.CALLABEX_STATUS));
@@ -177,8 +174,8 @@ namespace RALRIRA
 			bool returnCode;
 			// Each 4-byte buffer receives one version number, written by the library and read back
 			// before both buffers are freed.
-			IntPtr iptrMajor = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 
-			IntPtr iptrMinor = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 
+			IntPtr iptrMajor = Marshal.AllocCoTaskMem(4); 
+			IntPtr iptrMinor = Marshal.AllocCoTaskMem(4); 
 			returnCode = CALLABEX_QueryPSoftwareVersion(iptrMajor.ToPointer(), iptrMinor.ToPointer());
 		  	UInt32 major = ConvertPtrToUInt32(iptrMajor);
 		  	UInt32 minor = ConvertPtrToUInt32(iptrMinor);
@@ -221,7 +218,6 @@ namespace RALRIRA
 		private unsafe void ExecuteSetDeviceParameter() {
 			bool returnCode = true;
 			dllCaller.LogDebug("DllLayer: ExecuteSetDeviceParameter");
-			DllInterface.CALLABEX_DEVICE device_test = (DllInterface.CALLABEX_DEVICE)Marshal.PtrToStructure(iptrAcceptedDevice, typeof(DllInterface.CALLABEX_DEVICE));
 			returnCode = CALLABEX_SetDeviceParameter(this.iptrAcceptedDevice.ToPointer(), (UInt32)parameterToSet, valToSet);		
 			// Taking the same lock as SetDeviceParameter keeps the response from being reported
 			// while a newer request is storing its parameter and starting its thread.
@@ -285,11 +281,10 @@ namespace RALRIRA
 			
 			bool returnCode = true;
 			dllCaller.LogDebug("DllLayer: ExecuteSetPulseParameter wellId " + setPulseParameterId);
-			IntPtr iptr_tmp = new IntPtr(Marshal.AllocCoTaskMem(Marshal.SizeOf(callabexPulseToSet)).ToPointer());
+			IntPtr iptr_tmp = Marshal.AllocCoTaskMem(Marshal.SizeOf(callabexPulseToSet));
 		    Marshal.StructureToPtr(callabexPulseToSet, iptr_tmp, false);
-			// The library's return value is not kept, so RespSetPulseParameter always reports
-			// true.
-			CALLABEX_SetPulseParameter(this.iptrAcceptedDevice.ToPointer(), setPulseParameterId, iptr_tmp.ToPointer());
+			// The library's return value is passed on to RespSetPulseParameter.
+			returnCode = CALLABEX_SetPulseParameter(this.iptrAcceptedDevice.ToPointer(), setPulseParameterId, iptr_tmp.ToPointer());
 			
 			lock (lockSetPulseParameter)
 				dllCaller.RespSetPulseParameter(returnCode, setPulseParameterId);
@@ -341,7 +336,7 @@ namespace RALRIRA
 			if (experimentIdToSet != null) {	
 				// The buffer is always experimentIdLength bytes, but the copy uses the array
 				// length, so the array must not be longer than experimentIdLength.
-				IntPtr iptr_tmp = new IntPtr(Marshal.AllocCoTaskMem(Utils.Constants.experimentIdLength).ToPointer());
+				IntPtr iptr_tmp = Marshal.AllocCoTaskMem(Utils.Constants.experimentIdLength);
 				Marshal.Copy(experimentIdToSet, 0, iptr_tmp, experimentIdToSet.Length);
 				returnCode = CALLABEX_SetExperimentId(this.iptrAcceptedDevice.ToPointer(), iptr_tmp.ToPointer());
 				Marshal.FreeCoTaskMem(iptr_tmp);
@@ -349,9 +344,7 @@ namespace RALRIRA
 			else
 				returnCode = CALLABEX_SetExperimentId(this.iptrAcceptedDevice.ToPointer(), null);
 			
-			// The response is reported twice, once without the lock and once under it, so the
-			// caller receives RespSetExperimentId two times for each call.
-			dllCaller.RespSetExperimentId(returnCode);
+			// The response is reported once, under the lock.
 			lock (lockSetExperimentId) {
 				dllCaller.RespSetExperimentId(returnCode);
 			}
@@ -428,7 +421,7 @@ namespace RALRIRA
 			
 			// The library writes a 4-byte value into this buffer; it is read back before the
 			// response and freed last.
-			IntPtr iptr = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 
+			IntPtr iptr = Marshal.AllocCoTaskMem(4); 
 			
 			returnCode = CALLABEX_GetDeviceParameter(this.iptrAcceptedDevice.ToPointer(), (UInt32)parameterToGet, (void*)iptr);
 			value = ConvertPtrToUInt32(iptr);
@@ -456,7 +449,7 @@ namespace RALRIRA
 			bool returnCode;
 			// Holds the 4-byte result that the library writes; it is read back before the buffer
 			// is freed.
-			IntPtr iptr_result = new IntPtr(Marshal.AllocCoTaskMem(4).ToPointer()); 	
+			IntPtr iptr_result = Marshal.AllocCoTaskMem(4); 	
 			returnCode = CALLABEX_QueryCompatibility(this.iptrAcceptedDevice.ToPointer(), (void*)iptr_result);
 			UInt32 result = ConvertPtrToUInt32(iptr_result);
 		    dllCaller.RespQueryCompatibility(returnCode, result);
@@ -529,7 +522,7 @@ namespace RALRIRA
 			dllCaller.LogDebug("DllLayer: ExecuteExistResultPulseList");
 			bool returnCode, result;
 			// The library writes a 1-byte flag here; any non-zero value reads as true.
-			IntPtr iptr_result = new IntPtr(Marshal.AllocCoTaskMem(1).ToPointer()); 	
+			IntPtr iptr_result = Marshal.AllocCoTaskMem(1); 	
 			returnCode = CALLABEX_ExistResultPulseList(this.iptrAcceptedDevice.ToPointer(), (void*) iptr_result);
 			result = ConvertPtrToBool(iptr_result);
 			dllCaller.RespExistResultPulseList(returnCode, result);
@@ -543,8 +536,8 @@ namespace RALRIRA
 		/// Start the ClearPulseList thread
 		/// </summary>
 		public void ClearPulseList() {
-			Thread QueryStatusThread = new Thread(new ThreadStart(ExecuteClearPulseList));
-			QueryStatusThread.Start();
+			Thread ClearPulseListThread = new Thread(new ThreadStart(ExecuteClearPulseList));
+			ClearPulseListThread.Start();
 		}
 		
 		///<summary>
@@ -564,8 +557,8 @@ namespace RALRIRA
 		/// Start the ClearResultPulseList thread
 		/// </summary>
 		public void ClearResultPulseList() {
-			Thread QueryStatusThread = new Thread(new ThreadStart(ExecuteClearResultPulseList));
-			QueryStatusThread.Start();
+			Thread ClearResultPulseListThread = new Thread(new ThreadStart(ExecuteClearResultPulseList));
+			ClearResultPulseListThread.Start();
 		}
 		///<summary>
 		/// Executed on a separate thread!
@@ -626,8 +619,8 @@ namespace RALRIRA
 			// stopError is static and read later on the worker thread, so two quick stop calls can
 			// both send the second reason.
 			stopError = stopReason;
-			Thread PulseProcecssThread = new Thread(new ThreadStart(ExecuteStopPulseProcess));
-			PulseProcecssThread.Start();
+			Thread StopPulseProcessThread = new Thread(new ThreadStart(ExecuteStopPulseProcess));
+			StopPulseProcessThread.Start();
 		}
 		private static DllInterface.CALLABEX_STOP_ERROR stopError;
 		

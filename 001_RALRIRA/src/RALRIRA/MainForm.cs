@@ -169,7 +169,6 @@ namespace RALRIRA {
 		static void Main(string[] args)
 		{
 			System.Environment.CurrentDirectory = Application.StartupPath;
-			string time = RALRIRA.Utils.Functions.CurrentDate();
 			applicationMutex =new Mutex(true, "EASWmutex");
 			if (!MainForm.IsAlreadyRunning()) 
 			{
@@ -191,7 +190,6 @@ namespace RALRIRA {
 					System.Diagnostics.Process[] processes =System.Diagnostics.Process.GetProcessesByName("96wellShuttleSW");
 					if(processes.Length==2)
 					{
-						IntPtr FilenameAddress = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(args[0]);
 						IntPtr mainwind = processes[0].MainWindowHandle;
 						IntPtr mainwind2 = processes[1].MainWindowHandle;
 						CopyDataStruct cds = new CopyDataStruct();
@@ -1268,6 +1266,7 @@ namespace RALRIRA {
 			if(!ImportOrCreateUsers())
 			{
 				CloseApplication();
+				return;
 			}
 			LoginUser();
 		}
@@ -1372,7 +1371,7 @@ namespace RALRIRA {
 				loginForm.StartPosition = FormStartPosition.CenterScreen;
 				if(loginForm.ShowDialog(this)== DialogResult.OK)
 				{
-					if(RALRIRA.Utils.Functions.IsLockedAccont(alOperators, loginForm.User))
+					if(RALRIRA.Utils.Functions.IsLockedAccount(alOperators, loginForm.User))
 					{
 						loginForm.info.Text = "Your account is already locked! Please contact with the administrator.";
 						loginForm.info.ForeColor = Color.Red;
@@ -1395,7 +1394,7 @@ namespace RALRIRA {
 								op.LoginFailed();
 								RALRIRA.Utils.Functions.SaveOperatorsProfiles(usersStreamFile, alOperators);
 							}
-							if(RALRIRA.Utils.Functions.IsLockedAccont(alOperators, loginForm.User))
+							if(RALRIRA.Utils.Functions.IsLockedAccount(alOperators, loginForm.User))
 							{
 								loginForm.info.Text = "Incorrect password. Your account has been locked! Please contact with the administrator.";
 								loginForm.info.ForeColor = Color.Red;
@@ -1967,7 +1966,6 @@ namespace RALRIRA {
 				try
 				{	
 					ResultFile resultFile = ResultFile.ReadResultFile(stream, filename, loggedIn);
-					int a =resultFile.GetHashCode();
 
 					if(enforceReadOnly) resultFile.Editable = false ;
 					else if(resultFile.Author == loggedIn.Login)
@@ -1983,6 +1981,7 @@ namespace RALRIRA {
 					if(!resultFile.Completed)
 					{
 						RALRIRA.Utils.Functions.ShowError("The result file is not completed. Connect the device and complete the experiment first.", this);
+						stream.Close();
 						return;
 					}
 					
@@ -3116,7 +3115,6 @@ namespace RALRIRA {
 				OperatorProfile op = (OperatorProfile)alOperators[i];
 				tempSupportContainer.Add(op.Clone());
 			}
-			OperatorProfile of = RALRIRA.Utils.Functions.GetProfile(tempSupportContainer, loggedIn.Login);
 			SettingsForm sf = new SettingsForm(RALRIRA.Utils.Functions.GetProfile(tempSupportContainer, loggedIn.Login).settings,  loggedIn.Login, RALRIRA.Utils.Constants.SettingMode.modeChange);
 			if (sf.ShowDialog() == DialogResult.OK)
 			{
@@ -3593,7 +3591,7 @@ namespace RALRIRA {
 			RALRIRA.Processes.ProcessInterface pi = GetProcessByState();
 			if(pi!=null)
 			{
-				pi.RespSetPulseParamter(success, wellId);
+				pi.RespSetPulseParameter(success, wellId);
 			}
 		}
 

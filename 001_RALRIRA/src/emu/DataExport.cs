@@ -64,7 +64,7 @@ namespace emu
                     m_dev.mwa.minor = d.MWAminor;
                     m_dev.capabilities = d.capabilities;
                     
-                    m_devPtr = new IntPtr((void*) (IntPtr) Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
+                    m_devPtr = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
 
                     Marshal.StructureToPtr(m_dev, m_devPtr, false);
 
@@ -298,7 +298,6 @@ namespace emu
             IntPtr m_file = new IntPtr(filename);
 
             CALLABEX_DEVICE m_dev = (CALLABEX_DEVICE)Marshal.PtrToStructure(m_device, typeof(CALLABEX_DEVICE));
-            string m_name = Marshal.PtrToStringAnsi(m_file);
             foreach (Device d in dForm.devicesList)
                 if (m_dev.name == d.devname)
                     workDevice = d;
@@ -407,7 +406,6 @@ namespace emu
             byte[] m_id = null;
 
             IntPtr m_device = new IntPtr(device);
-            IntPtr m_Id = new IntPtr(id);
 
             CALLABEX_DEVICE m_dev = (CALLABEX_DEVICE)Marshal.PtrToStructure(m_device, typeof(CALLABEX_DEVICE));
 
@@ -561,7 +559,7 @@ namespace emu
                     }
                     else
                     {
-                       ret = dForm.RunExperim();
+                       ret = dForm.RunExperiment();
                     }
                 }
             }
@@ -834,9 +832,9 @@ namespace emu
                     ret = true;
                     
                     
-                    for (i = 0; i < 8; ++i)
+                    for (i = 0; i < Constants.wellsNumberHorizontally; ++i)
                     {
-                        for (j = 0; j < 12; ++j)
+                        for (j = 0; j < Constants.wellsNumberVertically; ++j)
                         {
                             if (d.plate.well[i][j].definedParam)
                                 m_all++;
@@ -959,8 +957,8 @@ namespace emu
                 m_stat.strips |= DllConstants.maskStrip[5];
 
             void* pS, pA;
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
-            IntPtr ptrSta = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_stat)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
+            IntPtr ptrSta = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_stat));
 
             Marshal.StructureToPtr(m_dev, ptrDev, false);
             Marshal.StructureToPtr(m_stat, ptrSta, false);
@@ -1051,10 +1049,10 @@ namespace emu
 
 
             void* pT, pM, pM2, pT2;
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
-            IntPtr ptrRes = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_res)));
-            IntPtr ptrVt = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_param)));
-            IntPtr ptrPulse = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_pulse)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
+            IntPtr ptrRes = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_res));
+            IntPtr ptrVt = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_param));
+            IntPtr ptrPulse = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_vt_pulse));
 
             Marshal.StructureToPtr(m_dev, ptrDev, false);
             Marshal.StructureToPtr(m_res, ptrRes, false);
@@ -1107,16 +1105,16 @@ namespace emu
 
 
             void* pT, pA;
-            IntPtr ptrA = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(mess.Length));
+            IntPtr ptrA = Marshal.AllocCoTaskMem(mess.Length);
 
-            Encoding u8 = Encoding.ASCII;
+            Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
 
             byte[] bS = unicode.GetBytes(mess);
-            byte[] bA = Encoding.Convert(unicode, u8, bS);
+            byte[] bA = Encoding.Convert(unicode, ascii, bS);
 
             Marshal.Copy(bA, 0, ptrA, bA.Length);
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
             Marshal.StructureToPtr(m_dev, ptrDev, false);
 
             pT = ptrDev.ToPointer();
@@ -1162,7 +1160,7 @@ namespace emu
             IntPtr pS;
             void* pD;
              
-            IntPtr ptrDev = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev)));
+            IntPtr ptrDev = Marshal.AllocCoTaskMem(Marshal.SizeOf(m_dev));
             Marshal.StructureToPtr(m_dev, ptrDev, false);
 
             pM = ptrDev.ToPointer();
@@ -1170,13 +1168,13 @@ namespace emu
 
 
 
-            pS = new IntPtr((void*)(IntPtr)Marshal.AllocCoTaskMem(mess.Length));
+            pS = Marshal.AllocCoTaskMem(mess.Length);
 
-            Encoding u8 = Encoding.ASCII;
+            Encoding ascii = Encoding.ASCII;
             Encoding unicode = Encoding.Unicode;
 
             byte[] bS = unicode.GetBytes(mess);
-            byte[] bA = Encoding.Convert(unicode, u8, bS);
+            byte[] bA = Encoding.Convert(unicode, ascii, bS);
 
             Marshal.Copy(bA, 0, pS, bA.Length);
             pD = pS.ToPointer();

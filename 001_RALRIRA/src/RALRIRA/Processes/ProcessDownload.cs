@@ -210,7 +210,7 @@ namespace RALRIRA.Processes
             // 0 row 0, wellId 9 gives col 1 row 0, wellId 96 gives col 11 row 7. A wellId of 0
             // would wrap the unsigned subtraction, so callers must only pass ids from 1 upward.
             int col = (int)(tempWellId / 8);
-            int row = (int)(((UInt32)tempWellId) - col * 8);
+            int row = (int)(tempWellId - col * 8);
             mainForm.LogDebug("saving wellId " + wellId + " col " + col + " row " + row);
 
             if (result != null)                                     // well can have result or not
@@ -224,7 +224,7 @@ namespace RALRIRA.Processes
                     if (resultFile.wells[row][col].getMeasure() == 0 || mainForm.ctcPc.programPulseDef.Resistance.MaxR == 255)
                     { resultFile.wells[row][col].Result.parameter.RL = 0; }
                 }
-                // fix for 81545: correction of result for 96 well shuttle with RMO-version (= value transfer)
+                // correction of result for 96 well shuttle with RMO-version (= value transfer)
                 if (resultFile.wells[row][col].Result.pulse != null && resultFile.wells[row][col].Result.pulse.data1 != null && resultFile.wells[row][col].Result.pulse.data2 != null)
                 {
                     for (int i = 0; i < resultFile.wells[row][col].Result.pulse.data1.Length; i++)
@@ -284,11 +284,11 @@ namespace RALRIRA.Processes
             else
             {
                 currentlyDownloadingWellId = (int)nextWellIdToDownload;
-                mainForm.dllLayer.QueryResult((int)currentlyDownloadingWellId);
+                mainForm.dllLayer.QueryResult(currentlyDownloadingWellId);
             }
         }
 
-        public void RespSetPulseParamter(bool success, UInt32 wellId)
+        public void RespSetPulseParameter(bool success, UInt32 wellId)
         {
         }
 
@@ -374,7 +374,7 @@ namespace RALRIRA.Processes
                 downloadSubstate = DownloadSubstate.downloading;
                 // Passing 0 asks for the first well that has a result to fetch.
                 currentlyDownloadingWellId = (int)resultFile.GetNextWellIdToDownload(0);
-                mainForm.dllLayer.QueryResult((int)currentlyDownloadingWellId);
+                mainForm.dllLayer.QueryResult(currentlyDownloadingWellId);
             }
 
 

@@ -121,7 +121,7 @@ namespace RALRIRA.Processes
             return;
         }
 
-        public void RespSetPulseParamter(bool success, uint wellId)
+        public void RespSetPulseParameter(bool success, uint wellId)
         {
             return;
         }
@@ -131,7 +131,7 @@ namespace RALRIRA.Processes
         {
             mainForm.LogDebug("Process startRequest -verifying exprimentid");
 
-            // PCKIT-6 - debug logging of experimentId
+            // Debug logging of the experiment ids
             String s = "null";
             String s2 = "null";
             if (experimentId != null)
@@ -156,15 +156,14 @@ namespace RALRIRA.Processes
             }
             mainForm.LogDebug("ExperimentId from File " + s2);
             mainForm.LogDebug("ExperimentId from device " + s);
-            // PCKIT-6 end
 
-            byte[] experimentId2;
+            byte[] fileExperimentId;
 
             if (this.startRequestSubstate == StartRequestSubstate.verifyingExperimentId)
             {
-                experimentId2 = this.uploadedResultFile.GetResultFileId(); 
+                fileExperimentId = this.uploadedResultFile.GetResultFileId(); 
                 // A missing id on either side is treated as a mismatch, never as a match.
-                if( experimentId == null || experimentId2 == null)
+                if( experimentId == null || fileExperimentId == null)
                 {
                     mainForm.LogDebug("experimentId is null - failed");
                     this.ProcessFailedReason("OTHER",null);
@@ -174,7 +173,7 @@ namespace RALRIRA.Processes
                 // throws, and extra trailing bytes in the file id are never compared.
                 for (int i = 0; i < experimentId.Length; i ++)
                 {
-                    if (experimentId2[i] != experimentId[i])
+                    if (fileExperimentId[i] != experimentId[i])
                     {
                         mainForm.LogDebug("experiment id doesn't match");
                         this.ProcessFailedReason("OTHER", null);
@@ -462,7 +461,6 @@ namespace RALRIRA.Processes
                 return;
             }
 
-            // PCKIT-7
             this.startRequestSubstate = StartRequestSubstate.creatingResultFile;
 
             // With no manual runs counted, the specified result file name is used as given, or
@@ -489,7 +487,7 @@ namespace RALRIRA.Processes
             else
                    experimentFileName = tmp + "_" + Functions.CurrentDate() + ".ur";
             // extract filename part
-            string eexname = experimentFileName.Substring(experimentFileName.LastIndexOf("\\") + 1);
+            string fileNamePart = experimentFileName.Substring(experimentFileName.LastIndexOf("\\") + 1);
 
             // Only the folder part is kept here, including the trailing backslash. The cleaned
             // file name is added back below, so only the file name has its characters replaced,
@@ -498,9 +496,9 @@ namespace RALRIRA.Processes
             // sanitize the filename
             for (int i = 0; i < Constants.notAllowedCharsFileSystem.Length; i++)
             {
-        	eexname = eexname.Replace(Constants.notAllowedCharsFileSystem[i], '_');
+        	fileNamePart = fileNamePart.Replace(Constants.notAllowedCharsFileSystem[i], '_');
             }
-            experimentFileName += eexname;
+            experimentFileName += fileNamePart;
             }
             
             
@@ -508,7 +506,6 @@ namespace RALRIRA.Processes
             // Errors are cleared only after the file name has been built, just before the result
             // file is created.
             mainForm.errorManager.clearErrors();
-            // PCKIT-7	
         
             try
             {
