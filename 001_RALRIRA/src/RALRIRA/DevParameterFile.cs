@@ -183,20 +183,5 @@ namespace RALRIRA
 		}
 
 		private static readonly string passPhrase = "<PASSPHRASE_PLACEHOLDER>";
-
-		internal sealed class ParameterFileBinder : SerializationBinder
-		{
-			public override Type BindToType(string assemblyName, string typeName)
-			{
-				Type type = Type.GetType(typeName + ", " + assemblyName, false);
-				Type inner = type;
-				while (inner != null && inner.IsArray)
-					inner = inner.GetElementType();
-				if (inner == null || !(inner.IsPrimitive || inner.IsEnum || inner == typeof(string) || inner == typeof(DateTime) || inner == typeof(decimal)
-					|| inner.Assembly == typeof(DevParameterFile).Assembly || inner.Assembly == typeof(Utils.Constants.Profile).Assembly))
-					throw new SerializationException("Unexpected type in parameter file: " + typeName);
-				return type;
-			}
-		}
 	}
 }

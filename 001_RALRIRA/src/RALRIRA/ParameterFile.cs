@@ -159,6 +159,25 @@ namespace RALRIRA
         }
 
 		#endregion properties
+
+		/// <summary>
+		/// Lets a parameter file's reader build only this program's types, enums, primitives,
+		/// strings, dates and decimals, and arrays of them.
+		/// </summary>
+		protected sealed class ParameterFileBinder : SerializationBinder
+		{
+			public override Type BindToType(string assemblyName, string typeName)
+			{
+				Type type = Type.GetType(typeName + ", " + assemblyName, false);
+				Type inner = type;
+				while (inner != null && inner.IsArray)
+					inner = inner.GetElementType();
+				if (inner == null || !(inner.IsPrimitive || inner.IsEnum || inner == typeof(string) || inner == typeof(DateTime) || inner == typeof(decimal)
+					|| inner.Assembly == typeof(AbstractParameterFile).Assembly))
+					throw new SerializationException("Unexpected type in parameter file: " + typeName);
+				return type;
+			}
+		}
 	} // abstract class AbstractParameterFile{} //........................................
 
     /// <summary>
@@ -328,7 +347,7 @@ namespace RALRIRA
 		{
 			ParameterFile paramFile;
 			BinaryFormatter parser = new BinaryFormatter();
-			parser.Binder = new DevParameterFile.ParameterFileBinder();
+			parser.Binder = new ParameterFileBinder();
 			try
 			{
 				paramFile = (ParameterFile)parser.Deserialize(stream);
