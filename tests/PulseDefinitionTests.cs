@@ -77,6 +77,7 @@ public class PulseDefinitionTests
         Assert.Single(Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "dev1"), "listBoxCellTypeCodes").Items);
         Assert.Empty(Ui.Get<ListBox>(new CustomizeCellTypeCodeForm(saved, "admin"), "listBoxCellTypeCodes").Items);
     }
+
     [Fact]
     public void ASharedCodeStaysSharedAndEachUserChangesAndDeletesTheirOwnCodeOfAName()
     {

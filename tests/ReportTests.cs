@@ -57,6 +57,7 @@ public class ReportTests
         Assert.Contains(lines, l => l.Contains("Jurkat") && !l.Contains("OK"));
         Assert.Contains("PC software version," + Constants.ralriraVersionMajor + "." + Constants.ralriraVersionMinor, lines);
     }
+
     [Fact]
     public void AResultFileThatIsNotCompletedIsRefusedAndLeftFree()
     {
