@@ -28,6 +28,13 @@ public class AccountTests
         Assert.Equal(Constants.Profile.developer, dev.Profile);
         Assert.True(dev.settings.autosaveInterval > 0);
         Assert.True(Functions.VerifyPassword(operators, "dev1", "devpass1"));
+        // Passwords are stored salted: the same password is stored differently for another account.
+        Ui.Set(form, "textBoxNewLogin", "dev2");
+        Ui.Set(form, "textBoxNewPassword1", "devpass1");
+        Ui.Set(form, "textBoxNewPassword2", "devpass1");
+        Assert.Empty(Ui.Messages(() => Ui.Call(form, "buttonAdd_Click")));
+        Assert.NotEqual(dev.HashPassword, Functions.GetProfile(operators, "dev2").HashPassword);
+        Assert.True(Functions.VerifyPassword(operators, "dev2", "devpass1"));
 
         form.Show();
         Ui.Get<ListView>(form, "listViewAccounts").Items[1].Selected = true;

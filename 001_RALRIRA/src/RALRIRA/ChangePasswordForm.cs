@@ -162,7 +162,7 @@ namespace RALRIRA
 			}
 			if (!Functions.CheckPasswordConstraints(login, newPassword1.Text, this))
 				return;
-			Functions.GetProfile(operators, login).HashPassword = Functions.CalculateMD5(newPassword1.Text);
+			Functions.GetProfile(operators, login).HashPassword = Functions.HashPassword(newPassword1.Text, null);
 			Commit = true;
 			this.DialogResult = DialogResult.OK;
 		}

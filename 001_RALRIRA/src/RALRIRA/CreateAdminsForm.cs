@@ -229,7 +229,7 @@ namespace RALRIRA
 		public OperatorProfile CreatedAdmin(){
 			Sett setting  = new Sett();
 		    SettingsForm settingsForm = new SettingsForm(setting, "default", Constants.SettingMode.modeInit);
-			OperatorProfile opProfile= new OperatorProfile(adminLogin.Text, Functions.CalculateMD5(adminPassword1.Text), Constants.Profile.administrator, setting);
+			OperatorProfile opProfile= new OperatorProfile(adminLogin.Text, Functions.HashPassword(adminPassword1.Text, null), Constants.Profile.administrator, setting);
 
 			return opProfile;
 		}
@@ -238,7 +238,7 @@ namespace RALRIRA
 		public OperatorProfile CreatedSDeveloper(){
 			Sett setting  = new Sett();
 		    SettingsForm settingsForm = new SettingsForm(setting, "default", Constants.SettingMode.modeInit);
-			OperatorProfile opProfile= new OperatorProfile(superDeveloperLogin, Functions.CalculateMD5(superDeveloperPasword), Constants.Profile.superDeveloper, setting);
+			OperatorProfile opProfile= new OperatorProfile(superDeveloperLogin, Functions.HashPassword(superDeveloperPasword, null), Constants.Profile.superDeveloper, setting);
 			return opProfile;
 		}
 

@@ -407,7 +407,7 @@ namespace RALRIRA
 			OperatorProfile op = SelectedProfile();
 			if (!Functions.CheckNewUserLogin(op.Login, textBoxPassword1.Text, textBoxPassword2.Text, this))
 				return;
-			op.HashPassword = Functions.CalculateMD5(textBoxPassword1.Text);
+			op.HashPassword = Functions.HashPassword(textBoxPassword1.Text, null);
 			textBoxPassword1.Text = "";
 			textBoxPassword2.Text = "";
 			Functions.ShowMessage("The password of " + op.Login + " has been changed.", this);
@@ -425,7 +425,7 @@ namespace RALRIRA
 			}
 			Sett setting = new Sett();
 			new SettingsForm(setting, login, Constants.SettingMode.modeInit).Dispose();
-			OperatorProfile op = new OperatorProfile(login, Functions.CalculateMD5(textBoxNewPassword1.Text), assignable[comboNewProfile.SelectedIndex], setting);
+			OperatorProfile op = new OperatorProfile(login, Functions.HashPassword(textBoxNewPassword1.Text, null), assignable[comboNewProfile.SelectedIndex], setting);
 			operators.Add(op);
 			AddItem(op);
 			textBoxNewLogin.Text = "";

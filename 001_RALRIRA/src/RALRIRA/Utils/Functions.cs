@@ -279,6 +279,32 @@ namespace RALRIRA.Utils
             System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             return md5.ComputeHash(bytes);
         }
+
+        private const int PASSWORD_SALT_LENGTH = 16;
+        private const int PASSWORD_HASH_LENGTH = 20;
+        private const int PASSWORD_HASH_ITERATIONS = 10000;
+        private const int MD5_LENGTH = 16;
+
+        /// <summary>
+        /// A password's stored form: a random salt followed by the PBKDF2 hash of the password
+        /// with it. Given the stored form, its salt is taken again, so the same password gives the
+        /// same bytes; a stored MD5, from a profile saved before salting, is compared as MD5.
+        /// </summary>
+        public static byte[] HashPassword(string password, byte[] storedHash)
+        {
+            if (storedHash != null && storedHash.Length == MD5_LENGTH)
+                return CalculateMD5(password);
+            byte[] salt = new byte[PASSWORD_SALT_LENGTH];
+            if (storedHash != null && storedHash.Length > PASSWORD_SALT_LENGTH)
+                Array.Copy(storedHash, salt, salt.Length);
+            else
+                new System.Security.Cryptography.RNGCryptoServiceProvider().GetBytes(salt);
+            byte[] hash = new System.Security.Cryptography.Rfc2898DeriveBytes(password, salt, PASSWORD_HASH_ITERATIONS).GetBytes(PASSWORD_HASH_LENGTH);
+            byte[] result = new byte[salt.Length + hash.Length];
+            salt.CopyTo(result, 0);
+            hash.CopyTo(result, salt.Length);
+            return result;
+        }
         public static string CurrentDate()
         {
             string[] time = { System.DateTime.Now.Month.ToString(), System.DateTime.Now.Day.ToString(),
@@ -507,7 +533,7 @@ namespace RALRIRA.Utils
                 if (tmpProfile.Login == login)
                 {
                     // verify the password 
-                    byte[] hashPassword = CalculateMD5(password);
+                    byte[] hashPassword = HashPassword(password, tmpProfile.HashPassword);
                     if (tmpProfile.HashPassword != null && hashPassword != null &&
                         tmpProfile.HashPassword.Length > 0)
                     {
