@@ -161,10 +161,10 @@ namespace RALRIRA
 		#endregion properties
 
 		/// <summary>
-		/// Lets a parameter file's reader build only this program's types, enums, primitives,
-		/// strings, dates and decimals, and arrays of them.
+		/// Lets a parameter or result file's reader build only this program's types, enums,
+		/// primitives, strings, dates, decimals and array lists, and arrays of them.
 		/// </summary>
-		protected sealed class ParameterFileBinder : SerializationBinder
+		internal sealed class ParameterFileBinder : SerializationBinder
 		{
 			public override Type BindToType(string assemblyName, string typeName)
 			{
@@ -172,7 +172,7 @@ namespace RALRIRA
 				Type inner = type;
 				while (inner != null && inner.IsArray)
 					inner = inner.GetElementType();
-				if (inner == null || !(inner.IsPrimitive || inner.IsEnum || inner == typeof(string) || inner == typeof(DateTime) || inner == typeof(decimal)
+				if (inner == null || !(inner.IsPrimitive || inner.IsEnum || inner == typeof(string) || inner == typeof(DateTime) || inner == typeof(decimal) || inner == typeof(System.Collections.ArrayList)
 					|| inner.Assembly == typeof(AbstractParameterFile).Assembly))
 					throw new SerializationException("Unexpected type in parameter file: " + typeName);
 				return type;

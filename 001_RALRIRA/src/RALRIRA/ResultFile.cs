@@ -245,6 +245,7 @@ namespace RALRIRA
 				CryptoStreamMode.Read);
 
 			BinaryFormatter formatter = new BinaryFormatter();
+			formatter.Binder = new AbstractParameterFile.ParameterFileBinder();
 			ResultFile rFile;
 			try
 			{
