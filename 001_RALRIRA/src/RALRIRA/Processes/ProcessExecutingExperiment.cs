@@ -24,10 +24,9 @@ namespace RALRIRA.Processes
 	  /// <summary>
 	  /// Constructor
 	  /// </summary>
-		public ProcessExecutingExperiment(ResultFile resultFile, ExecutingExperimentSubstate state)
+		public ProcessExecutingExperiment(ResultFile resultFile, ExecutingExperimentSubstate state, MainForm mainF)
 		{   
-      // mainForm has not been assigned in this constructor, so this call and the status bar call
-      // below dereference a null field.
+      this.mainForm = mainF;
       mainForm.LogDebug("\nProcessExecutingExperiment started (1)");      
       this.resultFile = resultFile;
       this.executingExperimentSubstate = state;
