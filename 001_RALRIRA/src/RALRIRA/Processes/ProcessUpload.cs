@@ -488,15 +488,19 @@ namespace RALRIRA.Processes
 		public void RespResumePulseProcess(bool success) {}
 
 		/// <summary>
-		/// A device error fails the process in any substate. While waiting on the retainer, each
-		/// status change with the retainer no longer moving re-checks its state.
+		/// A device error fails the process in any substate. While waiting on the retainer
+		/// (closingRetainer), each status change with the retainer no longer moving re-checks its
+		/// state; a close request (settingCloseRetainer) goes on with its own reply.
 		/// </summary>
 		public void DeviceStatusChanged()
 		{
             if (mainForm.acceptedDeviceStatus.htn == DllInterface.HTN_STATUS.ERROR)
+            {
                 ProcessFailed("Nucleofector reported an error. Please reboot the Nucleofector.");
+                return;
+            }
 
-            if (uploadSubstate == UploadSubstate.closingRetainer || uploadSubstate == UploadSubstate.settingCloseRetainer)
+            if (uploadSubstate == UploadSubstate.closingRetainer)
             {
                 if (mainForm.acceptedDeviceStatus.retainer != DllInterface.MWA_STATUS.MOVING)
                     VerifyMwaState();
