@@ -44,6 +44,29 @@ public class ExperimentTests
     }
 
     [Fact]
+    public void AResultFileThatCannotBeSavedLeavesTheResultsOnTheDevice()
+    {
+        emu.DevForm emulator;
+        emu.Device device = StartTests.Device("on", "55555555", true);
+        MainForm main = Ui.Connected(Ui.Operator("user1", Constants.Profile.user), device, out emulator);
+        string parameters = ParameterFileTests.TempFile(".up"), results = ParameterFileTests.TempFile(".ur");
+        TabPageForm tab = new TabPageForm(main, File.Open(parameters, FileMode.Create, FileAccess.ReadWrite), parameters, false);
+        ParameterFileTests.Define(tab, 0, 0, "Cells A", "HeLa");
+
+        List<string> messages = Ui.Messages(() =>
+        {
+            Ui.Call(tab, "buttonStart_Click");
+            Ui.Pump(() => main.GetResultTabPage() != null);
+            // The result file's stream refuses the save after the download, as a full disk does.
+            typeof(TabPageResultForm).GetField("stream", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(main.GetResultTabPage().TabPageResultForm, new MemoryStream(new byte[0], false));
+            Ui.Pump(() => device.resultExists && main.MainState == Constants.MainState.initial);
+        }, results);
+
+        Assert.Contains(messages, m => m.StartsWith("Unable to save the result file."));
+        Assert.True(device.resultExists);
+    }
+
+    [Fact]
     public void TheAnswerToAnUploadsFirstRequestReachesItThoughItIsStoredAfterAsking()
     {
         emu.DevForm emulator;

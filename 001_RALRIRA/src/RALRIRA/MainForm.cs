@@ -2369,6 +2369,7 @@ namespace RALRIRA {
 					catch (Exception ex)
 					{
 						LogDebug("Failed to save result file: "+ex.Message);
+						throw;
 					}
 				}
 			}

@@ -266,8 +266,8 @@ namespace RALRIRA.Processes
                 // save changes to the file
                 try
                 {
-                    // A failed save is only logged; the device results are still cleared
-                    // afterwards.
+                    // A failed save fails the download, and the results stay on the device
+                    // to be downloaded again.
                     resultFile.Completed = true;
 
                     mainForm.SaveResultFile();
@@ -275,6 +275,8 @@ namespace RALRIRA.Processes
                 catch (Exception e)
                 {
                     mainForm.LogDebug(e.Message);
+                    ProcessFailed("Unable to save the result file. " + e.Message);
+                    return;
                 }
 
                 // Clear result and change state to start
