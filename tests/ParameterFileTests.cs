@@ -115,6 +115,23 @@ public class ParameterFileTests
     }
 
     [Fact]
+    public void AVolumeTheDeveloperSetsInTheVolumeBoxStaysAsSet()
+    {
+        MainForm main = Ui.LoggedIn(Ui.Operator("dev1", Constants.Profile.developer));
+        string path = TempFile(".dp");
+        TabPageForm tab = new TabPageForm(main, File.Open(path, FileMode.Create, FileAccess.ReadWrite), path, true);
+        Define(tab, 1, 1, "Cells B", "Jurkat");
+        Form window = new Form();
+        window.Controls.Add(tab);
+        window.Show();
+        NumericUpDown volume = Ui.Get<NumericUpDown>(tab, "numericMultiply");
+        volume.Focus();
+        volume.Value = 40;
+        Assert.Equal(40m, volume.Value);
+        window.Close();
+    }
+
+    [Fact]
     public void ACompletedTemplateBecomesAParameterFileWithItsWells()
     {
         OperatorProfile dev = Ui.Operator("dev1", Constants.Profile.developer);

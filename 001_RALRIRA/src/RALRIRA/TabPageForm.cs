@@ -2337,8 +2337,10 @@ namespace RALRIRA
 					comboBoxCTC.Modified = true;
 
 				// After a change to I2 or T2, the volume limits are recomputed, because both
-				// limits are derived from the current I2 and T2 values.
-				SetNumericMultiplyValues();
+				// limits are derived from the current I2 and T2 values. A change of the volume
+				// itself keeps the user's volume.
+				if( !numeric.Equals(this.numericMultiply) )
+					SetNumericMultiplyValues();
 
 				// reset
 				setNumericsNotModifiedByKeyPress();
