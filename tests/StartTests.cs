@@ -19,6 +19,22 @@ public class StartTests
     }
 
     [Fact]
+    public void TheEmulatorSelectsTheDeviceSelectedLastAgainAfterARestart()
+    {
+        emu.DevForm emulator = new emu.DevForm();
+        emulator.devicesList.Clear();
+        emulator.devicesList.Add(Device("one", "11111111", false));
+        emulator.devicesList.Add(Device("two", "22222222", false));
+        Ui.Invoke(emulator, "FillDevices");
+        ComboBox devices = Ui.Get<ComboBox>(emulator, "comboBoxDevices");
+        devices.SelectedIndex = 1;
+        Ui.Invoke(emulator, "DevForm_Closing", null, new System.ComponentModel.CancelEventArgs());
+        devices.SelectedIndex = 0; // after the close, so only what was saved can bring "two" back
+
+        Assert.Equal("two", Ui.Get<ComboBox>(new emu.DevForm(), "comboBoxDevices").Text);
+    }
+
+    [Fact]
     public void AvailableDevicesReachMainFormFromTheEmulatorThroughTheDeviceDll()
     {
         emu.DevForm emulator = new emu.DevForm();

@@ -238,7 +238,7 @@ namespace emu
 			int index = -1;
 			foreach (Device d in devicesList)
 			{
-				if (d.devname == Settings.previousItem)
+				if (d.devname == settings.previousItem)
 					index = comboBoxDevices.Items.Count;
 				comboBoxDevices.Items.Add(d.devname);
 			}
@@ -542,7 +542,7 @@ namespace emu
 		{
 			Settings.currentIndex = comboBoxDevices.SelectedIndex;
 			Settings.currentDevice = (Device)devicesList[Settings.currentIndex];
-			Settings.previousItem = Settings.currentDevice.devname;
+			settings.previousItem = Settings.currentDevice.devname;
 			ShowWellValues();
 			CopyPlateToShow(Settings.currentDevice);
 			repaint();

@@ -3,7 +3,8 @@ using System;
 namespace emu
 {
   /// <summary>
-  /// Static fields are not serialized, so only instance state of this class would travel with it.
+  /// Saved in settings.set: the name of the device last selected. The static fields hold this
+  /// run's state and are not saved.
   /// </summary>
   [Serializable]
   public class Settings
@@ -15,6 +16,7 @@ namespace emu
     public static Device currentDevice = null;
     public static bool firstShow = true;
     public static int currentIndex;
-    public static string previousItem;
+    [System.Runtime.Serialization.OptionalField]
+    public string previousItem;
   }
 }
