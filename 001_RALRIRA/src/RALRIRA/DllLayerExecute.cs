@@ -36,7 +36,8 @@ namespace RALRIRA
 
 		/// <summary>
 		/// Executed in a different thread! The library fills the result, parameter and pulse
-		/// buffers given to it.
+		/// buffers given to it, or sets the result pointer to null when the device holds no
+		/// experiment.
 		/// </summary>
 		private unsafe void ExecuteQueryResult()
 		{
@@ -57,7 +58,7 @@ namespace RALRIRA
 
 			bool returnCode = CALLABEX_QueryResult(this.iptrAcceptedDevice.ToPointer(), wellId, &result, &parameter, &pulsePtr);
 			DllInterface.Result received = null;
-			if (returnCode)
+			if (returnCode && result != null)
 				received = new DllInterface.Result(
 					(DllInterface.CALLABEX_RESULT)Marshal.PtrToStructure(iptrResult, typeof(DllInterface.CALLABEX_RESULT)),
 					(DllInterface.VT_PARAMETER)Marshal.PtrToStructure(iptrParameter, typeof(DllInterface.VT_PARAMETER)),

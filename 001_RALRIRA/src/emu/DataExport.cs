@@ -660,7 +660,8 @@ namespace emu
         /// <summary>
         /// *result, *vt_parameter and *vt_pulse must each point to caller memory holding the
         /// matching struct. Each one is read first and written back, so fields not set here keep
-        /// the caller's values. A well the last run has not processed has no result: false.
+        /// the caller's values. A well the last run has not processed has no result: false. A
+        /// device without an experiment id sets *result to null.
         /// </summary>
         public unsafe bool QueryResult(void* device, byte well, void** result,  void** vt_parameter, void** vt_pulse)
         {
@@ -773,7 +774,7 @@ namespace emu
 
                 if (!isExp)
                 {
-                    result = null;
+                    *result = null;
                 }
             }
 
